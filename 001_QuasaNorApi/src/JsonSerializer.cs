@@ -1,0 +1,19 @@
+using System;
+using Newtonsoft.Json;
+
+namespace QuasaNor.Api
+{
+    public class JsonSerializer : IJsonSerializer
+    {
+        public string Serialize(object value)
+        {
+            var jsonObject = JsonConvert.SerializeObject(value);
+            return jsonObject;
+        }
+
+        public object Deserialize(string content, Type type)
+        {
+            return JsonConvert.DeserializeObject(content, type);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace QuasaNor.Api.Requests
+{
+    public class BaseRequest
+    {
+        public string ClientVersion { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace QuasaNor.Api.Requests
+{
+    public class BaseResponse
+    {
+        public string ServiceVersion { get; set; }
+    }
+}

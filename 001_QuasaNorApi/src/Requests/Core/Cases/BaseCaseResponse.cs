@@ -1,0 +1,7 @@
+namespace QuasaNor.Api.Requests.Core.Cases
+{
+    public class BaseCaseResponse : ValidatingResponse
+    {
+        public string CaseId { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace QuasaNor.Api.Requests.Core.General
+{
+    public class GetVersionRequest : BaseRequest
+    {
+    }
+}

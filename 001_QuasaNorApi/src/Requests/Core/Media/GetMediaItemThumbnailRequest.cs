@@ -1,0 +1,11 @@
+namespace QuasaNor.Api.Requests.Core.Media
+{
+    public class GetMediaItemThumbnailRequest : BaseRequest
+    {
+        public string MediaItemId { get; set; }
+
+        public string Path { get; set; }
+
+        public string Extension { get; set; }
+    }
+}

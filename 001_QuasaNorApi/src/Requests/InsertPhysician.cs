@@ -1,0 +1,10 @@
+namespace QuasaNor.Api.Requests
+{
+    public class InsertPhysicianRequest
+    {
+    }
+
+    public class InsertPhysicianResponse
+    {
+    }
+}

@@ -1,0 +1,26 @@
+using Noodle;
+using System.Collections.Generic;
+using QuasaNor.Client.Data;
+using QuasaNor.Client.Domain;
+using QuasaNor.Api.Models.Core;
+using QuasaNor.Api.Core;
+using SQLite;
+using QuasaNor.Api.Domain;
+
+namespace QuasaNor.Client.Services
+{
+    /// <summary>
+    /// This is the contract for local annotations, including a sync from the API DTO list.
+    /// </summary>
+    public interface IStoredAnnotationsService
+    {
+        List<StoredAnnotation> GetAllAnnotations();
+        void InsertOrUpdateAnnotation(StoredAnnotation annotation);
+        void DeleteAnnotationById(int annotationId);
+        StoredAnnotation GetAnnotationById(int annotationId);
+        /// <summary>
+        /// The spelling "Snyc" is part of the contract, and implementations must match it.
+        /// </summary>
+        void SnycAnnotations(List<AnnotationDTO> annotations);
+    }
+}
