@@ -7,8 +7,6 @@ using Android.Net.Wifi;
 using Android.Text;
 using Android.Text.Format;
 using Noodle;
-using Noodle.Logging;
-using Org.Apache.Http.Conn.Util;
 
 namespace QuasaNor.Api
 {

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using Newtonsoft.Json;
 using Noodle;
-using Noodle.Logging;
 
 namespace QuasaNor.Api
 {

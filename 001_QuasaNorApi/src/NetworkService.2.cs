@@ -5,11 +5,8 @@ using System.Net.Http.Headers;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
-using Android.Util;
 using QuasaNor.Api;
 using Noodle;
-using Noodle.Extensions;
-using Noodle.Logging;
 
 namespace QuasaNor.Api
 {

@@ -1,0 +1,29 @@
+// Stand-in for ModernHttpClient's NativeMessageHandler (served by no registry): a plain
+// HttpClientHandler that, as on a phone, reports a refused connection as a Java.Net.ConnectException.
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace ModernHttpClient
+{
+    public class NativeMessageHandler : HttpClientHandler
+    {
+        public void EnableUntrustedCertificates()
+        {
+            ServerCertificateCustomValidationCallback = (message, certificate, chain, errors) => true;
+        }
+
+        protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+        {
+            try
+            {
+                return await base.SendAsync(request, cancellationToken).ConfigureAwait(false);
+            }
+            catch (HttpRequestException ex) when (ex.InnerException is SocketException)
+            {
+                throw new Java.Net.ConnectException(ex.Message);
+            }
+        }
+    }
+}
