@@ -26,11 +26,22 @@ namespace Android.Runtime
 
     public static class ResourceIdManager
     {
+        private static bool _updated;
+
         /// <summary>
-        /// The resource ids are fixed at build time here, so there is nothing to update.
+        /// As Xamarin does: once, calls the static UpdateIdValues() of the app's Resource class (the one its
+        /// [assembly: ResourceDesigner(IsApplication = true)] names), which copies the app's ids into the
+        /// Resource classes of its libraries.
         /// </summary>
         public static void UpdateIdValues()
         {
+            if (_updated)
+                return;
+            var resourceClass = Android.Content.AppFiles.ResourceClass;
+            if (resourceClass == null)
+                return;
+            _updated = true;
+            resourceClass.GetMethod("UpdateIdValues", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static)?.Invoke(null, null);
         }
     }
 }
