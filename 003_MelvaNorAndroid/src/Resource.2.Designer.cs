@@ -318,6 +318,27 @@ namespace MelvaNor.Android
 			
 			public const int worklist_purple_status_bar = 2131492969;
 			
+			// aapt resource value: 0x7f0c009b
+			public const int dark_blue = 2131493019;
+			
+			// aapt resource value: 0x7f0c009c
+			public const int global = 2131493020;
+			
+			// aapt resource value: 0x7f0c009d
+			public const int melvanor_connected_actionbar = 2131493021;
+			
+			// aapt resource value: 0x7f0c009e
+			public const int melvanor_device_actionbar = 2131493022;
+			
+			// aapt resource value: 0x7f0c009f
+			public const int primary = 2131493023;
+			
+			// aapt resource value: 0x7f0c00a0
+			public const int primaryDark = 2131493024;
+			
+			// aapt resource value: 0x7f0c00a1
+			public const int PrimaryHighlightDark = 2131493025;
+			
 			static Color()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

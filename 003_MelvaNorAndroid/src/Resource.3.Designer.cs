@@ -278,6 +278,96 @@ namespace MelvaNor.Android {
 			// aapt resource value: 0x7f03005a
 			public const int ViewPagerActivity = 2130903130;
 			
+			// aapt resource value: 0x7f03005b
+			public const int BasePatientFieldsButtonLayout = 2130903131;
+			
+			// aapt resource value: 0x7f03005c
+			public const int BasePatientFieldsInputLayout = 2130903132;
+			
+			// aapt resource value: 0x7f03005d
+			public const int BasePatientFieldsLabelLayout = 2130903133;
+			
+			// aapt resource value: 0x7f03005e
+			public const int BasePatientFieldsLayout = 2130903134;
+			
+			// aapt resource value: 0x7f03005f
+			public const int BasePatientFieldsSpinnerLayout = 2130903135;
+			
+			// aapt resource value: 0x7f030060
+			public const int CaseEntry = 2130903136;
+			
+			// aapt resource value: 0x7f030061
+			public const int CaseLayout = 2130903137;
+			
+			// aapt resource value: 0x7f030062
+			public const int CasesListRowLayout = 2130903138;
+			
+			// aapt resource value: 0x7f030063
+			public const int Connection = 2130903139;
+			
+			// aapt resource value: 0x7f030064
+			public const int currentcaselayout = 2130903140;
+			
+			// aapt resource value: 0x7f030065
+			public const int device_info = 2130903141;
+			
+			// aapt resource value: 0x7f030066
+			public const int device_info_endpoint = 2130903142;
+			
+			// aapt resource value: 0x7f030067
+			public const int evo = 2130903143;
+			
+			// aapt resource value: 0x7f030068
+			public const int FeedbackLayout = 2130903144;
+			
+			// aapt resource value: 0x7f030069
+			public const int fragment_grid_media_items = 2130903145;
+			
+			// aapt resource value: 0x7f03006a
+			public const int GenericFooter = 2130903146;
+			
+			// aapt resource value: 0x7f03006b
+			public const int HelpLayout = 2130903147;
+			
+			// aapt resource value: 0x7f03006c
+			public const int item_grid_media_item = 2130903148;
+			
+			// aapt resource value: 0x7f03006d
+			public const int PhysicianSpinner = 2130903149;
+			
+			// aapt resource value: 0x7f03006e
+			public const int ReviewActivity = 2130903150;
+			
+			// aapt resource value: 0x7f03006f
+			public const int ScanForDevices = 2130903151;
+			
+			// aapt resource value: 0x7f030070
+			public const int ScanForDevicesListItem = 2130903152;
+			
+			// aapt resource value: 0x7f030071
+			public const int SettingsLayout = 2130903153;
+			
+			// aapt resource value: 0x7f030072
+			public const int SliderLayout = 2130903154;
+			
+			// aapt resource value: 0x7f030073
+			public const int Spinner = 2130903155;
+			
+			// aapt resource value: 0x7f030074
+			public const int splash = 2130903156;
+			
+			// aapt resource value: 0x7f030075
+			public const int start_page = 2130903157;
+			
+			// aapt resource value: 0x7f030076
+			public const int Tabs = 2130903158;
+			
+			// aapt resource value: 0x7f030077
+			public const int VideoItem = 2130903159;
+			
+			// aapt resource value: 0x7f030078
+			public const int Worklist = 2130903160;
+			
 			static Layout() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -323,6 +413,30 @@ namespace MelvaNor.Android {
 			
 			// aapt resource value: 0x7f0f000b
 			public const int WorklistActivityMenu = 2131689483;
+			
+			// aapt resource value: 0x7f0f000c
+			public const int case_entry = 2131689484;
+			
+			// aapt resource value: 0x7f0f000d
+			public const int case_menu = 2131689485;
+			
+			// aapt resource value: 0x7f0f000e
+			public const int home = 2131689486;
+			
+			// aapt resource value: 0x7f0f000f
+			public const int itemsselectgridmenu = 2131689487;
+			
+			// aapt resource value: 0x7f0f0010
+			public const int itemsselectmenu = 2131689488;
+			
+			// aapt resource value: 0x7f0f0011
+			public const int review_contextual = 2131689489;
+			
+			// aapt resource value: 0x7f0f0012
+			public const int worklist = 2131689490;
+			
+			// aapt resource value: 0x7f0f0013
+			public const int worklist_selection = 2131689491;
 			
 			static Menu() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

@@ -6,7 +6,6 @@ namespace MelvaNor.Android {
 	/// <summary>
 	///  Application and Activity resources
 	/// </summary>
-	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "1.0.0.0")]
 	public partial class Resource {
 		
 		public partial class String {
@@ -1248,6 +1247,240 @@ namespace MelvaNor.Android {
 			public const int CurrentCaseWasClosed = 2131231337;
 			
 			public const int CurrentCaseWasNotClosed = 2131231338;
+			
+			// aapt resource value: 0x7f08026b
+			public const int action_cancel = 2131231339;
+			
+			// aapt resource value: 0x7f08026c
+			public const int action_download = 2131231340;
+			
+			// aapt resource value: 0x7f08026d
+			public const int activecase = 2131231341;
+			
+			// aapt resource value: 0x7f08026e
+			public const int AddTheRecorder = 2131231342;
+			
+			// aapt resource value: 0x7f08026f
+			public const int app_feedback = 2131231343;
+			
+			// aapt resource value: 0x7f080270
+			public const int app_feedback_mail = 2131231344;
+			
+			// aapt resource value: 0x7f080271
+			public const int app_feedback_share_by = 2131231345;
+			
+			// aapt resource value: 0x7f080272
+			public const int app_feedback_twitter = 2131231346;
+			
+			// aapt resource value: 0x7f080273
+			public const int app_help = 2131231347;
+			
+			// aapt resource value: 0x7f080274
+			public const int app_settings = 2131231348;
+			
+			// aapt resource value: 0x7f080275
+			public const int app_version = 2131231349;
+			
+			// aapt resource value: 0x7f080276
+			public const int Available = 2131231350;
+			
+			// aapt resource value: 0x7f080277
+			public const int AvailableRecorders = 2131231351;
+			
+			// aapt resource value: 0x7f080278
+			public const int button_cancel = 2131231352;
+			
+			// aapt resource value: 0x7f080279
+			public const int button_okay = 2131231353;
+			
+			// aapt resource value: 0x7f08027a
+			public const int cancel = 2131231354;
+			
+			// aapt resource value: 0x7f08027b
+			public const int caption_confirm = 2131231355;
+			
+			// aapt resource value: 0x7f08027c
+			public const int caseclosed_failedstatus_message = 2131231356;
+			
+			// aapt resource value: 0x7f08027d
+			public const int caseclosed_successstatus_message = 2131231357;
+			
+			// aapt resource value: 0x7f08027e
+			public const int Checking = 2131231358;
+			
+			// aapt resource value: 0x7f08027f
+			public const int close_case = 2131231359;
+			
+			// aapt resource value: 0x7f080280
+			public const int close_case_status_title = 2131231360;
+			
+			// aapt resource value: 0x7f080281
+			public const int ConnectFailed = 2131231361;
+			
+			// aapt resource value: 0x7f080282
+			public const int connecting = 2131231362;
+			
+			// aapt resource value: 0x7f080283
+			public const int connection_error_title = 2131231363;
+			
+			// aapt resource value: 0x7f080284
+			public const int could_not_connect_to_last_device = 2131231364;
+			
+			// aapt resource value: 0x7f080285
+			public const int defaultpassword = 2131231365;
+			
+			// aapt resource value: 0x7f080286
+			public const int delete = 2131231366;
+			
+			// aapt resource value: 0x7f080287
+			public const int delete_local_and_remote = 2131231367;
+			
+			// aapt resource value: 0x7f080288
+			public const int delete_local_only = 2131231368;
+			
+			// aapt resource value: 0x7f080289
+			public const int delete_mediaitems = 2131231369;
+			
+			// aapt resource value: 0x7f08028a
+			public const int deleteselectedconfirmation = 2131231370;
+			
+			// aapt resource value: 0x7f08028b
+			public const int device_info = 2131231371;
+			
+			// aapt resource value: 0x7f08028c
+			public const int disconnect = 2131231372;
+			
+			// aapt resource value: 0x7f08028d
+			public const int download = 2131231373;
+			
+			// aapt resource value: 0x7f08028e
+			public const int download_mediaitem = 2131231374;
+			
+			// aapt resource value: 0x7f08028f
+			public const int downloadfilesqestion = 2131231375;
+			
+			// aapt resource value: 0x7f080290
+			public const int ErrorTitle = 2131231376;
+			
+			// aapt resource value: 0x7f080291
+			public const int info = 2131231377;
+			
+			// aapt resource value: 0x7f080292
+			public const int keyboard = 2131231378;
+			
+			// aapt resource value: 0x7f080293
+			public const int loading = 2131231379;
+			
+			// aapt resource value: 0x7f080294
+			public const int LoadingMessage = 2131231380;
+			
+			// aapt resource value: 0x7f080295
+			public const int NewPatientTitle = 2131231381;
+			
+			// aapt resource value: 0x7f080296
+			public const int no_pdf_viewers = 2131231382;
+			
+			// aapt resource value: 0x7f080297
+			public const int NoChangeText = 2131231383;
+			
+			// aapt resource value: 0x7f080298
+			public const int NoPatientsText = 2131231384;
+			
+			// aapt resource value: 0x7f080299
+			public const int notconnectedtoserver = 2131231385;
+			
+			// aapt resource value: 0x7f08029a
+			public const int of = 2131231386;
+			
+			// aapt resource value: 0x7f08029b
+			public const int open_in = 2131231387;
+			
+			// aapt resource value: 0x7f08029c
+			public const int openin = 2131231388;
+			
+			// aapt resource value: 0x7f08029d
+			public const int PatientDetailsTitle = 2131231389;
+			
+			// aapt resource value: 0x7f08029e
+			public const int please_wait = 2131231390;
+			
+			// aapt resource value: 0x7f08029f
+			public const int PleaseConnectToConfirm = 2131231391;
+			
+			// aapt resource value: 0x7f0802a0
+			public const int PleaseSelectKey = 2131231392;
+			
+			// aapt resource value: 0x7f0802a1
+			public const int PowerOff = 2131231393;
+			
+			// aapt resource value: 0x7f0802a2
+			public const int PowerOffConfirmation = 2131231394;
+			
+			// aapt resource value: 0x7f0802a3
+			public const int removelocal = 2131231395;
+			
+			// aapt resource value: 0x7f0802a4
+			public const int review = 2131231396;
+			
+			// aapt resource value: 0x7f0802a5
+			public const int search_hint = 2131231397;
+			
+			// aapt resource value: 0x7f0802a6
+			public const int SearchingForDevices = 2131231398;
+			
+			// aapt resource value: 0x7f0802a7
+			public const int servicenotfound = 2131231399;
+			
+			// aapt resource value: 0x7f0802a8
+			public const int SpecifyARecorder = 2131231400;
+			
+			// aapt resource value: 0x7f0802a9
+			public const int stills = 2131231401;
+			
+			// aapt resource value: 0x7f0802aa
+			public const int string_email_media_file_index = 2131231402;
+			
+			// aapt resource value: 0x7f0802ab
+			public const int string_email_send_with = 2131231403;
+			
+			// aapt resource value: 0x7f0802ac
+			public const int string_loading_media = 2131231404;
+			
+			// aapt resource value: 0x7f0802ad
+			public const int string_ok = 2131231405;
+			
+			// aapt resource value: 0x7f0802ae
+			public const int support_email = 2131231406;
+			
+			// aapt resource value: 0x7f0802af
+			public const int TheRequestedDeviceCouldntBeReached = 2131231407;
+			
+			// aapt resource value: 0x7f0802b0
+			public const int tranfer_failed_title = 2131231408;
+			
+			// aapt resource value: 0x7f0802b1
+			public const int transfer_successful_title = 2131231409;
+			
+			// aapt resource value: 0x7f0802b2
+			public const int Unavailable = 2131231410;
+			
+			// aapt resource value: 0x7f0802b3
+			public const int usernameandpasswordarerequired = 2131231411;
+			
+			// aapt resource value: 0x7f0802b4
+			public const int video_server_request = 2131231412;
+			
+			// aapt resource value: 0x7f0802b5
+			public const int videos = 2131231413;
+			
+			// aapt resource value: 0x7f0802b6
+			public const int VirtualKeypad = 2131231414;
+			
+			// aapt resource value: 0x7f0802b7
+			public const int WorklistTitle = 2131231415;
+			
+			// aapt resource value: 0x7f0802b8
+			public const int youhaventconnected = 2131231416;
 		}
 	}
 }

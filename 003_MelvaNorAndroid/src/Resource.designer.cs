@@ -1,5 +1,7 @@
 #pragma warning disable 1591
 
+[assembly: global::Android.Runtime.ResourceDesignerAttribute("MelvaNor.Android.Resource", IsApplication=true)]
+
 namespace MelvaNor.Android {
 	
 	
@@ -572,6 +574,458 @@ namespace MelvaNor.Android {
 			global::QuasaNor.Client.Resource.String.YourMessageHasBeenSent = global::MelvaNor.Android.Resource.String.YourMessageHasBeenSent;
 			global::QuasaNor.Client.Resource.String.library_name = global::MelvaNor.Android.Resource.String.library_name;
 			global::Noodle.Resource.String.library_name = global::MelvaNor.Android.Resource.String.library_name;
+		}
+		
+		public partial class Drawable {
+			
+			// aapt resource value: 0x7f0d0000
+			public const int annotationsandroidwhite = 2131558400;
+			
+			// aapt resource value: 0x7f0d0001
+			public const int caseActiveToolbarIcon = 2131558401;
+			
+			// aapt resource value: 0x7f0d0002
+			public const int caseInactiveToolbarIcon = 2131558402;
+			
+			// aapt resource value: 0x7f0d0003
+			public const int casesandroidwhite = 2131558403;
+			
+			// aapt resource value: 0x7f0d0004
+			public const int circle_loading_indicator = 2131558404;
+			
+			// aapt resource value: 0x7f0d0005
+			public const int circle_loading_indicator_current = 2131558405;
+			
+			// aapt resource value: 0x7f0d0006
+			public const int connectandroidwhite = 2131558406;
+			
+			// aapt resource value: 0x7f0d0007
+			public const int currentcaseandroidwhite = 2131558407;
+			
+			// aapt resource value: 0x7f0d0008
+			public const int evolongselector = 2131558408;
+			
+			// aapt resource value: 0x7f0d0009
+			public const int feedbackandroidwhite = 2131558409;
+			
+			// aapt resource value: 0x7f0d000a
+			public const int greyed_item_placeholder = 2131558410;
+			
+			// aapt resource value: 0x7f0d000b
+			public const int helpandroidwhite = 2131558411;
+			
+			// aapt resource value: 0x7f0d000c
+			public const int ic_closecase_black = 2131558412;
+			
+			// aapt resource value: 0x7f0d000d
+			public const int ic_disconnect_black = 2131558413;
+			
+			// aapt resource value: 0x7f0d000e
+			public const int ic_info_black = 2131558414;
+			
+			// aapt resource value: 0x7f0d000f
+			public const int ic_keyboard_black = 2131558415;
+			
+			// aapt resource value: 0x7f0d0010
+			public const int ic_launcher = 2131558416;
+			
+			// aapt resource value: 0x7f0d0011
+			public const int ic_launcher_lastmini = 2131558417;
+			
+			// aapt resource value: 0x7f0d0012
+			public const int ic_launcher_mini = 2131558418;
+			
+			// aapt resource value: 0x7f0d0013
+			public const int ic_launcher_whitemini = 2131558419;
+			
+			// aapt resource value: 0x7f0d0014
+			public const int ic_melvanor = 2131558420;
+			
+			// aapt resource value: 0x7f0d0015
+			public const int ic_recorderduo_black = 2131558421;
+			
+			// aapt resource value: 0x7f0d0016
+			public const int ic_review_black = 2131558422;
+			
+			// aapt resource value: 0x7f0d0017
+			public const int icon = 2131558423;
+			
+			// aapt resource value: 0x7f0d0018
+			public const int keypadandroidstartwhite = 2131558424;
+			
+			// aapt resource value: 0x7f0d0019
+			public const int keypadandroidstartwhitelarge = 2131558425;
+			
+			// aapt resource value: 0x7f0d001a
+			public const int newtabactivityicon = 2131558426;
+			
+			// aapt resource value: 0x7f0d001b
+			public const int photoicon = 2131558427;
+			
+			// aapt resource value: 0x7f0d001c
+			public const int selectotherrecorderandroidwhite = 2131558428;
+			
+			// aapt resource value: 0x7f0d001d
+			public const int settingsandroidwhite = 2131558429;
+			
+			// aapt resource value: 0x7f0d001e
+			public const int surgicaldescriptionsandroidwhite = 2131558430;
+			
+			// aapt resource value: 0x7f0d001f
+			public const int videoicon = 2131558431;
+			
+			// aapt resource value: 0x7f0d0020
+			public const int worklistandroidstartwhite = 2131558432;
+			
+			static Drawable() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Drawable() {
+			}
+		}
+		
+		public partial class Id {
+			
+			// aapt resource value: 0x7f0a0000
+			public const int action_delete = 2131361792;
+			
+			// aapt resource value: 0x7f0a0001
+			public const int action_download = 2131361793;
+			
+			// aapt resource value: 0x7f0a0002
+			public const int action_email = 2131361794;
+			
+			// aapt resource value: 0x7f0a0003
+			public const int action_openin = 2131361795;
+			
+			// aapt resource value: 0x7f0a0004
+			public const int action_print = 2131361796;
+			
+			// aapt resource value: 0x7f0a0005
+			public const int action_save_gallery = 2131361797;
+			
+			// aapt resource value: 0x7f0a0006
+			public const int add_button = 2131361798;
+			
+			// aapt resource value: 0x7f0a0007
+			public const int auto_download_stills_checkbox = 2131361799;
+			
+			// aapt resource value: 0x7f0a0008
+			public const int auto_download_stills_linearlayout = 2131361800;
+			
+			// aapt resource value: 0x7f0a0009
+			public const int basePatientFieldsLabelTextView = 2131361801;
+			
+			// aapt resource value: 0x7f0a000a
+			public const int basePatientFieldsLinearLayout = 2131361802;
+			
+			// aapt resource value: 0x7f0a000b
+			public const int captureLinearLayout = 2131361803;
+			
+			// aapt resource value: 0x7f0a000c
+			public const int cases_list = 2131361804;
+			
+			// aapt resource value: 0x7f0a000d
+			public const int cases_list_view = 2131361805;
+			
+			// aapt resource value: 0x7f0a000e
+			public const int casesListRowCaseDateTextView = 2131361806;
+			
+			// aapt resource value: 0x7f0a000f
+			public const int casesListRowCaseNameTextView = 2131361807;
+			
+			// aapt resource value: 0x7f0a0010
+			public const int connect_linearlayout = 2131361808;
+			
+			// aapt resource value: 0x7f0a0011
+			public const int ConnectButton = 2131361809;
+			
+			// aapt resource value: 0x7f0a0012
+			public const int content_frame = 2131361810;
+			
+			// aapt resource value: 0x7f0a0013
+			public const int current_case_textview = 2131361811;
+			
+			// aapt resource value: 0x7f0a0014
+			public const int currentcase_progressbar = 2131361812;
+			
+			// aapt resource value: 0x7f0a0015
+			public const int currentcase_statusmessage = 2131361813;
+			
+			// aapt resource value: 0x7f0a0016
+			public const int currentMediaItemAnnotationTextView = 2131361814;
+			
+			// aapt resource value: 0x7f0a0017
+			public const int delete_button = 2131361815;
+			
+			// aapt resource value: 0x7f0a0018
+			public const int device_info_linearlayout = 2131361816;
+			
+			// aapt resource value: 0x7f0a0019
+			public const int DevicesListView = 2131361817;
+			
+			// aapt resource value: 0x7f0a001a
+			public const int display_name_textview = 2131361818;
+			
+			// aapt resource value: 0x7f0a001b
+			public const int DisplayNameEditText = 2131361819;
+			
+			// aapt resource value: 0x7f0a001c
+			public const int downLinearLayout = 2131361820;
+			
+			// aapt resource value: 0x7f0a001d
+			public const int download_progress = 2131361821;
+			
+			// aapt resource value: 0x7f0a001e
+			public const int EmailLinearLayout = 2131361822;
+			
+			// aapt resource value: 0x7f0a001f
+			public const int empty_text_view = 2131361823;
+			
+			// aapt resource value: 0x7f0a0020
+			public const int emptyListTextView = 2131361824;
+			
+			// aapt resource value: 0x7f0a0021
+			public const int EmptyTextView = 2131361825;
+			
+			// aapt resource value: 0x7f0a0022
+			public const int evo_et_temp = 2131361826;
+			
+			// aapt resource value: 0x7f0a0023
+			public const int feedback_linearlayout = 2131361827;
+			
+			// aapt resource value: 0x7f0a0024
+			public const int find_device = 2131361828;
+			
+			// aapt resource value: 0x7f0a0025
+			public const int ForgetButton = 2131361829;
+			
+			// aapt resource value: 0x7f0a0026
+			public const int gridView = 2131361830;
+			
+			// aapt resource value: 0x7f0a0027
+			public const int gridViewEmpty = 2131361831;
+			
+			// aapt resource value: 0x7f0a0028
+			public const int help_linearlayout = 2131361832;
+			
+			// aapt resource value: 0x7f0a0029
+			public const int homeLinearLayout = 2131361833;
+			
+			// aapt resource value: 0x7f0a002a
+			public const int IgnorePatientDataCheckBox = 2131361834;
+			
+			// aapt resource value: 0x7f0a002b
+			public const int IgnorePatientDataLinearLayout = 2131361835;
+			
+			// aapt resource value: 0x7f0a002c
+			public const int imageView = 2131361836;
+			
+			// aapt resource value: 0x7f0a002d
+			public const int ImageView1 = 2131361837;
+			
+			// aapt resource value: 0x7f0a002e
+			public const int ip_address_textview = 2131361838;
+			
+			// aapt resource value: 0x7f0a002f
+			public const int IPAddressEditText = 2131361839;
+			
+			// aapt resource value: 0x7f0a0030
+			public const int item_annotation_text = 2131361840;
+			
+			// aapt resource value: 0x7f0a0031
+			public const int item_image = 2131361841;
+			
+			// aapt resource value: 0x7f0a0032
+			public const int item_loading_indicator = 2131361842;
+			
+			// aapt resource value: 0x7f0a0033
+			public const int itemsselectall = 2131361843;
+			
+			// aapt resource value: 0x7f0a0034
+			public const int itemsselectchooseall = 2131361844;
+			
+			// aapt resource value: 0x7f0a0035
+			public const int itemsselectdelete = 2131361845;
+			
+			// aapt resource value: 0x7f0a0036
+			public const int itemsselectdeselectall = 2131361846;
+			
+			// aapt resource value: 0x7f0a0037
+			public const int itemsselectdownload = 2131361847;
+			
+			// aapt resource value: 0x7f0a0038
+			public const int itemsselectdownloadphotos = 2131361848;
+			
+			// aapt resource value: 0x7f0a0039
+			public const int itemsselectemail = 2131361849;
+			
+			// aapt resource value: 0x7f0a003a
+			public const int itemsselectopenin = 2131361850;
+			
+			// aapt resource value: 0x7f0a003b
+			public const int itemsselectprint = 2131361851;
+			
+			// aapt resource value: 0x7f0a003c
+			public const int keypadLinearLayout = 2131361852;
+			
+			// aapt resource value: 0x7f0a003d
+			public const int leftLinearLayout = 2131361853;
+			
+			// aapt resource value: 0x7f0a003e
+			public const int ListItem = 2131361854;
+			
+			// aapt resource value: 0x7f0a003f
+			public const int local_cases_linearlayout = 2131361855;
+			
+			// aapt resource value: 0x7f0a0040
+			public const int mediaItemId = 2131361856;
+			
+			// aapt resource value: 0x7f0a0041
+			public const int menu_delete = 2131361857;
+			
+			// aapt resource value: 0x7f0a0042
+			public const int menu_refresh = 2131361858;
+			
+			// aapt resource value: 0x7f0a0043
+			public const int menu_search = 2131361859;
+			
+			// aapt resource value: 0x7f0a0044
+			public const int menu_select_all = 2131361860;
+			
+			// aapt resource value: 0x7f0a0045
+			public const int Pager = 2131361861;
+			
+			// aapt resource value: 0x7f0a0046
+			public const int pager = 2131361862;
+			
+			// aapt resource value: 0x7f0a0047
+			public const int PasswordEditText = 2131361863;
+			
+			// aapt resource value: 0x7f0a0048
+			public const int PhoneLinearLayout = 2131361864;
+			
+			// aapt resource value: 0x7f0a0049
+			public const int powerLinearLayout = 2131361865;
+			
+			// aapt resource value: 0x7f0a004a
+			public const int QuickstartGuideLinearLayout = 2131361866;
+			
+			// aapt resource value: 0x7f0a004b
+			public const int RateInGooglePlayLinearLayout = 2131361867;
+			
+			// aapt resource value: 0x7f0a004c
+			public const int recordLinearLayout = 2131361868;
+			
+			// aapt resource value: 0x7f0a004d
+			public const int refresh = 2131361869;
+			
+			// aapt resource value: 0x7f0a004e
+			public const int RememberPasswordSwitch = 2131361870;
+			
+			// aapt resource value: 0x7f0a004f
+			public const int review_textview = 2131361871;
+			
+			// aapt resource value: 0x7f0a0050
+			public const int rightLinearLayout = 2131361872;
+			
+			// aapt resource value: 0x7f0a0051
+			public const int save = 2131361873;
+			
+			// aapt resource value: 0x7f0a0052
+			public const int save_and_start = 2131361874;
+			
+			// aapt resource value: 0x7f0a0053
+			public const int second_row_one_textview = 2131361875;
+			
+			// aapt resource value: 0x7f0a0054
+			public const int second_row_three_textview = 2131361876;
+			
+			// aapt resource value: 0x7f0a0055
+			public const int second_row_two_textview = 2131361877;
+			
+			// aapt resource value: 0x7f0a0056
+			public const int secondRowLinearLayout = 2131361878;
+			
+			// aapt resource value: 0x7f0a0057
+			public const int select_all = 2131361879;
+			
+			// aapt resource value: 0x7f0a0058
+			public const int select_other_device_linearlayout = 2131361880;
+			
+			// aapt resource value: 0x7f0a0059
+			public const int settings_linearlayout = 2131361881;
+			
+			// aapt resource value: 0x7f0a005a
+			public const int ShareByEmailLinearLayout = 2131361882;
+			
+			// aapt resource value: 0x7f0a005b
+			public const int ShareOnFacebookLinearLayout = 2131361883;
+			
+			// aapt resource value: 0x7f0a005c
+			public const int ShareOnTwitterLinearLayout = 2131361884;
+			
+			// aapt resource value: 0x7f0a005d
+			public const int SlidingTabs = 2131361885;
+			
+			// aapt resource value: 0x7f0a005e
+			public const int tabLayout = 2131361886;
+			
+			// aapt resource value: 0x7f0a005f
+			public const int text = 2131361887;
+			
+			// aapt resource value: 0x7f0a0060
+			public const int TextView1 = 2131361888;
+			
+			// aapt resource value: 0x7f0a0061
+			public const int TextView2 = 2131361889;
+			
+			// aapt resource value: 0x7f0a0062
+			public const int third_row_one_textview = 2131361890;
+			
+			// aapt resource value: 0x7f0a0063
+			public const int title_textview = 2131361891;
+			
+			// aapt resource value: 0x7f0a0064
+			public const int toolbar = 2131361892;
+			
+			// aapt resource value: 0x7f0a0065
+			public const int toolbarLinearLayout = 2131361893;
+			
+			// aapt resource value: 0x7f0a0066
+			public const int upLinearLayout = 2131361894;
+			
+			// aapt resource value: 0x7f0a0067
+			public const int UserManualLinearLayout = 2131361895;
+			
+			// aapt resource value: 0x7f0a0068
+			public const int username_textview = 2131361896;
+			
+			// aapt resource value: 0x7f0a0069
+			public const int UsernameEditText = 2131361897;
+			
+			// aapt resource value: 0x7f0a006a
+			public const int version_textview = 2131361898;
+			
+			// aapt resource value: 0x7f0a006b
+			public const int VersionTextView = 2131361899;
+			
+			// aapt resource value: 0x7f0a006c
+			public const int ViewHolderKey = 2131361900;
+			
+			// aapt resource value: 0x7f0a006d
+			public const int viewPager = 2131361901;
+			
+			// aapt resource value: 0x7f0a006e
+			public const int worklist_textview = 2131361902;
+			
+			static Id() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Id() {
+			}
 		}
     }
 }
