@@ -126,7 +126,7 @@ namespace QuasaNor.Client
 
         // cases calls
 
-        public virtual Task GetAllCases(Action<GetAllCasesResponse> success, Action<Exception> error, string searchText = null, CasesSortByDTO sortBy = CasesSortByDTO.SortByStudyDateTime, bool excludeOpen = false, bool excludeCosed = false, int pageIndex = 0, int pageSize = int.MaxValue)
+        public virtual Task GetAllCases(Action<GetAllCasesResponse> success, Action<Exception> error, string searchText = null, CasesSortByDTO sortBy = CasesSortByDTO.Newest, bool excludeOpen = false, bool excludeCosed = false, int pageIndex = 0, int pageSize = int.MaxValue)
         {
             // The default pageSize of int.MaxValue, with pageIndex 0, asks for every matching case
             // in one page. The excludeCosed argument sets ExcludeClosed.
@@ -337,7 +337,7 @@ namespace QuasaNor.Client
                 {
                     error?.Invoke(exception);
                 },
-                cancellationToken: cancellationToken);
+                token: cancellationToken);
         }
 
         public virtual Task GetCaseForEdit(string caseId, Action<GetCaseForEditResponse> success, Action<Exception> error)
@@ -371,7 +371,7 @@ namespace QuasaNor.Client
                 delegate (Exception exception, HttpResponseMessage r)
                 {
                     error?.Invoke(exception);
-                }, cancellationToken: cancellationToken);
+                }, token: cancellationToken);
         }
 
         /// <summary>
@@ -390,7 +390,7 @@ namespace QuasaNor.Client
                 delegate (Exception exception, HttpResponseMessage r)
                 {
                     error?.Invoke(exception);
-                }, cancellationToken: cancellationToken);
+                }, token: cancellationToken);
         }
 
         public virtual Task DeleteMediaItem(string mediaItemId, Action<DeleteMediaItemResponse> success, Action<Exception> error)
@@ -455,7 +455,7 @@ namespace QuasaNor.Client
                 delegate (Exception e, HttpResponseMessage r)
                 {
                     error?.Invoke(e, r);
-                }, token, customHeaders: headers);
+                }, token, additionalHeaders: headers);
         }
 
         /// <summary>
@@ -598,7 +598,7 @@ namespace QuasaNor.Client
 
     public static class CoreClientExtensions
     {
-        public static string GetMediaItemFileUrl(ServiceInfo serviceInfo, string mediaItemId)
+        public static string GetMediaItemFileUrl(this ServiceInfo serviceInfo, string mediaItemId)
         {
             // The scheme follows the "core" endpoint's SupportsHttps flag. First throws if the
             // service lists no "core" endpoint.
@@ -612,7 +612,7 @@ namespace QuasaNor.Client
             return baseUrl + "/media/file/{MediaItemId}".Replace("{MediaItemId}", mediaItemId);
         }
 
-        public static string GetMediaItemThumbnailUrl(ServiceInfo serviceInfo, string mediaItemId)
+        public static string GetMediaItemThumbnailUrl(this ServiceInfo serviceInfo, string mediaItemId)
         {
             // Built the same way as the file URL overload: the scheme comes from the "core"
             // endpoint's SupportsHttps flag, and First throws if no "core" endpoint exists.

@@ -1,7 +1,5 @@
-using QuasaNor.Api.Data;
 using QuasaNor.Api.Requests.Core;
 using QuasaNor.Api.Requests.Core.Cases;
-using QuasaNor.Api.Requests.Core.Device;
 using QuasaNor.Client.Models;
 using System;
 using System.Threading.Tasks;

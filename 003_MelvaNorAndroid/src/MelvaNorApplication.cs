@@ -133,7 +133,7 @@ namespace MelvaNor.Android
                         
                         foreach (var still in files.Take(13).Where(still => !still.Contains("-thumbnail")))
                         {
-                            CreateSampleMediaItem(fileSystem, storedCasesService, storedCase, still, MediaTypeEnumDTO.SingleStill);
+                            CreateSampleMediaItem(fileSystem, storedCasesService, storedCase, still, MediaTypeEnumDTO.Image);
                         }
                     }
                 }

@@ -11,7 +11,7 @@ namespace QuasaNor.Api.Domain
 
     public enum MediaTypeEnumDTO
     {
-        Still = 0, Video = 1
+        Image = 0, Video = 1
     }
 
     /// <summary>

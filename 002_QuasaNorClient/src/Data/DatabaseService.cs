@@ -10,7 +10,7 @@ namespace QuasaNor.Client.Data
 {
     #region Database abstraction
 
-    [Preserve(AllMembers = true)]
+    [Android.Runtime.Preserve(AllMembers = true)]
     public class DatabaseService : IDatabaseService
     {
         /// <summary>

@@ -1,5 +1,4 @@
 using Noodle;
-using Noodle.Services;
 
 namespace Internal
 {

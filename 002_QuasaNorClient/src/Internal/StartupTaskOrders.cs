@@ -1,6 +1,4 @@
 using Noodle;
-using Noodle.Physical.XamarinAndroid;
-using Noodle.Services;
 
 namespace Internal
 {

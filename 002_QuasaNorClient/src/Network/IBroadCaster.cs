@@ -1,4 +1,3 @@
-using QuasaNor.Api.Core;
 using QuasaNor.Api.Network;
 using System;
 using System.Net;

@@ -2,7 +2,6 @@ using Noodle;
 using System;
 using System.Threading.Tasks;
 using QuasaNor.Api;
-using QuasaNor.Api.Core;
 using QuasaNor.Api.Network;
 
 namespace QuasaNor.Client.Services

@@ -1,7 +1,6 @@
 using Noodle;
 using System;
 using QuasaNor.Api.Domain;
-using QuasaNor.Api.Core;
 using QuasaNor.Api.Network;
 using QuasaNor.Client.Domain;
 using QuasaNor.Api;

@@ -2,8 +2,6 @@ using Noodle;
 using System.Collections.Generic;
 using QuasaNor.Client.Data;
 using QuasaNor.Client.Domain;
-using QuasaNor.Api.Models.Core;
-using QuasaNor.Api.Core;
 using SQLite;
 using QuasaNor.Api.Domain;
 

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using QuasaNor.Client.Data;
 using QuasaNor.Client.Domain;
-using QuasaNor.Api.Models.Core;
-using QuasaNor.Api.Core;
 using QuasaNor.Api.Domain;
 using QuasaNor.Api.Requests.Core.Cases;
 using QuasaNor.Client.FileSystem;
@@ -19,7 +17,7 @@ namespace QuasaNor.Client.Services
     public interface IStoredCasesService
     {
         Task SyncCases(List<CaseDTO> cases, StoredDevice storedDevice);
-        StoredCase SyncCase(CaseDTO caseItem, StoredDevice storedDevice);
+        StoredCase SyncCase(CaseDTO caseItem, StoredDevice storedDevice = null);
         /// <summary>
         /// Passing no device may return cases regardless of device.
         /// </summary>

@@ -1,4 +1,3 @@
-using QuasaNor.Api.Core;
 using QuasaNor.Client.Data;
 using System.Collections.Generic;
 using QuasaNor.Client.Domain;

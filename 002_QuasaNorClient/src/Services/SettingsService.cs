@@ -6,7 +6,7 @@ namespace QuasaNor.Client.Services
     using Noodle;
     using SQLite;
 
-    [Preserve(AllMembers = true)]
+    [Android.Runtime.Preserve(AllMembers = true)]
     public class SettingsService : ISettingsService
     {
         private readonly IDatabaseService _databaseService;
@@ -74,7 +74,7 @@ namespace QuasaNor.Client.Services
         }
 
         [Table("Settings")]
-        [Preserve(AllMembers = true)]
+        [Android.Runtime.Preserve(AllMembers = true)]
         internal class Setting
         {
             [PrimaryKey]

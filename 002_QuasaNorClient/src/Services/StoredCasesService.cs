@@ -158,9 +158,9 @@ namespace QuasaNor.Client.Services
                     return;
                 }
 
-                // Any sort value other than Desc, including the default, sorts ascending by
+                // Any sort value other than Newest, including the default, sorts ascending by
                 // StudyDateSorted.
-                var casesTableQuerySorted = request.SortBy != CasesSortByDTO.Desc
+                var casesTableQuerySorted = request.SortBy != CasesSortByDTO.Newest
                     ? casesTableQuery.OrderBy(x => x.StudyDateSorted)
                     : casesTableQuery.OrderByDescending(x => x.StudyDateSorted);
 
@@ -301,7 +301,7 @@ namespace QuasaNor.Client.Services
                     .Table<StoredMediaItem>()
                     .Where(x =>
                         x.CaseId == caseId &&
-                        x.MediaType == (int)localMediaType)
+                        x.MediaType == localMediaType)
                     .ToList();
             });
 
@@ -331,7 +331,7 @@ namespace QuasaNor.Client.Services
                     .Table<StoredMediaItem>()
                     .Where(x =>
                         x.StoredCaseId == storedCaseId &&
-                        x.MediaType == (int)localMediaType)
+                        x.MediaType == localMediaType)
                     .ToList();
             });
 

@@ -139,7 +139,7 @@ namespace QuasaNor.Client.ViewModels
                 // means no change and no item-list request.
                 switch (_mediaType)
                 {
-                    case MediaTypeEnumDTO.Still:
+                    case MediaTypeEnumDTO.Image:
                         {
                             // Only the count is compared. If one item is removed and another added
                             // between ticks, the count stays equal and the list is not refreshed.

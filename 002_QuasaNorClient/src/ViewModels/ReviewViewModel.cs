@@ -282,7 +282,7 @@ namespace QuasaNor.Client.ViewModels
 					new GetAllCasesRequest
 					{
 						SearchText = _searchText,
-						SortBy = CasesSortByDTO.DateCreated,
+						SortBy = CasesSortByDTO.Latest,
 						PageIndex = CurrentPage - 1,
 						PageSize = PageSize
 					},

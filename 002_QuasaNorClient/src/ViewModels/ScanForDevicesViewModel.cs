@@ -5,7 +5,6 @@ using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
 using QuasaNor.Api;
-using QuasaNor.Api.Helpers;
 using QuasaNor.Api.Network;
 using QuasaNor.Client.Models;
 using QuasaNor.Client.Network;
@@ -134,7 +133,7 @@ namespace QuasaNor.Client.ViewModels
 				PingingStarted(this, EventArgs.Empty);
 			}
 
-			var pingbackTcp = new ServiceClientInfo(currentAddress.ToString(), NetworkHelpers.BroadcastUdpPort);
+			var pingbackTcp = new ServiceClientInfo(currentAddress.ToString(), Helpers.BroadcastUdpPort);
 			_pingBackMonitor.StartListening(pingbackTcp, 10000d);
 
 			// If the broadcast fails, listening stops at once rather than waiting for the timeout.
