@@ -34,7 +34,7 @@ namespace Android.Net
     /// <summary>
     /// An immutable URI reference: file://, content://, http(s)://, mailto:, tel: and the like.
     /// </summary>
-    public class Uri : Java.Lang.Object
+    public class Uri : Java.Lang.Object, Android.OS.IParcelable
     {
         private readonly string _text;
 

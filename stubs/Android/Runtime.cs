@@ -24,6 +24,29 @@ namespace Android.Runtime
         public bool IsApplication { get; set; }
     }
 
+    public enum JniHandleOwnership
+    {
+        DoNotTransfer = 0,
+        TransferLocalRef = 1,
+        TransferGlobalRef = 2
+    }
+
+    public interface IJavaObject : IDisposable
+    {
+        IntPtr Handle { get; }
+    }
+
+    public static class Extensions
+    {
+        /// <summary>
+        /// Java objects are plain .NET objects here, so the cast is a .NET cast.
+        /// </summary>
+        public static TResult JavaCast<TResult>(this IJavaObject instance) where TResult : class, IJavaObject
+        {
+            return (TResult)instance;
+        }
+    }
+
     public static class ResourceIdManager
     {
         private static bool _updated;

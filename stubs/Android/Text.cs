@@ -1,5 +1,6 @@
-// Stand-in for Android.Text, which no registry serves here.
+// Stand-in for Android.Text (Formatter, InputTypes, TextChangedEventArgs), which no registry serves here.
 using System;
+using System.Collections.Generic;
 using System.Net;
 
 namespace Android.Text.Format
@@ -13,5 +14,37 @@ namespace Android.Text.Format
         {
             return new IPAddress(BitConverter.GetBytes(ipv4Address)).ToString();
         }
+    }
+}
+
+namespace Android.Text
+{
+    [Flags]
+    public enum InputTypes
+    {
+        Null = 0,
+        ClassText = 1,
+        ClassNumber = 2,
+        TextFlagCapSentences = 0x4000,
+        TextVariationPassword = 0x80
+    }
+
+    public class TextChangedEventArgs : EventArgs
+    {
+        public TextChangedEventArgs(string text, int start, int beforeCount, int afterCount)
+        {
+            Text = text;
+            Start = start;
+            BeforeCount = beforeCount;
+            AfterCount = afterCount;
+        }
+
+        public IEnumerable<char> Text { get; private set; }
+
+        public int Start { get; private set; }
+
+        public int BeforeCount { get; private set; }
+
+        public int AfterCount { get; private set; }
     }
 }

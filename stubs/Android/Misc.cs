@@ -1,0 +1,157 @@
+// Stand-in for the framework's own resources (Android.Resource, Android.Manifest) and for
+// Android.Util, Android.Database and Android.Webkit, which no registry serves here.
+using System.Collections.Generic;
+
+namespace Android
+{
+    /// <summary>
+    /// The framework's R (android.R): the few ids, layouts and strings the app names.
+    /// </summary>
+    public sealed class Resource
+    {
+        public sealed class Id
+        {
+            public const int Content = 16908290;
+            public const int Home = 16908332;
+            public const int Text1 = 16908308;
+        }
+
+        public sealed class Layout
+        {
+            public const int SimpleListItem1 = 17367043;
+            public const int SimpleSpinnerItem = 17367048;
+            public const int SimpleSpinnerDropDownItem = 17367049;
+        }
+
+        public sealed class String
+        {
+            public const int Cancel = 17039360;
+            public const int No = 17039369;
+            public const int Ok = 17039370;
+            public const int Yes = 17039379;
+
+            /// <summary>
+            /// Their English values, as the framework has them.
+            /// </summary>
+            internal static readonly Dictionary<int, string> Values = new Dictionary<int, string>
+            {
+                { Cancel, "Cancel" }, { No, "Cancel" }, { Ok, "OK" }, { Yes, "OK" }
+            };
+        }
+    }
+
+    public static class Manifest
+    {
+        public static class Permission
+        {
+            public const string ReadExternalStorage = "android.permission.READ_EXTERNAL_STORAGE";
+            public const string WriteExternalStorage = "android.permission.WRITE_EXTERNAL_STORAGE";
+            public const string Internet = "android.permission.INTERNET";
+        }
+    }
+}
+
+namespace Android.Util
+{
+    public interface IAttributeSet : Android.Runtime.IJavaObject
+    {
+        int AttributeCount { get; }
+
+        string GetAttributeName(int index);
+
+        string GetAttributeValue(string namespaceUri, string name);
+    }
+
+    public class DisplayMetrics : Java.Lang.Object
+    {
+        public int WidthPixels { get; set; }
+
+        public int HeightPixels { get; set; }
+
+        public float Density { get; set; }
+
+        public float ScaledDensity { get; set; }
+    }
+
+    public enum ComplexUnitType
+    {
+        Px = 0,
+        Dip = 1,
+        Sp = 2,
+        Pt = 3,
+        In = 4,
+        Mm = 5
+    }
+
+    public static class TypedValue
+    {
+        public static float ApplyDimension(ComplexUnitType unit, float value, DisplayMetrics metrics)
+        {
+            switch (unit)
+            {
+                case ComplexUnitType.Dip:
+                    return value * metrics.Density;
+                case ComplexUnitType.Sp:
+                    return value * metrics.ScaledDensity;
+                default:
+                    return value;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Maps int positions to booleans, as android.util.SparseBooleanArray does (keys kept sorted).
+    /// </summary>
+    public class SparseBooleanArray : Java.Lang.Object
+    {
+        private readonly SortedDictionary<int, bool> _values = new SortedDictionary<int, bool>();
+
+        public bool Get(int key)
+        {
+            return Get(key, false);
+        }
+
+        public bool Get(int key, bool valueIfKeyNotFound)
+        {
+            bool value;
+            return _values.TryGetValue(key, out value) ? value : valueIfKeyNotFound;
+        }
+
+        public void Put(int key, bool value)
+        {
+            _values[key] = value;
+        }
+
+        public void Delete(int key)
+        {
+            _values.Remove(key);
+        }
+
+        public void Clear()
+        {
+            _values.Clear();
+        }
+
+        public int Size()
+        {
+            return _values.Count;
+        }
+
+        public int KeyAt(int index)
+        {
+            return new List<int>(_values.Keys)[index];
+        }
+
+        public bool ValueAt(int index)
+        {
+            return new List<bool>(_values.Values)[index];
+        }
+    }
+}
+
+namespace Android.Database
+{
+    public interface ICursor : Android.Runtime.IJavaObject
+    {
+    }
+}
