@@ -8,7 +8,6 @@ using Android.Views;
 using Android.Widget;
 using QuasaNor.Client.Services;
 using Noodle;
-using Noodle.Domain;
 using MelvaNor.Android.Activities;
 
 namespace MelvaNor.Android

@@ -3,7 +3,6 @@ using System.IO;
 using Android.Content;
 using Android.Database;
 using Android.OS;
-using Android.Webkit;
 using Java.IO;
 using Uri = Android.Net.Uri;
 

@@ -807,11 +807,14 @@ namespace Android.Content.PM
         }
 
         /// <summary>
-        /// A permission is granted when the manifest asks for it (as at install time).
+        /// A permission is granted when the manifest asks for it (as at install time); writing
+        /// external storage brings reading it, as on Android.
         /// </summary>
         public Permission CheckPermission(string permission, string packageName)
         {
-            return AppFiles.Manifest?.Elements("uses-permission").Any(e => e.Attribute(AppFiles.AndroidNs + "name")?.Value == permission) == true ? Permission.Granted : Permission.Denied;
+            var asked = AppFiles.Manifest?.Elements("uses-permission").Select(e => e.Attribute(AppFiles.AndroidNs + "name")?.Value).ToList() ?? new List<string>();
+            var granted = asked.Contains(permission) || (permission == Android.Manifest.Permission.ReadExternalStorage && asked.Contains(Android.Manifest.Permission.WriteExternalStorage));
+            return granted ? Permission.Granted : Permission.Denied;
         }
     }
 }

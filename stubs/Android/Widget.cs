@@ -1,4 +1,4 @@
-// Stand-in for Android.Widget and Android.Webkit, which no registry serves here: text, buttons and
+// Stand-in for Android.Widget, which no registry serves here: text, buttons and
 // images keep their state in memory; list views build their rows from their adapter on the main
 // looper (as Android's layout pass does) and run multi-choice selection with its action mode.
 using System;
@@ -1092,27 +1092,6 @@ namespace Android.Database
 
         public virtual void OnInvalidated()
         {
-        }
-    }
-}
-
-namespace Android.Webkit
-{
-    public class WebView : Android.Widget.FrameLayout
-    {
-        public WebView(Context context) : base(context)
-        {
-        }
-
-        public WebView(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public string Url { get; private set; }
-
-        public void LoadUrl(string url)
-        {
-            Url = url;
         }
     }
 }

@@ -7,7 +7,6 @@ using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
 using QuasaNor.Client.ViewModels;
-using QuasaNor.Client.Views;
 using Noodle;
 using System;
 

@@ -142,7 +142,7 @@ namespace MelvaNor.Android.Fragments
 
 	            switch (field.DataType)
 	            {
-	                case PatientFieldDateTypeEnumDTO.Alphanumeric:
+	                case PatientFieldDateTypeEnumDTO.String:
 	                    var textView = new TextView(this.Activity)
 	                    {
 	                        Gravity = GravityFlags.Right,
@@ -172,9 +172,9 @@ namespace MelvaNor.Android.Fragments
 
 	                    linearLayout.AddView(checkBox);
 	                    break;
-	                // TimeOnly is shown the same way as DateOnly, using the short date string.
-	                case PatientFieldDateTypeEnumDTO.TimeOnly:
-	                case PatientFieldDateTypeEnumDTO.DateOnly:
+	                // DateTime is shown the same way as Date, using the short date string.
+	                case PatientFieldDateTypeEnumDTO.DateTime:
+	                case PatientFieldDateTypeEnumDTO.Date:
 	                    // Passes false, so no default is used here. A null StudyDate is still set
 	                    // to now inside GetDateTime.
 	                    var dateTimeValue = GetDateTime(field, false);
@@ -193,7 +193,7 @@ namespace MelvaNor.Android.Fragments
 
 	                    linearLayout.AddView(dateTextView);
 	                    break;
-	                case PatientFieldDateTypeEnumDTO.List:
+	                case PatientFieldDateTypeEnumDTO.Option:
 	                    var valueStr = GetString(field, true);
 	                    var textView3 = new TextView(this.Activity)
 	                    {
@@ -229,7 +229,7 @@ namespace MelvaNor.Android.Fragments
 
 	        switch (field.DataType)
 	        {
-	            case PatientFieldDateTypeEnumDTO.Alphanumeric:
+	            case PatientFieldDateTypeEnumDTO.String:
 	                var editText = new EditText(this.Activity)
 	                {
 	                    Text = GetString(field, true),
@@ -302,8 +302,8 @@ namespace MelvaNor.Android.Fragments
 	                view.AddView(checkBox);
 
 	                break;
-	            case PatientFieldDateTypeEnumDTO.TimeOnly:
-	            case PatientFieldDateTypeEnumDTO.DateOnly:
+	            case PatientFieldDateTypeEnumDTO.DateTime:
+	            case PatientFieldDateTypeEnumDTO.Date:
 	                var dateTimeValue = GetDateTime(field, true);
 
 	                var textView = (TextView)_layoutInflater.Inflate(Resource.Layout.BasePatientFieldsButtonLayout, view, false);
@@ -339,7 +339,7 @@ namespace MelvaNor.Android.Fragments
 	                view.AddView(textView);
 
 	                break;
-	            case PatientFieldDateTypeEnumDTO.List:
+	            case PatientFieldDateTypeEnumDTO.Option:
 	                // Index 0 is the "please select" entry. For example, if the value is the
 	                // second option key, its key index is 1 and the spinner position is 2.
 	                var indexSelected = 0;

@@ -5,7 +5,6 @@ using Android.Content.PM;
 using QuasaNor.Api.Domain;
 using System.Timers;
 using System;
-using MelvaNor.Android.Activities.Sessions;
 
 namespace MelvaNor.Android.Activities.Cases
 {  

@@ -8,7 +8,6 @@ using Android.Content.PM;
 using Android.Graphics;
 using Android.Net;
 using Android.OS;
-using Android.Provider;
 using Android.Support.V4.Content;
 using Android.Views;
 using Android.Widget;

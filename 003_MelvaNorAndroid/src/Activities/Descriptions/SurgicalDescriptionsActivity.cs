@@ -6,7 +6,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using QuasaNor.Client;
-using QuasaNor.Client.Extensions;
 using QuasaNor.Client.Services;
 using QuasaNor.Client.ViewModels;
 

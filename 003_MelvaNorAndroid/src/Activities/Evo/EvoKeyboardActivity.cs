@@ -4,7 +4,6 @@ using Android.Content;
 using Android.Content.PM;
 using Android.Graphics;
 using Android.OS;
-using Android.Provider;
 using Android.Support.V7.App;
 using Android.Text;
 using Android.Util;
@@ -13,7 +12,6 @@ using Android.Views.InputMethods;
 using Android.Widget;
 using QuasaNor.Api.Requests.Evo;
 using QuasaNor.Client;
-using QuasaNor.Client.Extensions;
 using QuasaNor.Client.Models;
 using QuasaNor.Client.Services;
 using QuasaNor.Client.ViewModels;
@@ -293,13 +291,13 @@ namespace MelvaNor.Android.Activities.Evo
         public void OnCaptureButtonClicked(object sender, EventArgs e)
         {
             if(CheckConnection())
-                _viewModel.KeyClicked(KeyType.Capture); 
+                _viewModel.KeyClicked(KeyType.StillCapture); 
         }
 
         public void OnUpButtonClicked(object sender, EventArgs e)
         {
             if (CheckConnection())
-                _viewModel.KeyClicked(KeyType.UpArrow);
+                _viewModel.KeyClicked(KeyType.Up);
         }
 
         public void OnRecordButtonClicked(object sender, EventArgs e)
@@ -311,19 +309,19 @@ namespace MelvaNor.Android.Activities.Evo
         public void OnLeftButtonClicked(object sender, EventArgs e)
         {
             if (CheckConnection())
-                _viewModel.KeyClicked(KeyType.LeftArrow);
+                _viewModel.KeyClicked(KeyType.Left);
         }
 
         public void OnRightButtonClicked(object sender, EventArgs e)
         {
             if (CheckConnection())
-                _viewModel.KeyClicked(KeyType.RightArrow);
+                _viewModel.KeyClicked(KeyType.Right);
         }
 
         public void OnDownButtonClicked(object sender, EventArgs e)
         {
             if (CheckConnection())
-                _viewModel.KeyClicked(KeyType.DownArrow);
+                _viewModel.KeyClicked(KeyType.Down);
         }
 
         /// <summary>
@@ -372,7 +370,7 @@ namespace MelvaNor.Android.Activities.Evo
                     this, GetString(Resource.String.PowerOff),
                     GetString(Resource.String.Cancel), () =>
                     {
-                        _viewModel.KeyClicked(KeyType.PowerOff);
+                        _viewModel.PowerDownDevice();
                     }, () => { });
             }
         }

@@ -275,9 +275,8 @@ namespace MelvaNor.Android.Activities.Worklist
 
             private void OnFieldsChanged(object sender, EventArgs e)
             {
-                // The mapping is inverted on purpose in the code as it stands: an IsEditing view
-                // model gives Viewing mode. Change this only together with the view model.
-                Mode = _viewModel.IsEditing ? PatientFieldMode.Viewing : PatientFieldMode.Editing;
+                // An IsEditing view model (an existing case) gives Update mode, a new case Insert.
+                Mode = _viewModel.IsEditing ? PatientFieldMode.Update : PatientFieldMode.Insert;
 
                 LoadFields(_viewModel.EditableFields);
             }
