@@ -65,11 +65,12 @@ namespace Android.Content
         }
 
         /// <summary>
-        /// The app's private files folder; Environment.SpecialFolder.Personal names the same folder.
+        /// The app's private files folder, made when missing; Environment.SpecialFolder.Personal names
+        /// the same folder.
         /// </summary>
         public virtual Java.IO.File FilesDir
         {
-            get { return new Java.IO.File(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal)); }
+            get { return new Java.IO.File(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal, System.Environment.SpecialFolderOption.Create)); }
         }
 
         public virtual Java.IO.File CacheDir
@@ -494,6 +495,7 @@ namespace Android.Content
     internal static class AppFiles
     {
         private static Type _resourceClass;
+        private static Assembly _appAssembly;
         private static Dictionary<string, string> _strings;
         private static Dictionary<string, string> _colors;
         private static XElement _manifest;
@@ -517,8 +519,58 @@ namespace Android.Content
         public static XNamespace AndroidNs = "http://schemas.android.com/apk/res/android";
 
         /// <summary>
-        /// The class named by the [assembly: ResourceDesigner(..., IsApplication = true)] of the running
-        /// Application subclass's assembly, else of any loaded assembly.
+        /// The app's assembly: the running Application subclass's, else the one (loaded, or in the
+        /// output folder) marked [assembly: ResourceDesigner(..., IsApplication = true)] that holds
+        /// the [Application] class.
+        /// </summary>
+        public static Assembly AppAssembly
+        {
+            get
+            {
+                if (_appAssembly != null)
+                    return _appAssembly;
+                var app = Android.App.Application.Context;
+                if (app != null && app.GetType() != typeof(Android.App.Application))
+                    return _appAssembly = app.GetType().Assembly;
+                var found = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(IsApp);
+                if (found == null)
+                {
+                    foreach (var file in Directory.GetFiles(BaseDirectory, "*.dll"))
+                    {
+                        try
+                        {
+                            var assembly = Assembly.Load(AssemblyName.GetAssemblyName(file));
+                            if (IsApp(assembly))
+                            {
+                                found = assembly;
+                                break;
+                            }
+                        }
+                        catch (BadImageFormatException)
+                        {
+                        }
+                    }
+                }
+                return _appAssembly = found;
+            }
+        }
+
+        private static bool IsApp(Assembly assembly)
+        {
+            if (!assembly.GetCustomAttributesData().Any(a => a.AttributeType == typeof(Android.Runtime.ResourceDesignerAttribute)))
+                return false;
+            try
+            {
+                return assembly.GetTypes().Any(t => t.IsDefined(typeof(Android.App.ApplicationAttribute), false));
+            }
+            catch (ReflectionTypeLoadException)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// The class the app assembly's [assembly: ResourceDesigner] names.
         /// </summary>
         public static Type ResourceClass
         {
@@ -526,18 +578,8 @@ namespace Android.Content
             {
                 if (_resourceClass != null)
                     return _resourceClass;
-                var app = Android.App.Application.Context;
-                var assemblies = new List<Assembly>();
-                if (app != null && app.GetType() != typeof(Android.App.Application))
-                    assemblies.Add(app.GetType().Assembly);
-                assemblies.AddRange(AppDomain.CurrentDomain.GetAssemblies());
-                foreach (var assembly in assemblies)
-                {
-                    var designer = assembly.GetCustomAttributes<Android.Runtime.ResourceDesignerAttribute>().FirstOrDefault(a => a.IsApplication);
-                    if (designer != null)
-                        return _resourceClass = assembly.GetType(designer.FullName);
-                }
-                return null;
+                var designer = AppAssembly?.GetCustomAttributes<Android.Runtime.ResourceDesignerAttribute>().FirstOrDefault();
+                return designer == null ? null : _resourceClass = AppAssembly.GetType(designer.FullName);
             }
         }
 

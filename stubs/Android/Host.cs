@@ -64,6 +64,7 @@ namespace Android.Host
 
         /// <summary>
         /// Starts the app as Android does: the calling thread becomes the main thread; the app's
+        /// folders (Personal, ApplicationData, temp) are made when missing;
         /// content providers are made, then its [Application] class (OnCreate), then its
         /// MainLauncher activity is started; the looper then runs until idle. The caller has pointed
         /// HOME, XDG_CONFIG_HOME and TMPDIR at the app's data folder. appAssembly defaults to the
@@ -72,7 +73,10 @@ namespace Android.Host
         public static void Start(Assembly appAssembly = null)
         {
             Looper.PrepareMainLooper();
-            appAssembly = appAssembly ?? FindAppAssembly();
+            foreach (var folder in new[] { System.Environment.SpecialFolder.Personal, System.Environment.SpecialFolder.ApplicationData })
+                System.Environment.GetFolderPath(folder, System.Environment.SpecialFolderOption.Create);
+            Directory.CreateDirectory(Path.GetTempPath());
+            appAssembly = appAssembly ?? AppFiles.AppAssembly ?? throw new InvalidOperationException("No app assembly: none holds an [Application] class");
             var types = appAssembly.GetTypes();
             var applicationType = types.FirstOrDefault(t => t.GetCustomAttribute<ApplicationAttribute>() != null) ?? typeof(Application);
             var withHandle = applicationType.GetConstructor(new[] { typeof(IntPtr), typeof(Android.Runtime.JniHandleOwnership) });
@@ -90,27 +94,6 @@ namespace Android.Host
             if (launcher != null)
                 Application.StartActivity(new Intent(Application, launcher).SetFlags(ActivityFlags.NewTask));
             Pump();
-        }
-
-        private static Assembly FindAppAssembly()
-        {
-            Func<Assembly, bool> isApp = a => a.GetCustomAttributes<Android.Runtime.ResourceDesignerAttribute>().Any(d => d.IsApplication);
-            var loaded = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(isApp);
-            if (loaded != null)
-                return loaded;
-            foreach (var file in Directory.GetFiles(AppContext.BaseDirectory, "*.dll"))
-            {
-                try
-                {
-                    var assembly = Assembly.Load(AssemblyName.GetAssemblyName(file));
-                    if (isApp(assembly))
-                        return assembly;
-                }
-                catch (BadImageFormatException)
-                {
-                }
-            }
-            throw new InvalidOperationException("No app assembly: none is marked [assembly: ResourceDesigner(..., IsApplication = true)]");
         }
 
         /// <summary>

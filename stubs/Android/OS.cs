@@ -336,7 +336,7 @@ namespace Android.OS
 
         public static Java.IO.File ExternalStorageDirectory
         {
-            get { return new Java.IO.File(Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), "sdcard")); }
+            get { return new Java.IO.File(Path.Combine(System.Environment.GetEnvironmentVariable("HOME"), "sdcard")); }
         }
 
         public static Java.IO.File GetExternalStoragePublicDirectory(string type)
