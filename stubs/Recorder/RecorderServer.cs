@@ -123,9 +123,10 @@ namespace Recorder
             Post<GetAnnotationsRequest>(CoreServiceUrls.GetAnnotations, core, (r, c) => State.GetAnnotations(r));
             Post<GetMediaItemsForCaseRequest>(CoreServiceUrls.GetMediaItemsForCase, core, (r, c) => State.GetMediaItemsForCase(r));
             Post<DeleteMediaItemRequest>(CoreServiceUrls.DeleteMediaItem, core, (r, c) => State.DeleteMediaItems(r.MediaItemIds));
-            // Newer clients send the credentials as headers here rather than a token of this recorder.
-            Post<RecentMediaItemsRequest>(CoreServiceUrls.RecentMediaItems, core, (r, c) => State.GetRecentMediaItems(r), c => !c.Request.Headers.ContainsKey("Username")
-                ? CheckToken(c)
+            // From core 2.0.0 on, clients send the credentials as headers here (or the token); older
+            // recorders asked for neither.
+            Post<RecentMediaItemsRequest>(CoreServiceUrls.RecentMediaItems, core, (r, c) => State.GetRecentMediaItems(r), c => Version.Parse(core) < new Version(2, 0, 0) ? null
+                : !c.Request.Headers.ContainsKey("Username") ? CheckToken(c)
                 : State.AreCredentials(c.Request.Headers["Username"], c.Request.Headers["Password"]) ? null : UnauthorizedResponse.Create(3, "The username or password is incorrect."));
             Post<GetRecordingStatusRequest>(CoreServiceUrls.GetRecordingStatus, core, (r, c) => new GetRecordingStatusResponse { ChannelNumber = r.ChannelNumber, IsRecording = State.IsRecording(r.ChannelNumber) });
             Post<StartRecordingRequest>(CoreServiceUrls.StartRecording, core, (r, c) => { State.StartRecording(r.ChannelNumber); return new StartRecordingResponse { ChannelNumber = r.ChannelNumber }; });
@@ -263,11 +264,8 @@ namespace Recorder
         private void StartDiscovery()
         {
             var ipAddress = System.Net.IPAddress.Parse(_settings.IPAddress);
-            _udpListener = new UdpClient(AddressFamily.InterNetwork);
-            _udpListener.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
-            _udpListener.Client.Bind(new IPEndPoint(System.Net.IPAddress.Parse(BroadcastAddress), Helpers.BroadcastUdpPort));
+            _udpListener = new UdpClient(new IPEndPoint(System.Net.IPAddress.Parse(BroadcastAddress), Helpers.BroadcastUdpPort));
             _tcpListener = new TcpListener(ipAddress, Helpers.DirectBroadcastTcpPort);
-            _tcpListener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
             _tcpListener.Start();
 
             Task.Run(async () =>

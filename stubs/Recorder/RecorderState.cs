@@ -50,6 +50,10 @@ namespace Recorder
                 Field("Archive", "Archive", PatientFieldDateTypeEnumDTO.Boolean)
             };
             fields[5].Options = new Dictionary<string, string> { { "F", "Female" }, { "M", "Male" }, { "O", "Other" } };
+            for (var i = 0; i < fields.Length; i++)
+            {
+                fields[i].DisplayOrder = i;
+            }
             PatientFields = fields;
             Physicians = new[]
             {
