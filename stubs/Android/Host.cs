@@ -23,6 +23,7 @@ namespace Android.Host
         private static readonly Dictionary<string, ContentProvider> Providers = new Dictionary<string, ContentProvider>(StringComparer.OrdinalIgnoreCase);
         private static int _toastsSeen;
         private static int _intentsSeen;
+        private static readonly Dictionary<View, string> _addresses = new Dictionary<View, string>();
 
         public static Application Application { get; private set; }
 
@@ -130,7 +131,8 @@ namespace Android.Host
 
         /// <summary>
         /// A view of the current activity by its id name ("name", or "name#2" for the third such view
-        /// on screen), else by the text it shows. Views on screen (and the shown page of a pager) come
+        /// on screen), else a view without id by its kind ("EditText#0", as Describe names it), else
+        /// by the text it shows. Views on screen (and the shown page of a pager) come
         /// first.
         /// </summary>
         public static View FindView(string name)
@@ -147,7 +149,8 @@ namespace Android.Host
             var all = root.SelfAndDescendants().ToList();
             return onScreen.Where(v => IdName(v) == idName).Skip(index).FirstOrDefault()
                 ?? all.Where(v => IdName(v) == idName).Skip(index).FirstOrDefault()
-                ?? onScreen.OfType<TextView>().Where(v => v.Text == name).FirstOrDefault();
+                ?? onScreen.Where(v => IdName(v) == null && v.GetType().Name == idName).Skip(index).FirstOrDefault()
+                ?? onScreen.OfType<TextView>().Where(v => string.Equals(v.Text, name, StringComparison.OrdinalIgnoreCase)).FirstOrDefault();
         }
 
         private static View Require(string name)
@@ -434,6 +437,16 @@ namespace Android.Host
         {
             var text = new StringBuilder();
             var activity = CurrentActivity;
+            _addresses.Clear();
+            if (activity != null)
+            {
+                foreach (var kind in OnScreen(activity.ContentRoot).Where(v => IdName(v) == null).GroupBy(v => v.GetType().Name))
+                {
+                    var n = 0;
+                    foreach (var view in kind)
+                        _addresses[view] = kind.Key + "#" + n++;
+                }
+            }
             if (activity == null)
                 text.AppendLine("(no activity: the app is closed)");
             else
@@ -517,7 +530,7 @@ namespace Android.Host
             var state = State(view);
             var own = idName != null || state.Length > 0 || view is AdapterView || view is ViewPager || view is TabLayout;
             if (own)
-                text.AppendLine(indent + (idName ?? "-") + ": " + view.GetType().Name + state);
+                text.AppendLine(indent + (idName ?? (_addresses.TryGetValue(view, out var address) ? address : "-")) + ": " + view.GetType().Name + state);
             var childDepth = own ? depth + 1 : depth;
             switch (view)
             {
@@ -556,9 +569,9 @@ namespace Android.Host
             var text = new StringBuilder();
             if (view is TextView textView)
             {
-                if (textView.Text.Length > 0)
+                if (textView.Text.Length > 0 || textView is EditText || textView.HasClickHandler)
                     text.Append(" \"" + textView.Text + "\"");
-                else if (textView is EditText && textView.Hint != null)
+                if (textView.Text.Length == 0 && textView is EditText && textView.Hint != null)
                     text.Append(" (hint \"" + textView.Hint + "\")");
             }
             if (view is CompoundButton box)
