@@ -101,42 +101,42 @@ namespace Recorder
             _app = builder.Build();
 
             var core = _settings.CoreVersion;
-            Post<GetVersionRequest>(CoreServiceUrls.Version, core, (r, c) => new GetVersionResponse { ServiceInfo = ServiceInfo });
-            Post<AuthenticateRequest>(CoreServiceUrls.Authenticate, core, (r, c) => State.Authenticate(r));
-            Post<GetAvailableDrivesRequest>(CoreServiceUrls.GetAvailableDrives, core, (r, c) => State.GetAvailableDrives());
-            Post<GetModuleStatusRequest>(CoreServiceUrls.ModuleStatus, core, (r, c) => State.GetModuleStatus(r));
-            Post<GetLiveStreamingStatusRequest>(CoreServiceUrls.GetLiveStreamingStatus, core, (r, c) => State.GetLiveStreamingStatus());
-            Post<GetAllCasesRequest>(CoreServiceUrls.GetAllCases, core, (r, c) => State.GetAllCases(r));
-            Post<GetReviewCasesRequest>(CoreServiceUrls.GetReviewCases, core, (r, c) => State.GetReviewCases(r));
-            Post<GetWorklistCasesRequest>(CoreServiceUrls.GetWorklistCases, core, (r, c) => State.GetWorklistCases(r));
-            Post<GetCurrentCaseRequest>(CoreServiceUrls.GetCurrentCase, core, (r, c) => new GetCurrentCaseResponse { CurrentCase = State.CurrentCase });
-            Post<InsertCaseRequest>(CoreServiceUrls.InsertCase, core, (r, c) => State.InsertCase(r.PerformingPhysician, r.Values));
-            Post<UpdateCaseRequest>(CoreServiceUrls.UpdateCase, core, (r, c) => State.UpdateCase(r.CaseId, r.PerformingPhysician, r.Values));
-            Post<UpdateAndStartCaseRequest>(CoreServiceUrls.UpdateAndStartCase, core, (r, c) => State.UpdateAndStartCase(r));
-            Post<CloseCaseRequest>(CoreServiceUrls.CloseCase, core, (r, c) => State.CloseCase());
-            Post<DeleteCaseRequest>(CoreServiceUrls.DeleteCase, core, (r, c) => State.DeleteCase(r.CaseId));
-            Post<GetCaseByIdRequest>(CoreServiceUrls.GetCaseById, core, (r, c) => new GetCaseByIdResponse { Case = State.FindCase(r.CaseId) });
-            Post<GetCaseForEditRequest>(CoreServiceUrls.GetCaseForEdit, core, (r, c) => State.GetCaseForEdit(r.CaseId));
-            Post<GetPatientFieldsRequest>(CoreServiceUrls.GetPatientFields, core, (r, c) => State.GetPatientFields(r));
-            Post<GetAllPhysiciansRequest>(CoreServiceUrls.GetAllPhysicians, core, (r, c) => new GetAllPhysiciansResponse { Physicians = State.Physicians.ToList() });
-            Post<GetPhysicianByIdRequest>(CoreServiceUrls.GetPhysicianById, core, (r, c) => new GetPhysicianByIdResponse { Physician = State.Physicians.FirstOrDefault(x => x.Id == r.PhysicianId) });
-            Post<GetAnnotationsRequest>(CoreServiceUrls.GetAnnotations, core, (r, c) => State.GetAnnotations(r));
-            Post<GetMediaItemsForCaseRequest>(CoreServiceUrls.GetMediaItemsForCase, core, (r, c) => State.GetMediaItemsForCase(r));
-            Post<DeleteMediaItemRequest>(CoreServiceUrls.DeleteMediaItem, core, (r, c) => State.DeleteMediaItems(r.MediaItemIds));
+            Post<GetVersionRequest>(CoreServiceUrls.Version, core, r => new GetVersionResponse { ServiceInfo = ServiceInfo });
+            Post<AuthenticateRequest>(CoreServiceUrls.Authenticate, core, r => State.Authenticate(r));
+            Post<GetAvailableDrivesRequest>(CoreServiceUrls.GetAvailableDrives, core, r => State.GetAvailableDrives());
+            Post<GetModuleStatusRequest>(CoreServiceUrls.ModuleStatus, core, r => State.GetModuleStatus(r));
+            Post<GetLiveStreamingStatusRequest>(CoreServiceUrls.GetLiveStreamingStatus, core, r => State.GetLiveStreamingStatus());
+            Post<GetAllCasesRequest>(CoreServiceUrls.GetAllCases, core, r => State.GetAllCases(r));
+            Post<GetReviewCasesRequest>(CoreServiceUrls.GetReviewCases, core, r => State.GetReviewCases(r));
+            Post<GetWorklistCasesRequest>(CoreServiceUrls.GetWorklistCases, core, r => State.GetWorklistCases(r));
+            Post<GetCurrentCaseRequest>(CoreServiceUrls.GetCurrentCase, core, r => new GetCurrentCaseResponse { CurrentCase = State.CurrentCase });
+            Post<InsertCaseRequest>(CoreServiceUrls.InsertCase, core, r => State.InsertCase(r.PerformingPhysician, r.Values));
+            Post<UpdateCaseRequest>(CoreServiceUrls.UpdateCase, core, r => State.UpdateCase(r.CaseId, r.PerformingPhysician, r.Values));
+            Post<UpdateAndStartCaseRequest>(CoreServiceUrls.UpdateAndStartCase, core, r => State.UpdateAndStartCase(r));
+            Post<CloseCaseRequest>(CoreServiceUrls.CloseCase, core, r => State.CloseCase());
+            Post<DeleteCaseRequest>(CoreServiceUrls.DeleteCase, core, r => State.DeleteCase(r.CaseId));
+            Post<GetCaseByIdRequest>(CoreServiceUrls.GetCaseById, core, r => new GetCaseByIdResponse { Case = State.FindCase(r.CaseId) });
+            Post<GetCaseForEditRequest>(CoreServiceUrls.GetCaseForEdit, core, r => State.GetCaseForEdit(r.CaseId));
+            Post<GetPatientFieldsRequest>(CoreServiceUrls.GetPatientFields, core, r => State.GetPatientFields(r));
+            Post<GetAllPhysiciansRequest>(CoreServiceUrls.GetAllPhysicians, core, r => new GetAllPhysiciansResponse { Physicians = State.Physicians.ToList() });
+            Post<GetPhysicianByIdRequest>(CoreServiceUrls.GetPhysicianById, core, r => new GetPhysicianByIdResponse { Physician = State.Physicians.FirstOrDefault(x => x.Id == r.PhysicianId) });
+            Post<GetAnnotationsRequest>(CoreServiceUrls.GetAnnotations, core, r => State.GetAnnotations(r));
+            Post<GetMediaItemsForCaseRequest>(CoreServiceUrls.GetMediaItemsForCase, core, r => State.GetMediaItemsForCase(r));
+            Post<DeleteMediaItemRequest>(CoreServiceUrls.DeleteMediaItem, core, r => State.DeleteMediaItems(r.MediaItemIds));
             // From core 2.0.0 on, clients send the credentials as headers here (or the token); older
             // recorders asked for neither.
-            Post<RecentMediaItemsRequest>(CoreServiceUrls.RecentMediaItems, core, (r, c) => State.GetRecentMediaItems(r), c => Version.Parse(core) < new Version(2, 0, 0) ? null
+            Post<RecentMediaItemsRequest>(CoreServiceUrls.RecentMediaItems, core, r => State.GetRecentMediaItems(r), c => Version.Parse(core) < new Version(2, 0, 0) ? null
                 : !c.Request.Headers.ContainsKey("Username") ? CheckToken(c)
                 : State.AreCredentials(c.Request.Headers["Username"], c.Request.Headers["Password"]) ? null : UnauthorizedResponse.Create(3, "The username or password is incorrect."));
-            Post<GetRecordingStatusRequest>(CoreServiceUrls.GetRecordingStatus, core, (r, c) => new GetRecordingStatusResponse { ChannelNumber = r.ChannelNumber, IsRecording = State.IsRecording(r.ChannelNumber) });
-            Post<StartRecordingRequest>(CoreServiceUrls.StartRecording, core, (r, c) => { State.StartRecording(r.ChannelNumber); return new StartRecordingResponse { ChannelNumber = r.ChannelNumber }; });
-            Post<StopRecordingRequest>(CoreServiceUrls.StopRecording, core, (r, c) => { State.StopRecording(r.ChannelNumber); return new StopRecordingResponse { ChannelNumber = r.ChannelNumber }; });
-            Post<ToggleRecordingRequest>(CoreServiceUrls.ToggleRecording, core, (r, c) => { State.ToggleRecording(r.ChannelNumber); return new ToggleRecordingResponse { ChannelNumber = r.ChannelNumber }; });
-            Post<CaptureStillRequest>(CoreServiceUrls.CaptureStill, core, (r, c) => { State.CaptureStill(r.ChannelNumber); return new CaptureStillResponse { ChannelNumber = r.ChannelNumber }; });
-            Post<NumberOfChannelsRequest>(CoreServiceUrls.NumberOfChannels, core, (r, c) => new NumberOfChannelsResponse { NumberOfChannels = RecorderState.NumberOfChannels });
+            Post<GetRecordingStatusRequest>(CoreServiceUrls.GetRecordingStatus, core, r => new GetRecordingStatusResponse { ChannelNumber = r.ChannelNumber, IsRecording = State.IsRecording(r.ChannelNumber) });
+            Post<StartRecordingRequest>(CoreServiceUrls.StartRecording, core, r => { State.StartRecording(r.ChannelNumber); return new StartRecordingResponse { ChannelNumber = r.ChannelNumber }; });
+            Post<StopRecordingRequest>(CoreServiceUrls.StopRecording, core, r => { State.StopRecording(r.ChannelNumber); return new StopRecordingResponse { ChannelNumber = r.ChannelNumber }; });
+            Post<ToggleRecordingRequest>(CoreServiceUrls.ToggleRecording, core, r => { State.ToggleRecording(r.ChannelNumber); return new ToggleRecordingResponse { ChannelNumber = r.ChannelNumber }; });
+            Post<CaptureStillRequest>(CoreServiceUrls.CaptureStill, core, r => { State.CaptureStill(r.ChannelNumber); return new CaptureStillResponse { ChannelNumber = r.ChannelNumber }; });
+            Post<NumberOfChannelsRequest>(CoreServiceUrls.NumberOfChannels, core, r => new NumberOfChannelsResponse { NumberOfChannels = RecorderState.NumberOfChannels });
             if (!_settings.NoEvo)
             {
-                Post<KeyPressedRequest>(EvoServiceUrls.KeyPress, _settings.EvoVersion, (r, c) => State.KeyPressed(r));
+                Post<KeyPressedRequest>(EvoServiceUrls.KeyPress, _settings.EvoVersion, r => State.KeyPressed(r));
             }
 
             _app.MapGet("/media/thumbnail/{id}", c => SendMedia(c, true));
@@ -166,7 +166,7 @@ namespace Recorder
         /// A POST with a JSON body of TRequest, answered with the handler's object as JSON. A request
         /// marked IAuthenticationRequired needs a token from /authenticate in the "token" header.
         /// </summary>
-        private void Post<TRequest>(string url, string serviceVersion, Func<TRequest, HttpContext, object> handle, Func<HttpContext, UnauthorizedResponse> checkAuthorization = null) where TRequest : new()
+        private void Post<TRequest>(string url, string serviceVersion, Func<TRequest, object> handle, Func<HttpContext, UnauthorizedResponse> checkAuthorization = null) where TRequest : new()
         {
             if (checkAuthorization == null && typeof(IAuthenticationRequired).IsAssignableFrom(typeof(TRequest)))
             {
@@ -196,7 +196,7 @@ namespace Recorder
                 {
                     lock (State)
                     {
-                        response = handle(request == null ? new TRequest() : request, context);
+                        response = handle(request == null ? new TRequest() : request);
                     }
                 }
                 catch (InvalidOperationException e)
