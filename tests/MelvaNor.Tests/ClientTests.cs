@@ -54,19 +54,20 @@ namespace MelvaNor.Tests
         }
 
         [Fact]
-        public void Download_stores_the_file_and_the_stored_media_item()
+        public async Task Download_stores_the_file_and_the_stored_media_item()
         {
             using var recorder = TestEnvironment.StartRecorder();
             var session = Connect(recorder, "secret");
             // Auto-download stays off, so the download is the one asked for here.
-            session.Device.AutoDownloadStills = false;
-            TestEnvironment.Resolve<IStoredDevicesService>().UpdateDevice(session.Device);
+            var autoDownload = TestEnvironment.Resolve<AutoDownloadService>();
+            autoDownload.Enabled = false;
+            Assert.True(TestEnvironment.WaitFor(() => !autoDownload.IsWorking));
             var caseItem = StartCaseWithStill(recorder);
 
             var viewModel = TestEnvironment.Resolve<MediaItemsViewModel>();
             viewModel.ConnectClientTo(session);
             viewModel.ForCase(caseItem, MediaTypeEnumDTO.Image);
-            viewModel.Initialize().Wait();
+            await viewModel.Initialize();
             var model = Assert.Single(viewModel.MediaItems);
             Assert.False(model.IsStored);
 
