@@ -1,7 +1,6 @@
 // Stands in for the recorder device: its HTTP services (core, evo, recordingdevice) on one port,
 // and its discovery answers over UDP (broadcast) and TCP (direct), all on loopback.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
