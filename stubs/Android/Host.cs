@@ -98,8 +98,9 @@ namespace Android.Host
         }
 
         /// <summary>
-        /// Runs the main looper until it is idle: nothing ran for quietMs and nothing is due within
-        /// quietMs (work on other threads may still post later), or maxMs have passed.
+        /// Runs the main looper until it is idle: nothing ran for quietMs, nothing is due within
+        /// quietMs and no background work (HTTP requests, image loads) is under way; or maxMs have
+        /// passed.
         /// </summary>
         public static void Pump(int quietMs = 300, int maxMs = 30000)
         {
@@ -114,7 +115,7 @@ namespace Android.Host
                     continue;
                 }
                 var next = looper.NextDueIn();
-                if (Looper.Now - lastRan >= quietMs && (next < 0 || next > quietMs))
+                if (Looper.Now - lastRan >= quietMs && (next < 0 || next > quietMs) && BackgroundWork.Pending == 0)
                     return;
             }
         }
@@ -594,6 +595,37 @@ namespace Android.Host
         {
             var parts = OnScreen(row).Select(v => v is ViewGroup ? "" : (State(v).Trim() is var s && s.Length > 0 ? s : (IdName(v) != null && v.GetType() == typeof(View) ? IdName(v) : ""))).Where(s => s.Length > 0);
             return string.Join(" | ", parts);
+        }
+    }
+
+    /// <summary>
+    /// Counts work under way on other threads whose result comes back to the main looper (the
+    /// stand-ins' HTTP requests and image loads), so that Pump waits for it.
+    /// </summary>
+    public static class BackgroundWork
+    {
+        private static int _pending;
+
+        public static int Pending
+        {
+            get { return System.Threading.Volatile.Read(ref _pending); }
+        }
+
+        public static IDisposable Begin()
+        {
+            System.Threading.Interlocked.Increment(ref _pending);
+            return new End();
+        }
+
+        private sealed class End : IDisposable
+        {
+            private int _done;
+
+            public void Dispose()
+            {
+                if (System.Threading.Interlocked.Exchange(ref _done, 1) == 0)
+                    System.Threading.Interlocked.Decrement(ref _pending);
+            }
         }
     }
 }

@@ -230,8 +230,10 @@ namespace Square.Picasso
                 target.SetImageResource(_placeholder);
             if (_source == null)
                 return;
+            var work = Android.Host.BackgroundWork.Begin();
             Picasso.Fetch(_source).ContinueWith(task => Android.App.ActivityThread.OnMain(() =>
             {
+                work.Dispose();
                 if (!Picasso.IsTarget(target, this))
                     return;
                 if (task.IsFaulted)

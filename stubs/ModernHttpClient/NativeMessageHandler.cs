@@ -1,5 +1,6 @@
 // Stand-in for ModernHttpClient's NativeMessageHandler (served by no registry): a plain
 // HttpClientHandler that, as on a phone, reports a refused connection as a Java.Net.ConnectException.
+// The Android stand-in's host waits for requests under way (Android.Host.BackgroundWork).
 using System.Net.Http;
 using System.Net.Sockets;
 using System.Threading;
@@ -18,7 +19,8 @@ namespace ModernHttpClient
         {
             try
             {
-                return await base.SendAsync(request, cancellationToken).ConfigureAwait(false);
+                using (Android.Host.BackgroundWork.Begin())
+                    return await base.SendAsync(request, cancellationToken).ConfigureAwait(false);
             }
             catch (HttpRequestException ex) when (ex.InnerException is SocketException)
             {
