@@ -128,10 +128,6 @@ namespace Android.App
         {
         }
 
-        public void SetHomeButtonEnabled(bool enabled)
-        {
-        }
-
         public void SetIcon(int resId)
         {
             Icon = resId;
@@ -207,11 +203,6 @@ namespace Android.App
 
         public bool IsFinishing { get; internal set; }
 
-        public bool IsDestroyed
-        {
-            get { return State == States.Destroyed; }
-        }
-
         public string Title
         {
             get { return _title ?? GetType().GetCustomAttributes(typeof(ActivityAttribute), true).Cast<ActivityAttribute>().FirstOrDefault()?.Label; }
@@ -252,23 +243,11 @@ namespace Android.App
         {
         }
 
-        protected virtual void OnStart()
-        {
-        }
-
-        protected virtual void OnRestart()
-        {
-        }
-
         protected virtual void OnResume()
         {
         }
 
         protected virtual void OnPause()
-        {
-        }
-
-        protected virtual void OnStop()
         {
         }
 
@@ -281,11 +260,6 @@ namespace Android.App
         }
 
         public virtual bool OnCreateOptionsMenu(IMenu menu)
-        {
-            return true;
-        }
-
-        public virtual bool OnPrepareOptionsMenu(IMenu menu)
         {
             return true;
         }
@@ -368,14 +342,6 @@ namespace Android.App
             ActivityThread.Post(() => ActivityThread.CompleteFinish(this));
         }
 
-        public void RunOnUiThread(Action action)
-        {
-            if (Looper.MyLooper() == Looper.MainLooper)
-                action();
-            else
-                ActivityThread.Post(action);
-        }
-
         /// <summary>
         /// The options menu is built again (OnCreateOptionsMenu) on the main looper.
         /// </summary>
@@ -422,10 +388,7 @@ namespace Android.App
 
         internal void PerformStart()
         {
-            if (State == States.Stopped)
-                OnRestart();
             DispatchFragments(States.Started);
-            OnStart();
             State = States.Started;
         }
 
@@ -447,7 +410,6 @@ namespace Android.App
         internal void PerformStop()
         {
             DispatchFragments(States.Stopped);
-            OnStop();
             State = States.Stopped;
         }
 
@@ -489,7 +451,6 @@ namespace Android.App
             OptionsMenu.Clear();
             OptionsMenuShown = OnCreateOptionsMenu(OptionsMenu);
             CreateFragmentMenus(OptionsMenu, MenuInflater);
-            OnPrepareOptionsMenu(OptionsMenu);
         }
 
         /// <summary>
@@ -526,15 +487,6 @@ namespace Android.App
 
         internal string Title { get; set; }
 
-        public event EventHandler DismissEvent;
-
-        public event EventHandler CancelEvent;
-
-        public void SetTitle(string title)
-        {
-            Title = title;
-        }
-
         public void SetCancelable(bool flag)
         {
             Cancelable = flag;
@@ -568,18 +520,12 @@ namespace Android.App
                 IsShowing = false;
                 ActivityThread.Dialogs.Remove(this);
                 _dismissListener?.OnDismiss(this);
-                DismissEvent?.Invoke(this, EventArgs.Empty);
             });
         }
 
         public void Cancel()
         {
-            ActivityThread.OnMain(() =>
-            {
-                if (IsShowing)
-                    CancelEvent?.Invoke(this, EventArgs.Empty);
-                Dismiss();
-            });
+            Dismiss();
         }
     }
 
@@ -673,12 +619,6 @@ namespace Android.App
             public Builder SetNegativeButton(int textId, EventHandler<DialogClickEventArgs> handler)
             {
                 return SetNegativeButton(_dialog.Context.GetString(textId), handler);
-            }
-
-            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler)
-            {
-                _dialog.SetButton(ButtonNeutral, text, handler);
-                return this;
             }
 
             public AlertDialog Create()
@@ -857,7 +797,7 @@ namespace Android.App
             top.PerformResume();
         }
 
-        private static void Retire(Activity activity)
+        internal static void Retire(Activity activity)
         {
             if (activity.State == Activity.States.Resumed)
                 activity.PerformPause();

@@ -73,21 +73,9 @@ namespace Android.Content
             get { return new Java.IO.File(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal, System.Environment.SpecialFolderOption.Create)); }
         }
 
-        public virtual Java.IO.File CacheDir
-        {
-            get { return new Java.IO.File(Path.GetTempPath()); }
-        }
-
         public virtual Java.IO.File GetFileStreamPath(string name)
         {
             return new Java.IO.File(FilesDir, name);
-        }
-
-        public virtual Java.IO.File GetExternalFilesDir(string type)
-        {
-            var folder = new Java.IO.File(Android.OS.Environment.ExternalStorageDirectory, "Android/data/" + PackageName + "/files" + (type == null ? "" : "/" + type));
-            folder.Mkdirs();
-            return folder;
         }
 
         public virtual Java.Lang.Object GetSystemService(string name)
@@ -140,12 +128,8 @@ namespace Android.Content
     [Flags]
     public enum ActivityFlags
     {
-        NoHistory = 0x40000000,
-        ClearTop = 0x4000000,
-        SingleTop = 0x20000000,
         NewTask = 0x10000000,
-        ClearTask = 0x8000,
-        GrantReadUriPermission = 0x1
+        ClearTask = 0x8000
     }
 
     public class ComponentName : Java.Lang.Object
@@ -183,7 +167,6 @@ namespace Android.Content
     /// </summary>
     public class Intent : Java.Lang.Object, Android.OS.IParcelable
     {
-        public const string ActionMain = "android.intent.action.MAIN";
         public const string ActionView = "android.intent.action.VIEW";
         public const string ActionSend = "android.intent.action.SEND";
         public const string ActionSendto = "android.intent.action.SENDTO";
@@ -220,18 +203,6 @@ namespace Android.Content
             ComponentType = type;
         }
 
-        public Intent(Intent other) : this()
-        {
-            Action = other.Action;
-            Data = other.Data;
-            Type = other.Type;
-            Component = other.Component;
-            ComponentType = other.ComponentType;
-            Flags = other.Flags;
-            Package = other.Package;
-            _extras = new Android.OS.Bundle(other._extras);
-        }
-
         public string Action { get; set; }
 
         public Android.Net.Uri Data { get; set; }
@@ -252,12 +223,6 @@ namespace Android.Content
         public Android.OS.Bundle Extras
         {
             get { return _extras; }
-        }
-
-        public Intent SetAction(string action)
-        {
-            Action = action;
-            return this;
         }
 
         public Intent SetData(Android.Net.Uri data)
@@ -284,12 +249,6 @@ namespace Android.Content
         public Intent SetFlags(ActivityFlags flags)
         {
             Flags = flags;
-            return this;
-        }
-
-        public Intent AddFlags(ActivityFlags flags)
-        {
-            Flags |= flags;
             return this;
         }
 
@@ -354,11 +313,6 @@ namespace Android.Content
         public string GetStringExtra(string name)
         {
             return _extras.Get(name) as string;
-        }
-
-        public string[] GetStringArrayExtra(string name)
-        {
-            return _extras.Get(name) as string[];
         }
 
         public bool GetBooleanExtra(string name, bool defaultValue)
@@ -701,17 +655,6 @@ namespace Android.Content.Res
             return AppFiles.Identifier(defType, name);
         }
 
-        public string GetResourceEntryName(int resid)
-        {
-            foreach (var type in new[] { "id", "string", "layout", "menu", "drawable", "color", "style" })
-            {
-                var name = AppFiles.Name(type, resid);
-                if (name != null)
-                    return name;
-            }
-            throw new NotFoundException("Unable to find resource ID #0x" + resid.ToString("x"));
-        }
-
         public string GetString(int id)
         {
             string value;
@@ -756,12 +699,6 @@ namespace Android.Content.Res
                 throw new Java.IO.FileNotFoundException(fileName);
             return File.OpenRead(path);
         }
-
-        public string[] List(string path)
-        {
-            var folder = Path.Combine(AppFiles.BaseDirectory, "Assets", path);
-            return Directory.Exists(folder) ? Directory.GetFileSystemEntries(folder).Select(Path.GetFileName).ToArray() : new string[0];
-        }
     }
 }
 
@@ -776,13 +713,10 @@ namespace Android.Content.PM
     [Flags]
     public enum PackageInfoFlags
     {
-        Activities = 1
     }
 
     public enum ScreenOrientation
     {
-        Unspecified = -1,
-        Landscape = 0,
         Portrait = 1
     }
 
@@ -790,7 +724,6 @@ namespace Android.Content.PM
     public enum ConfigChanges
     {
         Orientation = 0x80,
-        KeyboardHidden = 0x20,
         ScreenSize = 0x400
     }
 

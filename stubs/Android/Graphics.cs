@@ -28,11 +28,6 @@ namespace Android.Graphics
             get { return new Color(0, 0, 0); }
         }
 
-        public static Color White
-        {
-            get { return new Color(255, 255, 255); }
-        }
-
         public static Color Red
         {
             get { return new Color(255, 0, 0); }
@@ -119,10 +114,7 @@ namespace Android.Graphics
 
     public enum TypefaceStyle
     {
-        Normal = 0,
-        Bold = 1,
-        Italic = 2,
-        BoldItalic = 3
+        Normal = 0
     }
 
     public class Typeface : Java.Lang.Object

@@ -196,6 +196,28 @@ namespace Android.Host
             Pump();
         }
 
+        /// <summary>
+        /// Ends the app as Android ends its process's part: every activity is destroyed, the shown
+        /// state is dropped, and the main looper is let go (Start may be called again).
+        /// </summary>
+        public static void Stop()
+        {
+            foreach (var activity in ActivityThread.Stack.AsEnumerable().Reverse().ToList())
+            {
+                activity.IsFinishing = true;
+                ActivityThread.Stack.Remove(activity);
+                ActivityThread.Retire(activity);
+            }
+            ActivityThread.Dialogs.Clear();
+            ActivityThread.ShownToasts.Clear();
+            ActivityThread.LeftIntents.Clear();
+            _toastsSeen = _intentsSeen = 0;
+            Providers.Clear();
+            Looper.QuitMainLooper();
+            Android.App.Application.Context = new Application();
+            Application = null;
+        }
+
         private static void Touch(View view, bool longPress)
         {
             View consumer = null;

@@ -23,11 +23,7 @@ namespace Square.OkHttp
             _name = name;
         }
 
-        public static Protocol Http10 { get; } = new Protocol("http/1.0");
-
         public static Protocol Http11 { get; } = new Protocol("http/1.1");
-
-        public static Protocol Spdy3 { get; } = new Protocol("spdy/3.1");
 
         public override string ToString()
         {
@@ -55,11 +51,6 @@ namespace Square.OkHttp
             Protocols = protocols;
             return this;
         }
-
-        public OkHttpClient SetHostnameVerifier(Javax.Net.Ssl.IHostnameVerifier verifier)
-        {
-            return this;
-        }
     }
 }
 
@@ -85,7 +76,6 @@ namespace Square.Picasso
 
     public class Picasso : Java.Lang.Object
     {
-        private static Picasso _singleton;
         private static readonly HttpClient Http = new HttpClient();
         private static readonly ConditionalWeakTable<ImageView, RequestCreator> Targets = new ConditionalWeakTable<ImageView, RequestCreator>();
         private readonly Context _context;
@@ -93,11 +83,6 @@ namespace Square.Picasso
         private Picasso(Context context)
         {
             _context = context;
-        }
-
-        public static Picasso With(Context context)
-        {
-            return _singleton ?? (_singleton = new Picasso(context));
         }
 
         public class Builder : Java.Lang.Object
@@ -130,11 +115,6 @@ namespace Square.Picasso
         public RequestCreator Load(Java.IO.File file)
         {
             return new RequestCreator(this, file?.Path);
-        }
-
-        public RequestCreator Load(Android.Net.Uri uri)
-        {
-            return new RequestCreator(this, uri?.ToString());
         }
 
         internal Context Context
@@ -179,7 +159,6 @@ namespace Square.Picasso
         private readonly Picasso _picasso;
         private readonly string _source;
         private int _placeholder;
-        private int _error;
 
         internal RequestCreator(Picasso picasso, string source)
         {
@@ -190,12 +169,6 @@ namespace Square.Picasso
         public RequestCreator Placeholder(int placeholderResId)
         {
             _placeholder = placeholderResId;
-            return this;
-        }
-
-        public RequestCreator Error(int errorResId)
-        {
-            _error = errorResId;
             return this;
         }
 
@@ -214,14 +187,9 @@ namespace Square.Picasso
             return this;
         }
 
-        public RequestCreator Fit()
-        {
-            return this;
-        }
-
         /// <summary>
         /// Shows the placeholder now; once the bytes are in, the view's drawable becomes a bitmap of
-        /// them (its Source names where they came from), or the error drawable when the load failed.
+        /// them (its Source names where they came from); a failed load leaves the placeholder.
         /// </summary>
         public void Into(ImageView target)
         {
@@ -237,11 +205,7 @@ namespace Square.Picasso
                 if (!Picasso.IsTarget(target, this))
                     return;
                 if (task.IsFaulted)
-                {
-                    if (_error != 0)
-                        target.SetImageResource(_error);
                     return;
-                }
                 target.SetImageDrawable(new BitmapDrawable(new Bitmap(_source, task.Result.LongLength)));
             }));
         }
@@ -306,12 +270,5 @@ namespace Xamarin
             IsInitialized = true;
         }
 
-        public static void Report(Exception exception)
-        {
-        }
-
-        public static void Track(string trackIdentifier)
-        {
-        }
     }
 }

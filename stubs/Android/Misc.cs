@@ -46,7 +46,6 @@ namespace Android
         {
             public const string ReadExternalStorage = "android.permission.READ_EXTERNAL_STORAGE";
             public const string WriteExternalStorage = "android.permission.WRITE_EXTERNAL_STORAGE";
-            public const string Internet = "android.permission.INTERNET";
         }
     }
 }
@@ -77,10 +76,7 @@ namespace Android.Util
     {
         Px = 0,
         Dip = 1,
-        Sp = 2,
-        Pt = 3,
-        In = 4,
-        Mm = 5
+        Sp = 2
     }
 
     public static class TypedValue
@@ -122,29 +118,9 @@ namespace Android.Util
             _values[key] = value;
         }
 
-        public void Delete(int key)
-        {
-            _values.Remove(key);
-        }
-
-        public void Clear()
+        internal void Clear()
         {
             _values.Clear();
-        }
-
-        public int Size()
-        {
-            return _values.Count;
-        }
-
-        public int KeyAt(int index)
-        {
-            return new List<int>(_values.Keys)[index];
-        }
-
-        public bool ValueAt(int index)
-        {
-            return new List<bool>(_values.Values)[index];
         }
     }
 }

@@ -11,8 +11,6 @@ namespace Android.OS
 {
     public enum BuildVersionCodes
     {
-        Kitkat = 19,
-        Lollipop = 21,
         M = 23
     }
 
@@ -71,6 +69,17 @@ namespace Android.OS
                 return;
             _myLooper = MainLooper = new Looper(Thread.CurrentThread);
             SynchronizationContext.SetSynchronizationContext(new LooperSynchronizationContext(MainLooper));
+        }
+
+        /// <summary>
+        /// Lets the main looper go: its queued messages are dropped and the calling thread's
+        /// SynchronizationContext is cleared.
+        /// </summary>
+        internal static void QuitMainLooper()
+        {
+            if (SynchronizationContext.Current is LooperSynchronizationContext)
+                SynchronizationContext.SetSynchronizationContext(null);
+            MainLooper = null;
         }
 
         internal static long Now
@@ -224,30 +233,17 @@ namespace Android.OS
     {
         private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
 
-        public Bundle()
-        {
-        }
-
-        public Bundle(Bundle other)
-        {
-            if (other != null)
-            {
-                foreach (var pair in other._values)
-                    _values[pair.Key] = pair.Value;
-            }
-        }
-
-        public ICollection<string> KeySet()
+        internal ICollection<string> KeySet()
         {
             return _values.Keys;
         }
 
-        public bool ContainsKey(string key)
+        internal bool ContainsKey(string key)
         {
             return _values.ContainsKey(key);
         }
 
-        public void Remove(string key)
+        internal void Remove(string key)
         {
             _values.Remove(key);
         }
@@ -284,19 +280,9 @@ namespace Android.OS
             Put(key, value);
         }
 
-        public void PutLong(string key, long value)
-        {
-            Put(key, value);
-        }
-
         public string GetString(string key)
         {
             return Get<string>(key, null);
-        }
-
-        public string GetString(string key, string defaultValue)
-        {
-            return Get(key, defaultValue);
         }
 
         public bool GetBoolean(string key)
@@ -314,15 +300,6 @@ namespace Android.OS
             return Get(key, 0);
         }
 
-        public int GetInt(string key, int defaultValue)
-        {
-            return Get(key, defaultValue);
-        }
-
-        public long GetLong(string key)
-        {
-            return Get(key, 0L);
-        }
     }
 
     /// <summary>
@@ -331,10 +308,8 @@ namespace Android.OS
     public static class Environment
     {
         public const string DirectoryPictures = "Pictures";
-        public const string DirectoryDownloads = "Download";
-        public const string DirectoryDcim = "DCIM";
 
-        public static Java.IO.File ExternalStorageDirectory
+        internal static Java.IO.File ExternalStorageDirectory
         {
             get { return new Java.IO.File(Path.Combine(System.Environment.GetEnvironmentVariable("HOME"), "sdcard")); }
         }
@@ -347,9 +322,7 @@ namespace Android.OS
 
     public enum ParcelFileMode
     {
-        WriteOnly = 0x20000000,
-        ReadOnly = 0x10000000,
-        ReadWrite = 0x30000000
+        ReadOnly = 0x10000000
     }
 
     /// <summary>
@@ -366,11 +339,6 @@ namespace Android.OS
         public string Path { get; private set; }
 
         public ParcelFileMode Mode { get; private set; }
-
-        public long StatSize
-        {
-            get { return new FileInfo(Path).Length; }
-        }
 
         public static ParcelFileDescriptor Open(Java.IO.File file, ParcelFileMode mode)
         {
@@ -391,11 +359,7 @@ namespace Android.OS
     [Flags]
     public enum WakeLockFlags
     {
-        Partial = 0x1,
-        ScreenDim = 0x6,
         ScreenBright = 0xa,
-        Full = 0x1a,
-        AcquireCausesWakeup = 0x10000000,
         OnAfterRelease = 0x20000000
     }
 
@@ -427,11 +391,6 @@ namespace Android.OS
             public WakeLockFlags Flags { get; private set; }
 
             public string Tag { get; private set; }
-
-            public bool IsHeld
-            {
-                get { return _count > 0; }
-            }
 
             public void Acquire()
             {

@@ -44,12 +44,12 @@ namespace Android.Support.V4.App
 
         public int Id { get; internal set; }
 
-        public bool IsAdded
+        internal bool IsAdded
         {
             get { return Activity != null && FragmentManager != null && FragmentManager.Added.Contains(this); }
         }
 
-        public bool UserVisibleHint { get; set; } = true;
+        internal bool UserVisibleHint { get; set; } = true;
 
         public Android.Content.Res.Resources Resources
         {
@@ -93,10 +93,6 @@ namespace Android.Support.V4.App
             return Resources.GetString(resId);
         }
 
-        public virtual void OnAttach(Context context)
-        {
-        }
-
         public virtual void OnCreate(Bundle savedInstanceState)
         {
         }
@@ -104,18 +100,6 @@ namespace Android.Support.V4.App
         public virtual Android.Views.View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             return null;
-        }
-
-        public virtual void OnViewCreated(Android.Views.View view, Bundle savedInstanceState)
-        {
-        }
-
-        public virtual void OnActivityCreated(Bundle savedInstanceState)
-        {
-        }
-
-        public virtual void OnStart()
-        {
         }
 
         public virtual void OnResume()
@@ -126,27 +110,11 @@ namespace Android.Support.V4.App
         {
         }
 
-        public virtual void OnStop()
-        {
-        }
-
-        public virtual void OnDestroyView()
-        {
-        }
-
         public virtual void OnDestroy()
         {
         }
 
-        public virtual void OnDetach()
-        {
-        }
-
         public virtual void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater)
-        {
-        }
-
-        public virtual void OnPrepareOptionsMenu(IMenu menu)
         {
         }
 
@@ -162,11 +130,6 @@ namespace Android.Support.V4.App
         public void StartActivity(Intent intent)
         {
             Activity.StartActivity(intent);
-        }
-
-        public void StartActivityForResult(Intent intent, int requestCode)
-        {
-            Activity.StartActivityForResult(intent, requestCode);
         }
 
         /// <summary>
@@ -188,21 +151,14 @@ namespace Android.Support.V4.App
                 switch (State)
                 {
                     case Initializing:
-                        OnAttach(Activity);
                         OnCreate(null);
                         break;
                     case Created:
                         View = OnCreateView(Activity.LayoutInflater, ContainerView, null);
-                        if (View != null)
-                        {
-                            if (ContainerView != null && View.Parent == null)
-                                ContainerView.AddView(View);
-                            OnViewCreated(View, null);
-                        }
-                        OnActivityCreated(null);
+                        if (View != null && ContainerView != null && View.Parent == null)
+                            ContainerView.AddView(View);
                         break;
                     case ActivityCreated:
-                        OnStart();
                         break;
                     case Started:
                         OnResume();
@@ -218,16 +174,13 @@ namespace Android.Support.V4.App
                         OnPause();
                         break;
                     case Started:
-                        OnStop();
                         break;
                     case ActivityCreated:
-                        OnDestroyView();
                         View?.Parent?.RemoveView(View);
                         View = null;
                         break;
                     case Created:
                         OnDestroy();
-                        OnDetach();
                         Activity = null;
                         break;
                 }
@@ -251,19 +204,9 @@ namespace Android.Support.V4.App
 
         internal int CurState { get; private set; }
 
-        public IList<Fragment> Fragments
-        {
-            get { return Added.ToList(); }
-        }
-
         public FragmentTransaction BeginTransaction()
         {
             return new FragmentTransaction(this);
-        }
-
-        public Fragment FindFragmentById(int id)
-        {
-            return Added.LastOrDefault(f => f.Id == id);
         }
 
         public Fragment FindFragmentByTag(string tag)
@@ -380,12 +323,6 @@ namespace Android.Support.V4.App
             return this;
         }
 
-        public FragmentTransaction Remove(Fragment fragment)
-        {
-            _operations.Add(() => _manager.RemoveFragment(fragment));
-            return this;
-        }
-
         /// <summary>
         /// The transaction runs on the main looper, as Android schedules it.
         /// </summary>
@@ -395,16 +332,6 @@ namespace Android.Support.V4.App
             return 0;
         }
 
-        public int CommitAllowingStateLoss()
-        {
-            return Commit();
-        }
-
-        public void CommitNow()
-        {
-            foreach (var operation in _operations)
-                operation();
-        }
     }
 
     public class FragmentActivity : Android.App.Activity
@@ -450,7 +377,6 @@ namespace Android.Support.V4.App
             foreach (var fragment in SupportFragmentManager.MenuFragments)
             {
                 fragment.OnCreateOptionsMenu(menu, inflater);
-                fragment.OnPrepareOptionsMenu(menu);
             }
         }
 
@@ -605,14 +531,6 @@ namespace Android.Support.V4.View
         {
         }
 
-        public virtual void StartUpdate(ViewGroup container)
-        {
-        }
-
-        public virtual void FinishUpdate(ViewGroup container)
-        {
-        }
-
         public abstract bool IsViewFromObject(Android.Views.View view, Java.Lang.Object @object);
 
         public virtual int GetItemPosition(Java.Lang.Object @object)
@@ -625,7 +543,7 @@ namespace Android.Support.V4.View
             return null;
         }
 
-        public string GetPageTitle(int position)
+        internal string GetPageTitle(int position)
         {
             return GetPageTitleFormatted(position)?.ToString();
         }
@@ -690,10 +608,8 @@ namespace Android.Support.V4.View
                 if (_adapter != null)
                 {
                     _adapter.Changed -= DataSetChanged;
-                    _adapter.StartUpdate(this);
                     foreach (var item in _items)
                         _adapter.DestroyItem(this, item.Key, item.Value);
-                    _adapter.FinishUpdate(this);
                     _items.Clear();
                 }
                 _adapter = value;
@@ -719,11 +635,6 @@ namespace Android.Support.V4.View
             _listeners.Clear();
             if (listener != null)
                 _listeners.Add(listener);
-        }
-
-        public void AddOnPageChangeListener(IOnPageChangeListener listener)
-        {
-            _listeners.Add(listener);
         }
 
         public void SetCurrentItem(int item, bool smoothScroll)
@@ -782,7 +693,6 @@ namespace Android.Support.V4.View
             var count = _adapter.Count;
             var first = Math.Max(0, _curItem - Math.Max(1, OffscreenPageLimit));
             var last = Math.Min(count - 1, _curItem + Math.Max(1, OffscreenPageLimit));
-            _adapter.StartUpdate(this);
             foreach (var item in _items.Where(i => i.Key < first || i.Key > last).ToList())
             {
                 _adapter.DestroyItem(this, item.Key, item.Value);
@@ -795,13 +705,11 @@ namespace Android.Support.V4.View
             }
             if (_items.ContainsKey(_curItem))
                 _adapter.SetPrimaryItem(this, _curItem, _items[_curItem]);
-            _adapter.FinishUpdate(this);
         }
 
         private void DataSetChanged()
         {
             var moved = new Dictionary<int, Java.Lang.Object>();
-            _adapter.StartUpdate(this);
             foreach (var item in _items)
             {
                 var position = _adapter.GetItemPosition(item.Value);
@@ -812,7 +720,6 @@ namespace Android.Support.V4.View
                 else
                     moved[position] = item.Value;
             }
-            _adapter.FinishUpdate(this);
             _items.Clear();
             foreach (var item in moved)
                 _items[item.Key] = item.Value;
@@ -969,7 +876,7 @@ namespace Android.Support.Design.Widget
     /// One tab per page of the pager, titled by the pager adapter's page titles; tapping a tab shows
     /// its page.
     /// </summary>
-    public class TabLayout : HorizontalScrollView
+    public class TabLayout : FrameLayout
     {
         private readonly List<Tab> _tabs = new List<Tab>();
         private Android.Support.V4.View.ViewPager _viewPager;
@@ -1002,7 +909,7 @@ namespace Android.Support.Design.Widget
             }
         }
 
-        public int TabCount
+        internal int TabCount
         {
             get { return _tabs.Count; }
         }
@@ -1012,7 +919,7 @@ namespace Android.Support.Design.Widget
             get { return _viewPager?.CurrentItem ?? -1; }
         }
 
-        public Tab GetTabAt(int index)
+        internal Tab GetTabAt(int index)
         {
             return index >= 0 && index < _tabs.Count ? _tabs[index] : null;
         }

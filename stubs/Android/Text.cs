@@ -22,11 +22,7 @@ namespace Android.Text
     [Flags]
     public enum InputTypes
     {
-        Null = 0,
-        ClassText = 1,
-        ClassNumber = 2,
-        TextFlagCapSentences = 0x4000,
-        TextVariationPassword = 0x80
+        TextFlagCapSentences = 0x4000
     }
 
     public class TextChangedEventArgs : EventArgs

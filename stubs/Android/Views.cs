@@ -208,10 +208,6 @@ namespace Android.Views
             Background = resid == 0 ? null : Context.Resources.GetDrawable(resid);
         }
 
-        public virtual void SetBackgroundColor(Android.Graphics.Color color)
-        {
-        }
-
         public void SetPadding(int left, int top, int right, int bottom)
         {
             PaddingLeft = left;
@@ -234,14 +230,6 @@ namespace Android.Views
         public virtual void ClearFocus()
         {
             IsFocused = false;
-        }
-
-        public void Invalidate()
-        {
-        }
-
-        public void RequestLayout()
-        {
         }
 
         /// <summary>
@@ -883,16 +871,6 @@ namespace Android.Views
 
         public long EventTime { get; private set; }
 
-        public float GetX()
-        {
-            return 0;
-        }
-
-        public float GetY()
-        {
-            return 0;
-        }
-
         /// <summary>
         /// Set on a release that ends a long press which a long click already handled.
         /// </summary>
@@ -1059,8 +1037,7 @@ namespace Android.Views.InputMethods
     [Flags]
     public enum ShowFlags
     {
-        Implicit = 1,
-        Forced = 2
+        Implicit = 1
     }
 
     /// <summary>

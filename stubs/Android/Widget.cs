@@ -45,15 +45,12 @@ namespace Android.Widget
                 var old = _text;
                 _text = value ?? "";
                 TextChanged?.Invoke(this, new Android.Text.TextChangedEventArgs(_text, 0, old.Length, _text.Length));
-                AfterTextChanged?.Invoke(this, EventArgs.Empty);
             }
         }
 
         public string Hint { get; set; }
 
         public event EventHandler<Android.Text.TextChangedEventArgs> TextChanged;
-
-        public event EventHandler AfterTextChanged;
 
         public GravityFlags Gravity { get; set; }
 
@@ -107,24 +104,10 @@ namespace Android.Widget
             Clickable = true;
         }
 
-        public int SelectionStart { get; private set; }
-
         public void SetSelection(int index)
         {
             if (index < 0 || index > Text.Length)
                 throw new IndexOutOfRangeException("setSelection " + index + " is out of bounds");
-            SelectionStart = index;
-        }
-    }
-
-    public class AutoCompleteTextView : EditText
-    {
-        public AutoCompleteTextView(Context context) : base(context)
-        {
-        }
-
-        public AutoCompleteTextView(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
         }
     }
 
@@ -219,17 +202,6 @@ namespace Android.Widget
         }
     }
 
-    public class RadioButton : CompoundButton
-    {
-        public RadioButton(Context context) : base(context)
-        {
-        }
-
-        public RadioButton(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-    }
-
     public class ImageView : View
     {
         public ImageView(Context context) : base(context)
@@ -250,27 +222,9 @@ namespace Android.Widget
             Drawable = drawable;
         }
 
-        public void SetImageBitmap(Bitmap bitmap)
-        {
-            Drawable = bitmap == null ? null : new Android.Graphics.Drawables.BitmapDrawable(bitmap);
-        }
-
         public void SetImageResource(int resId)
         {
             Drawable = resId == 0 ? null : Context.Resources.GetDrawable(resId);
-        }
-    }
-
-    public class ImageButton : ImageView
-    {
-        public ImageButton(Context context) : base(context)
-        {
-            Clickable = true;
-        }
-
-        public ImageButton(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-            Clickable = true;
         }
     }
 
@@ -313,34 +267,6 @@ namespace Android.Widget
         }
     }
 
-    public class HorizontalScrollView : FrameLayout
-    {
-        public HorizontalScrollView(Context context) : base(context)
-        {
-        }
-
-        public HorizontalScrollView(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-    }
-
-    public class RelativeLayout : ViewGroup
-    {
-        public RelativeLayout(Context context) : base(context)
-        {
-        }
-
-        public RelativeLayout(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-    }
-
-    public enum Orientation
-    {
-        Horizontal = 0,
-        Vertical = 1
-    }
-
     public class LinearLayout : ViewGroup
     {
         public LinearLayout(Context context) : base(context)
@@ -350,8 +276,6 @@ namespace Android.Widget
         public LinearLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
-
-        public Orientation Orientation { get; set; }
 
         public GravityFlags Gravity { get; private set; }
 
@@ -377,42 +301,8 @@ namespace Android.Widget
         }
     }
 
-    public class TableLayout : LinearLayout
-    {
-        public TableLayout(Context context) : base(context)
-        {
-        }
-
-        public TableLayout(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-    }
-
-    public class TableRow : LinearLayout
-    {
-        public TableRow(Context context) : base(context)
-        {
-        }
-
-        public TableRow(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-    }
-
-    public class Space : View
-    {
-        public Space(Context context) : base(context)
-        {
-        }
-
-        public Space(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-    }
-
     public enum ToastLength
     {
-        Short = 0,
         Long = 1
     }
 
@@ -421,24 +311,16 @@ namespace Android.Widget
     /// </summary>
     public class Toast : Java.Lang.Object
     {
-        private Toast(string text, ToastLength duration)
+        private Toast(string text)
         {
             Text = text;
-            Duration = duration;
         }
 
         public string Text { get; private set; }
 
-        public ToastLength Duration { get; private set; }
-
         public static Toast MakeText(Context context, string text, ToastLength duration)
         {
-            return new Toast(text, duration);
-        }
-
-        public static Toast MakeText(Context context, int resId, ToastLength duration)
-        {
-            return new Toast(context.GetString(resId), duration);
+            return new Toast(text);
         }
 
         public void Show()
@@ -484,11 +366,6 @@ namespace Android.Widget
             get { return false; }
         }
 
-        public virtual bool IsEmpty
-        {
-            get { return Count == 0; }
-        }
-
         public abstract Java.Lang.Object GetItem(int position);
 
         public abstract long GetItemId(int position);
@@ -525,10 +402,6 @@ namespace Android.Widget
         private readonly Context _context;
         private readonly List<object> _items;
 
-        public ArrayAdapter(Context context, int resource) : this(context, resource, new object[0])
-        {
-        }
-
         public ArrayAdapter(Context context, int resource, IList objects)
         {
             _context = context;
@@ -542,18 +415,6 @@ namespace Android.Widget
 
         public void SetDropDownViewResource(int resource)
         {
-        }
-
-        public void Add(object item)
-        {
-            _items.Add(item);
-            NotifyDataSetChanged();
-        }
-
-        public void Clear()
-        {
-            _items.Clear();
-            NotifyDataSetChanged();
         }
 
         public override Java.Lang.Object GetItem(int position)
@@ -639,8 +500,6 @@ namespace Android.Widget
 
         public IOnItemClickListener OnItemClickListener { get; set; }
 
-        public event EventHandler<ItemClickEventArgs> ItemClick;
-
         public event EventHandler<ItemSelectedEventArgs> ItemSelected;
 
         internal IAdapter RawAdapter
@@ -688,11 +547,6 @@ namespace Android.Widget
             get { return _selectedPosition >= 0 && _selectedPosition < Count ? _adapter.GetItem(_selectedPosition) : null; }
         }
 
-        public Java.Lang.Object GetItemAtPosition(int position)
-        {
-            return _adapter?.GetItem(position);
-        }
-
         public virtual void SetSelection(int position)
         {
             _selectedPosition = position;
@@ -701,10 +555,9 @@ namespace Android.Widget
 
         public virtual bool PerformItemClick(View view, int position, long id)
         {
-            if (OnItemClickListener == null && ItemClick == null)
+            if (OnItemClickListener == null)
                 return false;
-            OnItemClickListener?.OnItemClick(this, view, position, id);
-            ItemClick?.Invoke(this, new ItemClickEventArgs(this, view, position, id));
+            OnItemClickListener.OnItemClick(this, view, position, id);
             return true;
         }
 
@@ -850,7 +703,7 @@ namespace Android.Widget
             return ChoiceMode != ChoiceMode.None && _checkStates.Get(position);
         }
 
-        public void ClearChoices()
+        internal void ClearChoices()
         {
             _checkStates.Clear();
             CheckedItemCount = 0;
@@ -1033,7 +886,6 @@ namespace Android.Widget
             set { RawAdapter = value; }
         }
 
-        public int NumColumns { get; set; }
     }
 
     /// <summary>
@@ -1053,13 +905,6 @@ namespace Android.Widget
         {
             get { return (ISpinnerAdapter)RawAdapter; }
             set { RawAdapter = value; }
-        }
-
-        public string Prompt { get; set; }
-
-        public void SetSelection(int position, bool animate)
-        {
-            SetSelection(position);
         }
 
         public override bool PerformItemClick(View view, int position, long id)
