@@ -250,7 +250,7 @@ namespace MelvaNor.Android.Activities
         private void CloseCaseSelected(object sender, EventArgs eventArgs)
         {
             // The close request is sent only after the user confirms; cancel does nothing.
-            Util.ShowPopup(GetString(Resource.String.close_case_status_title), "", this, GetString(Resource.String.button_cancel), GetString(Resource.String.button_okay), () =>
+            Util.ShowPopup(GetString(Resource.String.close_case_status_title), "", this, GetString(Resource.String.button_okay), GetString(Resource.String.button_cancel), () =>
             {
                 _viewModel.CloseCase(response =>
                 {

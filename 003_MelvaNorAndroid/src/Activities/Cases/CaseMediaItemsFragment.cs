@@ -230,11 +230,11 @@ namespace MelvaNor.Android.Activities.Cases
       // button come from resources, so check which action each one triggers before swapping them.
       var alert = new AlertDialog.Builder(Activity);
       alert.SetTitle(GetString(Resource.String.deleteselectedconfirmation));
-      alert.SetPositiveButton(GetString(Resource.String.delete), (sender, e) =>
+      alert.SetPositiveButton(GetString(Resource.String.removelocal), (sender, e) =>
         {
           _viewModel.DeleteMediaItemsLocally(mediaItemsToDelete);
         });
-      alert.SetNegativeButton(GetString(Resource.String.removelocal), (sender, e) =>
+      alert.SetNegativeButton(GetString(Resource.String.delete), (sender, e) =>
       {
         _viewModel.DeleteMediaItems(mediaItemsToDelete);
       });      

@@ -343,11 +343,11 @@ namespace MelvaNor.Android.Activities.Cases
 
             AlertDialog.Builder builder = new AlertDialog.Builder(this);
             builder.SetTitle(GetString(Resource.String.delete_mediaitems));
-            builder.SetPositiveButton(GetString(Android.Resource.String.Yes), (sender, e) =>
+            builder.SetPositiveButton(GetString(Resource.String.removelocal), (sender, e) =>
             {
                 _viewModel.DeleteMediaItemsLocally(mediaItems);
             });
-            builder.SetNegativeButton(GetString(Android.Resource.String.No), (sender, e) =>
+            builder.SetNegativeButton(GetString(Resource.String.delete), (sender, e) =>
             {
                 _viewModel.DeleteMediaItems(mediaItems);
             });

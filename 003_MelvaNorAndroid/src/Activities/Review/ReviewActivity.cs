@@ -263,11 +263,11 @@ namespace MelvaNor.Android.Activities.Review
 					{
 						Util.ShowPopup(GetString(Resource.String.caption_confirm), "", this, GetString(Resource.String.delete_local_and_remote), GetString(Resource.String.delete_local_only), () =>
 						{
-							DeleteCases(_casesListView.CheckedItemPositions, false);
+							DeleteCases(_casesListView.CheckedItemPositions, true);
 							mode.Finish();
 						}, () =>
 						{
-							DeleteCases(_casesListView.CheckedItemPositions, true);
+							DeleteCases(_casesListView.CheckedItemPositions, false);
 							mode.Finish();
 						});
 					}
