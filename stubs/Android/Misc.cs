@@ -1,5 +1,5 @@
 // Stand-in for the framework's own resources (Android.Resource, Android.Manifest) and for
-// Android.Util, Android.Database and Android.Webkit, which no registry serves here.
+// Android.Util and Android.Database, which no registry serves here.
 using System.Collections.Generic;
 
 namespace Android
