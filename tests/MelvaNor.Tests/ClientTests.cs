@@ -20,12 +20,13 @@ namespace MelvaNor.Tests
         [Fact]
         public void Connect_authenticates_and_stores_the_device_with_an_encrypted_password()
         {
-            using var recorder = TestEnvironment.StartRecorder();
+            using var app = TestApp.Start(withRecorder: true);
+            var recorder = app.Recorder;
 
-            var session = Connect(recorder, "secret");
+            var session = app.ConnectToRecorder();
 
             Assert.True(recorder.State.IsToken(session.AuthenticationToken));
-            var devices = TestEnvironment.Resolve<IStoredDevicesService>();
+            var devices = TestApp.Resolve<IStoredDevicesService>();
             Assert.Equal("secret", devices.GetDeviceByIpAddress(recorder.IPAddress).Password);
             var stored = devices.GetDeviceByIpAddress(recorder.IPAddress, false).Password;
             Assert.NotEqual("secret", stored);
@@ -40,13 +41,14 @@ namespace MelvaNor.Tests
         [Fact]
         public void Scanning_finds_the_recorder_by_broadcast_and_pingback()
         {
-            using var recorder = TestEnvironment.StartRecorder();
-            var viewModel = TestEnvironment.Resolve<ScanForDevicesViewModel>();
+            using var app = TestApp.Start(withRecorder: true);
+            var recorder = app.Recorder;
+            var viewModel = TestApp.Resolve<ScanForDevicesViewModel>();
             using var responded = new ManualResetEventSlim();
             viewModel.DeviceResponded += (sender, e) => responded.Set();
 
             viewModel.StartPinging();
-            Assert.True(responded.Wait(10000));
+            Assert.True(TestApp.WaitFor(() => responded.IsSet, 10));
             viewModel.StopPinging();
 
             var device = viewModel.GetDeviceModelByIPAddress(recorder.IPAddress);
@@ -54,29 +56,32 @@ namespace MelvaNor.Tests
         }
 
         [Fact]
-        public async Task Download_stores_the_file_and_the_stored_media_item()
+        public void Download_stores_the_file_and_the_stored_media_item()
         {
-            using var recorder = TestEnvironment.StartRecorder();
-            var session = Connect(recorder, "secret");
+            using var app = TestApp.Start(withRecorder: true);
+            var recorder = app.Recorder;
+            var session = app.ConnectToRecorder();
             // Auto-download stays off, so the download is the one asked for here.
-            var autoDownload = TestEnvironment.Resolve<AutoDownloadService>();
+            var autoDownload = TestApp.Resolve<AutoDownloadService>();
             autoDownload.Enabled = false;
-            Assert.True(TestEnvironment.WaitFor(() => !autoDownload.IsWorking));
+            Assert.True(TestApp.WaitFor(() => !autoDownload.IsWorking));
             var caseItem = StartCaseWithStill(recorder);
 
-            var viewModel = TestEnvironment.Resolve<MediaItemsViewModel>();
+            var viewModel = TestApp.Resolve<MediaItemsViewModel>();
             viewModel.ConnectClientTo(session);
             viewModel.ForCase(caseItem, MediaTypeEnumDTO.Image);
-            await viewModel.Initialize();
+            var initialized = viewModel.Initialize();
+            Assert.True(TestApp.WaitFor(() => initialized.IsCompleted));
+            initialized.GetAwaiter().GetResult();
             var model = Assert.Single(viewModel.MediaItems);
             Assert.False(model.IsStored);
 
             model.Download();
 
-            Assert.True(TestEnvironment.WaitFor(() => model.IsStored));
+            Assert.True(TestApp.WaitFor(() => model.IsStored));
             string extension;
             Assert.Equal(RecorderState.GetBytes(model.MediaItem, false, out extension), File.ReadAllBytes(model.FileUrl));
-            var stored = TestEnvironment.Resolve<IStoredCasesService>().GetStoredMediaItemByMediaItemId(model.MediaItem.Id);
+            var stored = TestApp.Resolve<IStoredCasesService>().GetStoredMediaItemByMediaItemId(model.MediaItem.Id);
             Assert.Equal(model.FileUrl, stored.GetLocalLocation());
             Assert.True(File.Exists(stored.GetLocalThumbnailLocation()));
         }
@@ -84,24 +89,26 @@ namespace MelvaNor.Tests
         [Fact]
         public void Auto_download_stores_a_new_still()
         {
-            using var recorder = TestEnvironment.StartRecorder();
-            var session = Connect(recorder, "secret");
-            var deviceInfo = TestEnvironment.Resolve<DeviceInfoViewModel>();
+            using var app = TestApp.Start(withRecorder: true);
+            var recorder = app.Recorder;
+            var session = app.ConnectToRecorder();
+            var deviceInfo = TestApp.Resolve<DeviceInfoViewModel>();
             deviceInfo.InitializeFor(session);
             deviceInfo.AutoDownloadStills = true;
 
             StartCaseWithStill(recorder);
 
             var still = recorder.State.MediaItems.Single();
-            var storedCases = TestEnvironment.Resolve<IStoredCasesService>();
-            Assert.True(TestEnvironment.WaitFor(() => storedCases.GetStoredMediaItemByMediaItemId(still.Id) != null));
+            var storedCases = TestApp.Resolve<IStoredCasesService>();
+            Assert.True(TestApp.WaitFor(() => storedCases.GetStoredMediaItemByMediaItemId(still.Id) != null));
             Assert.True(File.Exists(storedCases.GetStoredMediaItemByMediaItemId(still.Id).GetLocalLocation()));
         }
 
         [Fact]
         public void A_USB_chunk_is_imported_into_the_store()
         {
-            var fileSystem = TestEnvironment.Resolve<IFileSystem>();
+            using var app = TestApp.Start();
+            var fileSystem = TestApp.Resolve<IFileSystem>();
             var chunkDirectory = Path.Combine(fileSystem.USBCopyLocation, "chunk1");
             Directory.CreateDirectory(chunkDirectory);
             File.WriteAllBytes(Path.Combine(chunkDirectory, "still1.jpg"), new byte[] { 1, 2, 3 });
@@ -112,8 +119,8 @@ namespace MelvaNor.Tests
             File.WriteAllText(Path.Combine(fileSystem.TemporaryLocation, "chunk1.txt"), JsonConvert.SerializeObject(description));
             File.Move(Path.Combine(fileSystem.TemporaryLocation, "chunk1.txt"), Path.Combine(fileSystem.USBCopyLocation, "chunk1.txt"));
 
-            var storedCases = TestEnvironment.Resolve<IStoredCasesService>();
-            Assert.True(TestEnvironment.WaitFor(() => !Directory.Exists(chunkDirectory)));
+            var storedCases = TestApp.Resolve<IStoredCasesService>();
+            Assert.True(TestApp.WaitFor(() => !Directory.Exists(chunkDirectory)));
             var stored = storedCases.GetStoredMediaItemByMediaItemId("usb-still");
             Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(stored.GetLocalLocation()));
             Assert.Equal(fileSystem.FolderForDevice(0), Path.GetDirectoryName(stored.GetLocalLocation()));
@@ -125,14 +132,14 @@ namespace MelvaNor.Tests
         /// </summary>
         private static ConnectionSession Connect(RecorderServer recorder, string password)
         {
-            var viewModel = TestEnvironment.Resolve<ConnectToDeviceViewModel>();
+            var viewModel = TestApp.Resolve<ConnectToDeviceViewModel>();
             viewModel.LoadFor(recorder.IPAddress);
             viewModel.Username = "admin";
             viewModel.Password = password;
             viewModel.RememberPassword = true;
             var connected = new TaskCompletionSource<ConnectionSession>();
             viewModel.Connect((response, session) => connected.SetResult(session), exception => connected.SetException(exception));
-            Assert.True(connected.Task.Wait(30000));
+            Assert.True(TestApp.WaitFor(() => connected.Task.IsCompleted));
             return connected.Task.Result;
         }
 

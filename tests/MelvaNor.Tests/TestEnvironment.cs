@@ -1,14 +1,12 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Threading;
-using System.Threading.Tasks;
+using Android.Host;
+using MelvaNor.Android;
+using MelvaNor.Android.Activities;
 using Noodle;
-using Noodle.Engine;
 using QuasaNor.Client;
-using QuasaNor.Client.Services;
 using Recorder;
 
 // Discovery ports are fixed and the app keeps static state, so tests run one at a time.
@@ -17,22 +15,32 @@ using Recorder;
 namespace MelvaNor.Tests
 {
     /// <summary>
-    /// One fresh data folder for the test run, set up before anything reads it; the app's engine
-    /// configured as MelvaNorApplication.OnCreate does it, with a plain UI scheduler; and the
-    /// recorder stand-in, started in-process.
+    /// The app started as Android starts it (AndroidHost.Start, so MelvaNorApplication.OnCreate
+    /// configures the engine), in one fresh data folder for the test run, with the recorder
+    /// stand-in in-process when asked. The thread that calls Start is the app's main thread until
+    /// Dispose: wait for the app with Pump or WaitFor, never block that thread.
     /// </summary>
-    internal static class TestEnvironment
+    internal sealed class TestApp : IDisposable
     {
+        private readonly Thread _mainThread = Thread.CurrentThread;
+        private readonly SynchronizationContext _previousContext = SynchronizationContext.Current;
+
+        private readonly RecorderSettings _recorderSettings;
+
+        private TestApp(RecorderServer recorder, RecorderSettings recorderSettings)
+        {
+            Recorder = recorder;
+            _recorderSettings = recorderSettings;
+        }
+
         public static string DataFolder { get; private set; }
+
+        public RecorderServer Recorder { get; }
 
         [ModuleInitializer]
         internal static void CreateDataFolder()
         {
             DataFolder = Path.Combine(Path.GetTempPath(), "MelvaNor.Tests-" + Guid.NewGuid().ToString("N"));
-            // Personal is HOME/Documents and ApplicationData is XDG_CONFIG_HOME; both must exist.
-            Directory.CreateDirectory(Path.Combine(DataFolder, "home", "Documents"));
-            Directory.CreateDirectory(Path.Combine(DataFolder, "config"));
-            Directory.CreateDirectory(Path.Combine(DataFolder, "tmp"));
             Environment.SetEnvironmentVariable("HOME", Path.Combine(DataFolder, "home"));
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(DataFolder, "config"));
             Environment.SetEnvironmentVariable("TMPDIR", Path.Combine(DataFolder, "tmp"));
@@ -43,34 +51,53 @@ namespace MelvaNor.Tests
             };
         }
 
-        public static TinyIoCContainer Engine()
+        /// <summary>
+        /// Starts the recorder when asked (settings default to 127.0.0.2 on a free port), then the app
+        /// on the calling thread; returns with the Splash screen shown.
+        /// </summary>
+        public static TestApp Start(bool withRecorder = false, RecorderSettings recorderSettings = null)
         {
-            lock (typeof(TestEnvironment))
+            recorderSettings = recorderSettings ?? new RecorderSettings { Port = 0 };
+            var app = new TestApp(withRecorder ? RecorderServer.Start(recorderSettings) : null, recorderSettings);
+            try
             {
-                if (EngineContext.Current == null)
-                {
-                    App.InstallApplication(new DefaultApp());
-                    App.SetUITaskScheduler(TaskScheduler.Default);
-                    EngineContext.AssemblyFinder = new AssemblyFinder();
-                    EngineContext.Configure(false);
-                    EngineContext.Resolve<IMediaDownloadService>().Start();
-                }
-                return EngineContext.Current;
+                AndroidHost.Start();
             }
+            catch
+            {
+                app.Dispose();
+                throw;
+            }
+            return app;
         }
 
         public static T Resolve<T>()
         {
-            return (T)Engine().Resolve(typeof(T));
-        }
-
-        public static RecorderServer StartRecorder()
-        {
-            return RecorderServer.Start(new RecorderSettings { IPAddress = "127.0.0.2", Port = 0 });
+            return EngineContext.Resolve<T>();
         }
 
         /// <summary>
-        /// Waits up to the timeout for the condition to hold.
+        /// Splash → other device → specify tab → address, user, password → connect; returns the
+        /// session once the start page shows.
+        /// </summary>
+        public ConnectionSession ConnectToRecorder(bool rememberPassword = true)
+        {
+            AndroidHost.Tap("select_other_device_linearlayout");
+            AndroidHost.SwipeTo(1);
+            foreach (var field in new[] { ("IPAddressEditText", Recorder.IPAddress), ("UsernameEditText", _recorderSettings.Username), ("PasswordEditText", _recorderSettings.Password) })
+            {
+                AndroidHost.Clear(field.Item1);
+                AndroidHost.Type(field.Item1, field.Item2);
+            }
+            AndroidHost.Check("RememberPasswordSwitch", rememberPassword);
+            AndroidHost.Tap("ConnectButton");
+            if (!WaitFor(() => AndroidHost.CurrentActivity is StartPageActivity))
+                throw new InvalidOperationException("Not connected:\n" + AndroidHost.Describe());
+            return MelvaNorApplication.ConnectionSession;
+        }
+
+        /// <summary>
+        /// Runs the main looper until the condition holds or the timeout passes.
         /// </summary>
         public static bool WaitFor(Func<bool> condition, int timeoutSeconds = 30)
         {
@@ -79,17 +106,17 @@ namespace MelvaNor.Tests
             {
                 if (DateTime.UtcNow > end)
                     return false;
-                Thread.Sleep(100);
+                AndroidHost.RunFor(50);
             }
             return true;
         }
 
-        private class AssemblyFinder : IAssemblyFinder
+        public void Dispose()
         {
-            public List<Assembly> GetAssemblies()
-            {
-                return new List<Assembly> { typeof(QuasaNor.Api.DependencyRegistrar).Assembly, typeof(QuasaNor.Client.DependencyRegistrar).Assembly };
-            }
+            AndroidHost.Stop();
+            if (Thread.CurrentThread == _mainThread)
+                SynchronizationContext.SetSynchronizationContext(_previousContext);
+            Recorder?.Dispose();
         }
     }
 }
