@@ -52,12 +52,13 @@ namespace MelvaNor.Tests
         }
 
         /// <summary>
-        /// Starts the recorder when asked (settings default to 127.0.0.2 on a free port), then the app
-        /// on the calling thread; returns with the Splash screen shown.
+        /// Starts the recorder when asked (settings default to .2 of the phone's /24, PHONE_IP, on a
+        /// free port), then the app on the calling thread; returns with the Splash screen shown.
         /// </summary>
         public static TestApp Start(bool withRecorder = false, RecorderSettings recorderSettings = null)
         {
-            recorderSettings = recorderSettings ?? new RecorderSettings { Port = 0 };
+            var phone = Environment.GetEnvironmentVariable("PHONE_IP") ?? "127.0.0.1";
+            recorderSettings = recorderSettings ?? new RecorderSettings { IPAddress = phone.Substring(0, phone.LastIndexOf('.')) + ".2", Port = 0 };
             var app = new TestApp(withRecorder ? RecorderServer.Start(recorderSettings) : null, recorderSettings);
             try
             {
