@@ -210,7 +210,8 @@ namespace MelvaNor.Android
 
                     if (columns.Any())
                     {
-                        var cryptographyService = EngineContext.Current.Resolve(typeof(ICryptographyService)) as ICryptographyService;
+                        // The migration runs before OnCreate configures the engine, so it is configured here (Configure(false) keeps it).
+                        var cryptographyService = EngineContext.Configure(false).Resolve(typeof(ICryptographyService)) as ICryptographyService;
 
                         var storedDevices = db.Table<StoredDevice>();
 
