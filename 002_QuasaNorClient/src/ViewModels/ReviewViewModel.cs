@@ -255,7 +255,7 @@ namespace QuasaNor.Client.ViewModels
 
 						if (!response.WasCaseDeleted)
 						{
-							DeleteErrorMessage = "Case.DeleteError".Translate();
+							DeleteErrorMessage = "Case_DeleteError".Translate();
 						}
 
 						IsLoading = false;
