@@ -223,7 +223,9 @@ namespace Android.Host
             View consumer = null;
             for (var target = view; target != null && consumer == null; target = target.Parent)
             {
-                if (target.Parent is AdapterView list && !(list is Spinner))
+                if (target.DispatchTouchEvent(new MotionEvent(MotionEventActions.Down, Looper.Now)))
+                    consumer = target;
+                else if (target.Parent is AdapterView list && !(list is Spinner))
                 {
                     var position = list.IndexOfChild(target);
                     if (longPress && list is AbsListView absList)
@@ -232,8 +234,6 @@ namespace Android.Host
                         list.PerformItemClick(target, position, list.RawAdapter != null && position < list.RawAdapter.Count ? list.RawAdapter.GetItemId(position) : -1);
                     return;
                 }
-                if (target.DispatchTouchEvent(new MotionEvent(MotionEventActions.Down, Looper.Now)))
-                    consumer = target;
             }
             if (consumer == null)
                 return;
