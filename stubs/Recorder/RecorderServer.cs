@@ -329,7 +329,9 @@ namespace Recorder
             _tcpListener?.Stop();
             if (_app != null)
             {
-                _app.StopAsync().GetAwaiter().GetResult();
+                // Off the caller's synchronization context: a phone's UI thread that turns the
+                // recorder off must not wait on itself.
+                Task.Run(() => _app.StopAsync()).GetAwaiter().GetResult();
                 ((IDisposable)_app).Dispose();
             }
         }

@@ -33,6 +33,7 @@ namespace Recorder
         private readonly Dictionary<string, int> _sessions = new Dictionary<string, int>();
         // Channel number to the id of the case being recorded into.
         private readonly Dictionary<int, string> _recordings = new Dictionary<int, string>();
+        private readonly List<KeyPressedRequest> _keyPresses = new List<KeyPressedRequest>();
         private int _lastCaseIndex;
 
         public RecorderState(RecorderSettings settings)
@@ -83,6 +84,14 @@ namespace Recorder
         public IReadOnlyList<MediaItemDTO> MediaItems
         {
             get { return _mediaItems; }
+        }
+
+        /// <summary>
+        /// The remote keyboard's presses, in the order the recorder's screen got them.
+        /// </summary>
+        public IReadOnlyList<KeyPressedRequest> KeyPresses
+        {
+            get { return _keyPresses; }
         }
 
         /// <summary>
@@ -537,6 +546,7 @@ namespace Recorder
         public ValidatingResponse KeyPressed(KeyPressedRequest request)
         {
             var response = new ValidatingResponse();
+            _keyPresses.Add(request);
             try
             {
                 if (request.KeyType == KeyPressedRequest.KeyTypeEnum.StillCapture)
