@@ -699,6 +699,7 @@ namespace Android.App
         internal static readonly List<Dialog> Dialogs = new List<Dialog>();
         internal static readonly List<string> ShownToasts = new List<string>();
         internal static readonly List<Intent> LeftIntents = new List<Intent>();
+        internal static readonly HashSet<string> NoAppFor = new HashSet<string>();
 
         internal static Activity CurrentActivity
         {
@@ -731,6 +732,8 @@ namespace Android.App
         {
             if (intent.ComponentType == null)
             {
+                if (NoAppFor.Contains(intent.Type ?? intent.Action))
+                    throw new ActivityNotFoundException("No Activity found to handle " + intent);
                 OnMain(() => LeftIntents.Add(intent));
                 return;
             }

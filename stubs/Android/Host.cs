@@ -64,6 +64,15 @@ namespace Android.Host
         }
 
         /// <summary>
+        /// MIME types (or actions, for intents without a type) that no app on the phone takes:
+        /// starting such an intent throws ActivityNotFoundException, as on Android.
+        /// </summary>
+        public static ISet<string> NoAppFor
+        {
+            get { return ActivityThread.NoAppFor; }
+        }
+
+        /// <summary>
         /// Starts the app as Android does: the calling thread becomes the main thread; the app's
         /// folders (Personal, ApplicationData, temp) are made when missing;
         /// content providers are made, then its [Application] class (OnCreate), then its
@@ -211,6 +220,7 @@ namespace Android.Host
             ActivityThread.Dialogs.Clear();
             ActivityThread.ShownToasts.Clear();
             ActivityThread.LeftIntents.Clear();
+            ActivityThread.NoAppFor.Clear();
             _toastsSeen = _intentsSeen = 0;
             Providers.Clear();
             Looper.QuitMainLooper();
