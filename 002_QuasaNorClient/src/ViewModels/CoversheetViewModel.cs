@@ -162,7 +162,8 @@ namespace QuasaNor.Client.ViewModels
             }
 
             Name = coversheet.Name;
-            FileLocation = coversheet.LocalPDFLocation;
+            // The store keeps the PDF's name only; the file lies in the coversheet folder.
+            FileLocation = Path.Combine(_fileSystem.CoversheetFolder, coversheet.LocalPDFLocation);
             // Loading drops and deletes any pending file, so an unsaved change is discarded.
             PendingFileLocation = null;
             ForCoversheet = coversheet.Id;
@@ -171,27 +172,7 @@ namespace QuasaNor.Client.ViewModels
         public StoredCoversheet Save()
         {
             StoredCoversheet coversheet = ForCoversheet.HasValue ? _storedCoversheetService.GetStoredCoversheetById(ForCoversheet.Value) : null;
-
-            if (IsFileUpdatePending)
-            {
-                // The pending preview is moved only when a file location already exists; for a new
-                // coversheet it stays beside the pending PDF.
-                var previewLocation = GetPreviewLocationFor(PendingFileLocation);
-
-                // Move the preview file to the new location and remove the old preview file.
-                if (System.IO.File.Exists(previewLocation))
-                {
-                    if (!string.IsNullOrEmpty(FileLocation))
-                    {
-                        if (System.IO.File.Exists(GetPreviewLocationFor(FileLocation)))
-                        {
-                            System.IO.File.Delete(GetPreviewLocationFor(FileLocation));
-                        }
-
-                        System.IO.File.Move(previewLocation, GetPreviewLocationFor(FileLocation));
-                    }
-                }
-            }
+            var previewLocation = IsFileUpdatePending ? GetPreviewLocationFor(PendingFileLocation) : null;
 
             if (coversheet == null)
             {
@@ -205,6 +186,21 @@ namespace QuasaNor.Client.ViewModels
 
             // Reloading clears the pending state and switches an insert into update mode.
             LoadFor(coversheet.Id);
+
+            if (previewLocation != null)
+            {
+                // Move the preview file beside the stored PDF, for a new coversheet as for an
+                // updated one, and remove the old preview file.
+                if (System.IO.File.Exists(previewLocation))
+                {
+                    if (System.IO.File.Exists(GetPreviewLocationFor(FileLocation)))
+                    {
+                        System.IO.File.Delete(GetPreviewLocationFor(FileLocation));
+                    }
+
+                    System.IO.File.Move(previewLocation, GetPreviewLocationFor(FileLocation));
+                }
+            }
 
             return coversheet;
         }
