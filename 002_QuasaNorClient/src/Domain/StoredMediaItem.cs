@@ -75,7 +75,7 @@ namespace QuasaNor.Client.Domain
             var thumbnailFile = mediaFile.Directory.GetFiles(Path.GetFileNameWithoutExtension(LocalFileLocation) + "-thumbnail.*").FirstOrDefault();
             // With no thumbnail, a still image serves as its own thumbnail. A video gets an empty
             // string.
-            if (thumbnailFile == null) { return MediaType != MediaTypeEnumDTO.Video ? LocalFileLocation : ""; }
+            if (thumbnailFile == null) { return MediaType != MediaTypeEnumDTO.Video ? GetLocalLocation() : ""; }
 
             return thumbnailFile.FullName;
         }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
+using System.Linq;
 using Android.App;
 using Android.Content;
 using Android.Content.PM;
@@ -63,7 +64,8 @@ namespace MelvaNor.Android.Activities.Cases
             if (Intent.GetBooleanExtra("UseConnectionSession", false) && MelvaNorApplication.ConnectionSession != null)
             {
                 _viewModel.ConnectClientTo(MelvaNorApplication.ConnectionSession);
-                _canPlayRemoteVideo = false;
+                var serviceInfo = _viewModel.CoreClient.ConnectionSession.ServiceInfo;
+                _canPlayRemoteVideo = serviceInfo.HasService("core") && Version.Parse(serviceInfo.Endpoints.Single(x => x.Name == "core").Version) >= Version.Parse("1.2.0.0");
             }
             _mediaTypeEnum = Util.DeserializeJsonStringToObject<MediaTypeEnumDTO>(Intent.GetStringExtra("MediaItemTypeEnum"));
 
