@@ -59,6 +59,16 @@ namespace QuasaNor.Client.Services
 					true
 				).Wait (5000);
 
+				// A device that answers without a core service has no version to ask for, and the
+				// client below couldn't connect for it; its answer is its status.
+				if (broadCastInfo != null && !broadCastInfo.HasService ("core")) {
+					App.RunOnUIThread (delegate {
+						if (success != null)
+							success.Invoke (broadCastInfo);
+					});
+					return;
+				}
+
 				var client = new CoreClient (_networkService, _serializer);
 
 				// Without a broadcast answer, the session assumes the "core" endpoint on port 4949

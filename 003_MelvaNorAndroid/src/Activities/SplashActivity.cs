@@ -40,10 +40,6 @@ namespace MelvaNor.Android.Activities
             }
 
             base.OnCreate(bundle);
-            
-            // Reset here so a session from an earlier connection is never reused after returning
-            // to this menu.
-            MelvaNorApplication.ConnectionSession = null;
 
             _viewModel = EngineContext.Resolve<SplashViewModel>();
             // The view model raises IsLoading while connecting; the handler mirrors it onto the
@@ -91,6 +87,10 @@ namespace MelvaNor.Android.Activities
         protected override void OnResume()
         {
             base.OnResume();
+
+            // Reset here so a session from an earlier connection is never reused after returning
+            // to this menu.
+            MelvaNorApplication.ConnectionSession = null;
 
             // Refresh on every resume so the menu reflects changes made on screens opened from
             // here.

@@ -242,8 +242,8 @@ namespace MelvaNor.Android.Activities
 
         private void DisconnectSelected(object sender, EventArgs e)
         {
-            // Disconnecting just closes this screen; the splash menu clears the session when it is
-            // created.
+            // Disconnecting just closes this screen; the splash menu clears the session when it
+            // shows again.
             Finish();
         }
 
