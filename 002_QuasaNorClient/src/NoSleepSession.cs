@@ -20,9 +20,8 @@ namespace QuasaNor.Client
 
 		public void Dispose()
 		{
-			// If Dispose runs before the async acquire has assigned _wakeLock, this throws a
-			// NullReferenceException.
-			_wakeLock.Release();
+			// Posted like the acquire, so the release runs after it on the UI thread.
+			App.RunOnUIThreadAsync(() => _wakeLock.Release());
 		}
 	}
 }

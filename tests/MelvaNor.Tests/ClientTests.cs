@@ -77,6 +77,8 @@ namespace MelvaNor.Tests
             Assert.False(model.IsStored);
 
             model.Download();
+            // The UI thread is busy while the download runs, so its wake lock is taken late.
+            Thread.Sleep(1000);
 
             Assert.True(TestApp.WaitFor(() => model.IsStored));
             string extension;
