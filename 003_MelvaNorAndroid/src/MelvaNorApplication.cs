@@ -210,8 +210,7 @@ namespace MelvaNor.Android
 
                     if (columns.Any())
                     {
-                        // The migration runs before OnCreate configures the engine, so it is configured here (Configure(false) keeps it).
-                        var cryptographyService = EngineContext.Configure(false).Resolve(typeof(ICryptographyService)) as ICryptographyService;
+                        var cryptographyService = EngineContext.Current.Resolve(typeof(ICryptographyService)) as ICryptographyService;
 
                         var storedDevices = db.Table<StoredDevice>();
 

@@ -409,8 +409,6 @@ namespace Android.Content
 
         public bool Exported { get; set; }
 
-        public bool GrantUriPermissions { get; set; }
-
         public string Name { get; set; }
     }
 
@@ -557,9 +555,17 @@ namespace Android.Content
             return Directory.GetFiles(path).FirstOrDefault(f => string.Equals(Path.GetFileNameWithoutExtension(f), name, StringComparison.OrdinalIgnoreCase) && extensions.Contains(Path.GetExtension(f).ToLowerInvariant()));
         }
 
+        /// <summary>
+        /// A resource name as R names its field: aapt turns a '.' into '_'.
+        /// </summary>
+        public static string FieldName(string name)
+        {
+            return name.Replace('.', '_');
+        }
+
         public static int Identifier(string type, string name)
         {
-            var field = Fields(type).FirstOrDefault(f => f.Name == name);
+            var field = Fields(type).FirstOrDefault(f => f.Name == FieldName(name));
             return field == null ? 0 : (int)field.GetValue(null);
         }
 
@@ -594,6 +600,7 @@ namespace Android.Content
                         var name = element.Attribute("name")?.Value;
                         if (name == null)
                             continue;
+                        name = FieldName(name);
                         if (element.Name.LocalName == "string")
                             strings[name] = Unescape(element.Value);
                         else if (element.Name.LocalName == "color")

@@ -12,7 +12,15 @@ namespace Noodle
     {
         public static IAssemblyFinder AssemblyFinder { get; set; }
 
-        public static TinyIoCContainer Current { get; private set; }
+        private static TinyIoCContainer _current;
+
+        /// <summary>
+        /// The engine; configured on first use when nothing has configured it yet, as Configure(false) would.
+        /// </summary>
+        public static TinyIoCContainer Current
+        {
+            get { return _current ?? Configure(false); }
+        }
 
         /// <summary>
         /// Calls every registrar in order of importance, then runs every startup task in order.
@@ -20,8 +28,8 @@ namespace Noodle
         /// </summary>
         public static TinyIoCContainer Configure(bool forceRecreate)
         {
-            if (Current != null && !forceRecreate)
-                return Current;
+            if (_current != null && !forceRecreate)
+                return _current;
 
             var container = new TinyIoCContainer();
             var types = AssemblyFinder.GetAssemblies()
@@ -31,7 +39,7 @@ namespace Noodle
 
             foreach (var registrar in Instances<IDependencyRegistrar>(types).OrderBy(x => x.Importance))
                 registrar.Register(container);
-            Current = container;
+            _current = container;
 
             var startupTasks = types
                 .Where(x => typeof(IStartupTask).IsAssignableFrom(x))

@@ -172,7 +172,27 @@ namespace QuasaNor.Client.ViewModels
         public StoredCoversheet Save()
         {
             StoredCoversheet coversheet = ForCoversheet.HasValue ? _storedCoversheetService.GetStoredCoversheetById(ForCoversheet.Value) : null;
-            var previewLocation = IsFileUpdatePending ? GetPreviewLocationFor(PendingFileLocation) : null;
+
+            if (IsFileUpdatePending)
+            {
+                // The pending preview is moved only when a file location already exists; for a new
+                // coversheet it stays beside the pending PDF.
+                var previewLocation = GetPreviewLocationFor(PendingFileLocation);
+
+                // Move the preview file to the new location and remove the old preview file.
+                if (System.IO.File.Exists(previewLocation))
+                {
+                    if (!string.IsNullOrEmpty(FileLocation))
+                    {
+                        if (System.IO.File.Exists(GetPreviewLocationFor(FileLocation)))
+                        {
+                            System.IO.File.Delete(GetPreviewLocationFor(FileLocation));
+                        }
+
+                        System.IO.File.Move(previewLocation, GetPreviewLocationFor(FileLocation));
+                    }
+                }
+            }
 
             if (coversheet == null)
             {
@@ -186,21 +206,6 @@ namespace QuasaNor.Client.ViewModels
 
             // Reloading clears the pending state and switches an insert into update mode.
             LoadFor(coversheet.Id);
-
-            if (previewLocation != null)
-            {
-                // Move the preview file beside the stored PDF, for a new coversheet as for an
-                // updated one, and remove the old preview file.
-                if (System.IO.File.Exists(previewLocation))
-                {
-                    if (System.IO.File.Exists(GetPreviewLocationFor(FileLocation)))
-                    {
-                        System.IO.File.Delete(GetPreviewLocationFor(FileLocation));
-                    }
-
-                    System.IO.File.Move(previewLocation, GetPreviewLocationFor(FileLocation));
-                }
-            }
 
             return coversheet;
         }

@@ -255,7 +255,7 @@ namespace QuasaNor.Client.ViewModels
 
 						if (!response.WasCaseDeleted)
 						{
-							DeleteErrorMessage = "Case_DeleteError".Translate();
+							DeleteErrorMessage = "Case.DeleteError".Translate();
 						}
 
 						IsLoading = false;

@@ -65,7 +65,9 @@ namespace MelvaNor.Android.Activities.Cases
             {
                 _viewModel.ConnectClientTo(MelvaNorApplication.ConnectionSession);
                 var serviceInfo = _viewModel.CoreClient.ConnectionSession.ServiceInfo;
-                _canPlayRemoteVideo = serviceInfo.HasService("core") && Version.Parse(serviceInfo.Endpoints.Single(x => x.Name == "core").Version) >= Version.Parse("1.2.0.0");
+                _canPlayRemoteVideo = serviceInfo.HasService("core") && Version.Parse(
+                    serviceInfo.Endpoints.Single(x => x.Name == "core").Version) >=
+                    Version.Parse("1.2.0.0");
             }
             _mediaTypeEnum = Util.DeserializeJsonStringToObject<MediaTypeEnumDTO>(Intent.GetStringExtra("MediaItemTypeEnum"));
 

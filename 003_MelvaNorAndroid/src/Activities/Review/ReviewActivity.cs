@@ -224,7 +224,7 @@ namespace MelvaNor.Android.Activities.Review
 							// The text is captured before the property is cleared, because the
 							// popup lambda runs later.
 							var errorMessage = _viewModel.DeleteErrorMessage;
-							App.RunOnUIThread(() => Util.ShowPopup("Common_Error".Translate(), errorMessage, this));
+							App.RunOnUIThread(() => Util.ShowPopup("Common.Error".Translate(), errorMessage, this));
 
 							_viewModel.DeleteErrorMessage = string.Empty;
 						}
