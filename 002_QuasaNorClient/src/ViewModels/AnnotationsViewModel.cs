@@ -123,10 +123,12 @@ namespace QuasaNor.Client.ViewModels
 	            AnnotationTags.Sort();
 
 	            AnnotationsUpdated(this, EventArgs.Empty);
-	            // IsLoading is reset only here; if the request fails and this callback never runs,
-	            // IsLoading stays true and blocks later loads.
 	            IsLoading = false;
-            }, TryHandleRequestException);
+            }, exception =>
+            {
+                IsLoading = false;
+                TryHandleRequestException(exception);
+            });
         }
 
         public void DeleteAnnotation(StoredAnnotation annotation)
