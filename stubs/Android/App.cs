@@ -22,8 +22,6 @@ namespace Android.App
         public string Icon { get; set; }
 
         public bool Debuggable { get; set; }
-
-        public bool AllowBackup { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -38,8 +36,6 @@ namespace Android.App
         public string Icon { get; set; }
 
         public string Name { get; set; }
-
-        public bool NoHistory { get; set; }
 
         public ScreenOrientation ScreenOrientation { get; set; }
 

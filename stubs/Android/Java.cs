@@ -10,11 +10,6 @@ namespace Java.Lang
     {
     }
 
-    public interface IRunnable : Android.Runtime.IJavaObject
-    {
-        void Run();
-    }
-
     public class Object : Android.Runtime.IJavaObject, System.IDisposable
     {
         private static long _lastHandle;

@@ -109,12 +109,12 @@ namespace Square.Picasso
         {
             if (path != null && path.Trim().Length == 0)
                 throw new ArgumentException("Path must not be empty.");
-            return new RequestCreator(this, path);
+            return new RequestCreator(path);
         }
 
         public RequestCreator Load(Java.IO.File file)
         {
-            return new RequestCreator(this, file?.Path);
+            return new RequestCreator(file?.Path);
         }
 
         internal Context Context
@@ -156,13 +156,11 @@ namespace Square.Picasso
 
     public class RequestCreator : Java.Lang.Object
     {
-        private readonly Picasso _picasso;
         private readonly string _source;
         private int _placeholder;
 
-        internal RequestCreator(Picasso picasso, string source)
+        internal RequestCreator(string source)
         {
-            _picasso = picasso;
             _source = source;
         }
 

@@ -18,7 +18,6 @@ namespace Android
 
         public sealed class Layout
         {
-            public const int SimpleListItem1 = 17367043;
             public const int SimpleSpinnerItem = 17367048;
             public const int SimpleSpinnerDropDownItem = 17367049;
         }
@@ -26,16 +25,14 @@ namespace Android
         public sealed class String
         {
             public const int Cancel = 17039360;
-            public const int No = 17039369;
             public const int Ok = 17039370;
-            public const int Yes = 17039379;
 
             /// <summary>
             /// Their English values, as the framework has them.
             /// </summary>
             internal static readonly Dictionary<int, string> Values = new Dictionary<int, string>
             {
-                { Cancel, "Cancel" }, { No, "Cancel" }, { Ok, "OK" }, { Yes, "OK" }
+                { Cancel, "Cancel" }, { Ok, "OK" }
             };
         }
     }

@@ -415,11 +415,6 @@ namespace Android.Support.V4.App
             else
             {
                 fragment = GetItem(position);
-                if (fragment != _currentPrimaryItem)
-                {
-                    fragment.SetMenuVisibility(false);
-                    fragment.UserVisibleHint = false;
-                }
                 _fragmentManager.AddFragment(fragment, container.Id, container, name);
             }
             if (fragment != _currentPrimaryItem)

@@ -79,8 +79,6 @@ namespace Android.Views
 
         public bool LongClickable { get; set; }
 
-        public bool Focusable { get; set; }
-
         public bool IsFocused { get; private set; }
 
         public bool DuplicateParentStateEnabled { get; set; }
@@ -327,11 +325,6 @@ namespace Android.Views
                 view.Parent = null;
         }
 
-        public void RemoveViewAt(int index)
-        {
-            RemoveView(_children[index]);
-        }
-
         public void RemoveViews(int start, int count)
         {
             foreach (var child in _children.Skip(start).Take(count).ToList())
@@ -374,7 +367,6 @@ namespace Android.Views
         public class LayoutParams : Java.Lang.Object
         {
             public const int MatchParent = -1;
-            public const int FillParent = -1;
             public const int WrapContent = -2;
 
             public LayoutParams(int width, int height)
@@ -394,11 +386,7 @@ namespace Android.Views
             {
             }
 
-            public int LeftMargin { get; set; }
-
             public int TopMargin { get; set; }
-
-            public int RightMargin { get; set; }
 
             public int BottomMargin { get; set; }
         }
@@ -418,7 +406,7 @@ namespace Android.Views
             if (id != null)
             {
                 IdName = id.Substring(id.IndexOf('/') + 1);
-                Id = id.StartsWith("@android:") ? FrameworkId(IdName) : AppFiles.Identifier("id", IdName);
+                Id = AppFiles.Identifier("id", IdName);
             }
         }
 
@@ -487,16 +475,7 @@ namespace Android.Views
                 return value;
             var name = value.Substring(value.IndexOf('/') + 1);
             string text;
-            if (!value.StartsWith("@android:") && AppFiles.Strings.TryGetValue(name, out text))
-                return text;
-            var id = typeof(global::Android.Resource.String).GetField(name, BindingFlags.Public | BindingFlags.Static | BindingFlags.IgnoreCase);
-            return id != null ? global::Android.Resource.String.Values[(int)id.GetValue(null)] : value;
-        }
-
-        public static int FrameworkId(string name)
-        {
-            var field = typeof(global::Android.Resource.Id).GetField(name.Replace("_", ""), BindingFlags.Public | BindingFlags.Static | BindingFlags.IgnoreCase);
-            return field == null ? 0 : (int)field.GetValue(null);
+            return AppFiles.Strings.TryGetValue(name, out text) ? text : value;
         }
     }
 

@@ -934,9 +934,5 @@ namespace Android.Database
         public virtual void OnChanged()
         {
         }
-
-        public virtual void OnInvalidated()
-        {
-        }
     }
 }
