@@ -27,6 +27,12 @@ namespace Android.Host
 
         public static Application Application { get; private set; }
 
+        /// <summary>
+        /// How long the looper must stay quiet before an action returns (Pump): a user's pace by
+        /// default.
+        /// </summary>
+        public static int QuietMs { get; set; } = 300;
+
         public static Activity CurrentActivity
         {
             get { return ActivityThread.CurrentActivity; }
@@ -107,12 +113,13 @@ namespace Android.Host
         }
 
         /// <summary>
-        /// Runs the main looper until it is idle: nothing ran for quietMs, nothing is due within
-        /// quietMs and no background work (HTTP requests, image loads) is under way; or maxMs have
+        /// Runs the main looper until it is idle: nothing ran for QuietMs, nothing is due within
+        /// QuietMs and no background work (HTTP requests, image loads) is under way; or maxMs have
         /// passed.
         /// </summary>
-        public static void Pump(int quietMs = 300, int maxMs = 30000)
+        public static void Pump(int maxMs = 30000)
         {
+            var quietMs = QuietMs;
             var looper = Looper.MainLooper;
             var start = Looper.Now;
             var lastRan = Looper.Now;

@@ -107,6 +107,10 @@ namespace MelvaNor.Tests
         {
             using var app = TestApp.Start(withRecorder: true);
             var ip = app.Recorder.IPAddress;
+            app.ConnectToRecorder();
+            AndroidHost.Tap("Disconnect");
+            var devices = TestApp.Resolve<IStoredDevicesService>();
+            var stored = devices.GetDeviceByIpAddress(ip, false).Password;
             AndroidHost.Tap("select_other_device_linearlayout");
             AndroidHost.SwipeTo(1);
 
@@ -127,6 +131,7 @@ namespace MelvaNor.Tests
             Refused(ip, "admin", "", GetString(Resource.String.usernameandpasswordarerequired));
             Refused(ip, "admin", "admin", GetString(Resource.String.YouMustConfigureANonDefaultPasswordForTheDefaultAdminAccount));
             Refused(ip, "admin", "wrong", "The username or password is incorrect.");
+            Assert.Equal(stored, devices.GetDeviceByIpAddress(ip, false).Password);
             Refused(ip.Substring(0, ip.LastIndexOf('.')) + ".3", "admin", "secret", GetString(Resource.String.TheRequestedDeviceCouldntBeReached));
             app.Recorder.ServiceInfo.Endpoints.RemoveAll(e => e.Name == "core");
             Refused(ip, "admin", "secret", GetString(Resource.String.TheDeviceDoesntHaveTheRequiredServicesRunning));

@@ -7,7 +7,6 @@ using Android.Content;
 using Android.Host;
 using Android.Widget;
 using MelvaNor.Android;
-using Newtonsoft.Json;
 using QuasaNor.Api.Domain;
 using QuasaNor.Api.Requests.Core.Cases;
 using QuasaNor.Client;
@@ -106,7 +105,11 @@ namespace MelvaNor.Tests
             var still = app.Recorder.State.MediaItems.Single();
             AndroidHost.Tap("current_case_textview");
 
-            DownloadAll();
+            AndroidHost.LongPressRow("gridView", 0);
+            AndroidHost.ChooseMenuItem("itemsselectdownload");
+            // The UI thread is busy while the download runs, so its wake lock is taken late.
+            new global::Android.OS.Handler(global::Android.OS.Looper.MainLooper).Post(() => Thread.Sleep(1000));
+            AndroidHost.AnswerDialog("Download");
 
             var storedCases = TestApp.Resolve<IStoredCasesService>();
             Assert.True(TestApp.WaitFor(() => storedCases.GetStoredMediaItemByMediaItemId(still.Id) != null));
@@ -129,9 +132,7 @@ namespace MelvaNor.Tests
             var storedCases = TestApp.Resolve<IStoredCasesService>();
             var folder = TestApp.Resolve<IFileSystem>().FolderForDevice(MelvaNorApplication.ConnectionSession.Device.Id);
             AndroidHost.Tap("current_case_textview");
-            AndroidHost.PickRow("gridView", 0);
-            AndroidHost.ChooseMenuItem("action_download");
-            AndroidHost.AnswerDialog("Download");
+            DownloadFirstInViewer();
             Assert.True(TestApp.WaitFor(() => storedCases.GetStoredMediaItemByMediaItemId(items[0].Id) != null));
             var first = storedCases.GetStoredMediaItemByMediaItemId(items[0].Id);
             var files = Directory.GetFiles(folder).Length;
@@ -206,9 +207,7 @@ namespace MelvaNor.Tests
             var items = app.Recorder.State.MediaItems.ToList();
             var storedCases = TestApp.Resolve<IStoredCasesService>();
             AndroidHost.Tap("current_case_textview");
-            AndroidHost.PickRow("gridView", 0);
-            AndroidHost.ChooseMenuItem("action_download");
-            AndroidHost.AnswerDialog("Download");
+            DownloadFirstInViewer();
             Assert.True(TestApp.WaitFor(() => storedCases.GetStoredMediaItemByMediaItemId(items[0].Id) != null));
             var file = storedCases.GetStoredMediaItemByMediaItemId(items[0].Id).GetLocalLocation();
 
@@ -261,9 +260,7 @@ namespace MelvaNor.Tests
             StartCase(app.Recorder, "Share", 1, 0);
             var still = app.Recorder.State.MediaItems.Single();
             AndroidHost.Tap("current_case_textview");
-            AndroidHost.PickRow("gridView", 0);
-            AndroidHost.ChooseMenuItem("action_download");
-            AndroidHost.AnswerDialog("Download");
+            DownloadFirstInViewer();
             Assert.True(TestApp.WaitFor(() => AndroidHost.Describe().Contains("[action_email]")));
             var pictures = global::Android.OS.Environment.GetExternalStoragePublicDirectory(global::Android.OS.Environment.DirectoryPictures).Path;
             string extension;
@@ -306,15 +303,8 @@ namespace MelvaNor.Tests
                 DownloadAll();
                 Assert.True(TestApp.WaitFor(() => items.All(x => storedCases.GetStoredMediaItemByMediaItemId(x.Id) != null)));
             }
-            var fileSystem = TestApp.Resolve<IFileSystem>();
-            var chunk = Path.Combine(fileSystem.USBCopyLocation, "usbcase");
-            Directory.CreateDirectory(chunk);
-            File.WriteAllBytes(Path.Combine(chunk, "still.jpg"), new byte[] { 1, 2, 3 });
-            File.WriteAllBytes(Path.Combine(chunk, "still-thumbnail.jpg"), new byte[] { 4 });
-            var description = new MobileCopyChunkDescriptionDTO { ChunkId = "usbcase", ChunkDirectory = "usbcase", Case = new CaseDTO { Id = "usbcase", LastName = "Usb", FirstName = "Jo" } };
-            description.MediaItems.Add("usbcase/still.jpg", new MediaItemDTO { Id = "usbcase-still", CaseId = "usbcase", FilePath = "usbcase/still.jpg", MediaType = MediaTypeEnumDTO.Image, Index = 1 });
-            File.WriteAllText(Path.Combine(fileSystem.TemporaryLocation, "usbcase.txt"), JsonConvert.SerializeObject(description));
-            File.Move(Path.Combine(fileSystem.TemporaryLocation, "usbcase.txt"), Path.Combine(fileSystem.USBCopyLocation, "usbcase.txt"));
+            var chunk = Path.Combine(TestApp.Resolve<IFileSystem>().USBCopyLocation, "usbcase");
+            TestApp.DropUsbChunk("usbcase", new CaseDTO { Id = "usbcase", LastName = "Usb", FirstName = "Jo" }, 1);
 
             using (TestApp.Start())
             {
@@ -390,6 +380,16 @@ namespace MelvaNor.Tests
                 recorder.State.StopRecording(0);
             }
             return recorder.State.CurrentCase;
+        }
+
+        /// <summary>
+        /// Opens the first item of the grid shown in the viewer and downloads it there.
+        /// </summary>
+        private static void DownloadFirstInViewer()
+        {
+            AndroidHost.PickRow("gridView", 0);
+            AndroidHost.ChooseMenuItem("action_download");
+            AndroidHost.AnswerDialog("Download");
         }
 
         /// <summary>

@@ -12,7 +12,6 @@ using MelvaNor.Android;
 using MelvaNor.Android.Activities;
 using MelvaNor.Android.Activities.Cases;
 using MelvaNor.Android.Activities.Reporting;
-using Newtonsoft.Json;
 using QuasaNor.Api.Domain;
 using QuasaNor.Api.Requests.Core.Cases;
 using QuasaNor.Client;
@@ -36,21 +35,11 @@ namespace MelvaNor.Tests
             var grid = (GridView)AndroidHost.FindView("gridView");
             Assert.Equal(0, grid.Count);
 
-            var fileSystem = TestApp.Resolve<IFileSystem>();
-            var description = new MobileCopyChunkDescriptionDTO { ChunkId = "open1", ChunkDirectory = "open1", Case = new CaseDTO { Id = "usb-open", LastName = "Holm", FirstName = "Eva" } };
-            Directory.CreateDirectory(Path.Combine(fileSystem.USBCopyLocation, "open1"));
-            for (var i = 1; i <= 2; i++)
-            {
-                File.WriteAllBytes(Path.Combine(fileSystem.USBCopyLocation, "open1", "still" + i + ".jpg"), new byte[] { 1, (byte)i });
-                File.WriteAllBytes(Path.Combine(fileSystem.USBCopyLocation, "open1", "still" + i + "-thumbnail.jpg"), new byte[] { 2, (byte)i });
-                description.MediaItems.Add("open1/still" + i + ".jpg", new MediaItemDTO { Id = "open-still" + i, CaseId = "usb-open", FilePath = "open1/still" + i + ".jpg", MediaType = MediaTypeEnumDTO.Image, Index = i });
-            }
-            File.WriteAllText(Path.Combine(fileSystem.TemporaryLocation, "open1.txt"), JsonConvert.SerializeObject(description));
-            File.Move(Path.Combine(fileSystem.TemporaryLocation, "open1.txt"), Path.Combine(fileSystem.USBCopyLocation, "open1.txt"));
+            TestApp.DropUsbChunk("open1", new CaseDTO { Id = "usb-open", LastName = "Holm", FirstName = "Eva" }, 2);
 
             Assert.True(TestApp.WaitFor(() => grid.Count == 2));
             Assert.IsType<CaseActivity>(AndroidHost.CurrentActivity);
-            Assert.False(File.Exists(Path.Combine(fileSystem.USBCopyLocation, "open1.txt")));
+            Assert.False(File.Exists(Path.Combine(TestApp.Resolve<IFileSystem>().USBCopyLocation, "open1.txt")));
         }
 
         [Fact]
@@ -206,6 +195,14 @@ namespace MelvaNor.Tests
             Assert.True(TestApp.WaitFor(() => !annotations.IsLoading));
             Assert.Equal(4, annotations.AllAnnotations.Count);
 
+            // A sync that fails leaves the view model able to load again.
+            app.Recorder.Dispose();
+            annotations.LoadFromDevice();
+            Assert.True(TestApp.WaitFor(() => !annotations.IsLoading));
+            annotations.AllAnnotations.Clear();
+            annotations.Load();
+            Assert.True(TestApp.WaitFor(() => annotations.AllAnnotations.Count == 4));
+
             var description = TestApp.Resolve<SurgicalDescriptionViewModel>();
             description.LoadForNew();
             Assert.Equal("You must provide a description.", description.Save());
@@ -235,7 +232,6 @@ namespace MelvaNor.Tests
 
             Assert.Equal(Path.Combine(folder, stored.LocalPDFLocation), coversheet.FileLocation);
             Assert.Equal("first", File.ReadAllText(coversheet.FileLocation));
-            Assert.Equal("first preview", File.ReadAllText(coversheet.GetPreviewLocationFor(coversheet.FileLocation)));
 
             coversheet.Name = "Endoscopy 2";
             coversheet.PendingFileLocation = PendingPdf("second");

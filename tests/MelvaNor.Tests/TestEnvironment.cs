@@ -5,8 +5,12 @@ using System.Threading;
 using Android.Host;
 using MelvaNor.Android;
 using MelvaNor.Android.Activities;
+using Newtonsoft.Json;
 using Noodle;
+using QuasaNor.Api.Domain;
+using QuasaNor.Api.Requests.Core.Cases;
 using QuasaNor.Client;
+using QuasaNor.Client.FileSystem;
 using Recorder;
 
 // Discovery ports are fixed and the app keeps static state, so tests run one at a time.
@@ -44,6 +48,8 @@ namespace MelvaNor.Tests
             Environment.SetEnvironmentVariable("HOME", Path.Combine(DataFolder, "home"));
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(DataFolder, "config"));
             Environment.SetEnvironmentVariable("TMPDIR", Path.Combine(DataFolder, "tmp"));
+            // The tests wait for what they check, so their actions need not wait at a user's pace.
+            AndroidHost.QuietMs = 50;
             AppDomain.CurrentDomain.ProcessExit += (sender, e) =>
             {
                 try { Directory.Delete(DataFolder, true); }
@@ -110,6 +116,26 @@ namespace MelvaNor.Tests
                 AndroidHost.RunFor(50);
             }
             return true;
+        }
+
+        /// <summary>
+        /// What a USB copy leaves in the app's USB copy folder: the chunk's folder with its stills
+        /// and thumbnails, then its description, written aside and moved in whole.
+        /// </summary>
+        public static void DropUsbChunk(string chunkId, CaseDTO caseItem, int stills)
+        {
+            var fileSystem = Resolve<IFileSystem>();
+            var description = new MobileCopyChunkDescriptionDTO { ChunkId = chunkId, ChunkDirectory = chunkId, Case = caseItem };
+            Directory.CreateDirectory(Path.Combine(fileSystem.USBCopyLocation, chunkId));
+            for (var i = 1; i <= stills; i++)
+            {
+                var file = chunkId + "/still" + i + ".jpg";
+                File.WriteAllBytes(Path.Combine(fileSystem.USBCopyLocation, file), new byte[] { 1, (byte)i });
+                File.WriteAllBytes(Path.Combine(fileSystem.USBCopyLocation, chunkId, "still" + i + "-thumbnail.jpg"), new byte[] { 2 });
+                description.MediaItems.Add(file, new MediaItemDTO { Id = chunkId + "-still" + i, CaseId = caseItem.Id, FilePath = file, MediaType = MediaTypeEnumDTO.Image, Index = i });
+            }
+            File.WriteAllText(Path.Combine(fileSystem.TemporaryLocation, chunkId + ".txt"), JsonConvert.SerializeObject(description));
+            File.Move(Path.Combine(fileSystem.TemporaryLocation, chunkId + ".txt"), Path.Combine(fileSystem.USBCopyLocation, chunkId + ".txt"));
         }
 
         public void Dispose()
