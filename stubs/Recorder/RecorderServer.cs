@@ -135,7 +135,12 @@ namespace Recorder
             Post<NumberOfChannelsRequest>(CoreServiceUrls.NumberOfChannels, core, r => new NumberOfChannelsResponse { NumberOfChannels = RecorderState.NumberOfChannels });
             if (!_settings.NoEvo)
             {
-                Post<KeyPressedRequest>(EvoServiceUrls.KeyPress, _settings.EvoVersion, r => State.KeyPressed(r));
+                Post<KeyPressedRequest>(EvoServiceUrls.KeyPress, _settings.EvoVersion, r =>
+                {
+                    // What the recorder's screen got, for whoever watches its console.
+                    Console.WriteLine("Key pressed: " + (r.KeyType.HasValue ? r.KeyType + (r.WasDoublePressed ? " (double)" : "") + (r.WasPressedAndHeld ? " (held)" : "") : "'" + r.Character + "'"));
+                    return State.KeyPressed(r);
+                });
             }
 
             _app.MapGet("/media/thumbnail/{id}", c => SendMedia(c, true));

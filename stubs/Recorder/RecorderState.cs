@@ -114,7 +114,7 @@ namespace Recorder
             var response = new AuthenticateResponse { WasAuthenticationRequired = true };
             if (string.IsNullOrEmpty(request.Username) || string.IsNullOrEmpty(request.Password))
             {
-                response.ErrorMessage = "TheUsernameAndPasswordAreRequired";
+                response.ErrorMessage = "The username and password are required.";
             }
             else if (!AreCredentials(request.Username, request.Password))
             {
