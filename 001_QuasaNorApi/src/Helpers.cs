@@ -26,12 +26,12 @@ namespace QuasaNor.Api
         public static byte[] SerializeObject(object objectToSerialize, Type type)
         {
             var json = JsonConvert.SerializeObject(objectToSerialize);
-            return Encoding.ASCII.GetBytes(json);
+            return Encoding.UTF8.GetBytes(json);
         }
 
         public static object DeserializeObject(byte[] data, Type type)
         {
-            var jsonString = Encoding.ASCII.GetString(data);
+            var jsonString = Encoding.UTF8.GetString(data);
             return JsonConvert.DeserializeObject(jsonString, type);
         }
 

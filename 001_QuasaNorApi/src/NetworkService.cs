@@ -12,7 +12,7 @@ using Noodle.Engine;
 namespace QuasaNor.Api
 {
     /// <summary>
-    /// Uses ModernHttpClient in place of HttpWebRequest which does not support untrusted certificates.
+    /// Uses ModernHttpClient in place of HttpWebRequest.
     /// </summary>
     public partial class NetworkService : INetworkService
     {
@@ -40,7 +40,6 @@ namespace QuasaNor.Api
         private HttpClient GetClient()
         {
             var nativeHandler = new ModernHttpClient.NativeMessageHandler();
-            nativeHandler.EnableUntrustedCertificates();
 
             var client = new HttpClient(nativeHandler);
             client.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));

@@ -10,11 +10,6 @@ namespace ModernHttpClient
 {
     public class NativeMessageHandler : HttpClientHandler
     {
-        public void EnableUntrustedCertificates()
-        {
-            ServerCertificateCustomValidationCallback = (message, certificate, chain, errors) => true;
-        }
-
         protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
         {
             try

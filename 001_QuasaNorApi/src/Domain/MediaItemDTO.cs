@@ -41,8 +41,7 @@ namespace QuasaNor.Api.Domain
                 if (string.IsNullOrEmpty(FilePath))
                     return FilePath;
 
-                // Replace changes every ".dcm" in the path, not only the one at the end.
-                return FilePath.EndsWith(".dcm") ? FilePath.Replace(".dcm", ".bmp") : FilePath;
+                return FilePath.EndsWith(".dcm") ? System.IO.Path.ChangeExtension(FilePath, ".bmp") : FilePath;
             }            
         }
 

@@ -17,6 +17,7 @@ namespace QuasaNor.Api.Models
             DataType = patientField.DataType;
             DefaultValue = patientField.DefaultValue;
             IsRequired = patientField.IsRequired;
+            DisplayOrder = patientField.DisplayOrder;
             Name = patientField.Name;
             DisplayName = patientField.DisplayName;
             Options = patientField.Options;

@@ -70,7 +70,7 @@ namespace QuasaNor.Client.Network
                         if (!tcpClient.ConnectAsync(ipAddress, Helpers.DirectBroadcastTcpPort).Wait(timeout)) { throw new TimeoutException("The device didn't accept the connection in time."); }
                         tcpClient.ReceiveTimeout = timeout;
 
-                        using (var reader = new JsonTextReader(new StreamReader(tcpClient.GetStream(), Encoding.ASCII)))
+                        using (var reader = new JsonTextReader(new StreamReader(tcpClient.GetStream(), Encoding.UTF8)))
                         {
                             serviceInfo = Newtonsoft.Json.JsonSerializer.CreateDefault().Deserialize<ServiceInfo>(reader);
                         }
