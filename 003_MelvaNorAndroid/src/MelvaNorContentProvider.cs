@@ -13,7 +13,11 @@ namespace MelvaNor.Android
     {
         public override ParcelFileDescriptor OpenFile(Uri uri, string s)
         {
-            using (var file = new Java.IO.File(uri.Path))
+            // Only files under the app's media folder (media and help guides) are served.
+            var path = Path.GetFullPath(uri.Path);
+            if (!path.StartsWith(Path.GetFullPath(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData)) + "/", StringComparison.Ordinal))
+                throw new Java.IO.FileNotFoundException(uri.ToString());
+            using (var file = new Java.IO.File(path))
             {
                 return ParcelFileDescriptor.Open(
                     file, ParcelFileMode.ReadOnly);

@@ -102,6 +102,8 @@ namespace MelvaNor.Tests
             Assert.Equal("application/pdf", intent.Type);
             Assert.Equal("content", intent.Data.Scheme);
             Assert.Equal(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Assets", "quickstart.pdf")), AndroidHost.ReadContent(intent.Data));
+            // The app's database is not handed to other apps.
+            Assert.Throws<Java.IO.FileNotFoundException>(() => AndroidHost.ReadContent(global::Android.Net.Uri.Parse("content://" + intent.Data.Authority + "/" + QuasaNor.Client.Data.DatabaseService.DatabasePath)));
 
             AndroidHost.NoAppFor.Add("application/pdf");
             AndroidHost.Tap("UserManualLinearLayout");
