@@ -117,6 +117,13 @@ namespace Square.Picasso
             return new RequestCreator(file?.Path);
         }
 
+        /// <summary>
+        /// Stops this instance; the stand-in holds no dispatcher threads or cache to release.
+        /// </summary>
+        public void Shutdown()
+        {
+        }
+
         internal Context Context
         {
             get { return _context; }

@@ -127,6 +127,12 @@ namespace MelvaNor.Android.Fragments
 
 			private Picasso Picasso { get; }
 
+			protected override void Dispose(bool disposing)
+			{
+				Picasso.Shutdown();
+				base.Dispose(disposing);
+			}
+
 			public override int Count
 			{
 				get { return _mediaItems.Count; }
@@ -181,8 +187,8 @@ namespace MelvaNor.Android.Fragments
 				progressBar.Progress = 0;
 
 				var mediaItem = _mediaItems[position];
-				// The handler is added on every bind and never removed, so an item bound several
-				// times raises several calls, each of which refreshes the same row.
+				// The handler is removed first, so an item bound again keeps a single one.
+				mediaItem.PropertyChanged -= OnPropertyChanged;
 				mediaItem.PropertyChanged += OnPropertyChanged;
 
 				progressBar.Visibility = mediaItem.IsWorking ? ViewStates.Visible : ViewStates.Gone;

@@ -58,6 +58,7 @@ namespace MelvaNor.Android.Activities.Cases
             _adapter?.Dispose();
             _viewPager?.Dispose();
             _currentMediaItemAnnotationTextView?.Dispose();
+            Picasso?.Shutdown();
         }
 
         public Picasso Picasso { get; private set; }
