@@ -137,12 +137,13 @@ namespace MelvaNor.Android.Activities
 		class ConnectToDeviceFragmentPagerAdapter : FragmentPagerAdapter
 		{
 			/// <summary>
-			/// The adapter creates both fragments once and GetItem returns these same objects.
+			/// The adapter creates both fragments once and GetItem returns these same objects; a
+			/// fragment the fragment manager restored replaces its page's in InstantiateItem.
 			/// GetConnectFragment and GetScanForDevicesFragment therefore reach the pages the pager
 			/// shows.
 			/// </summary>
-			readonly ScanForDevicesFragment _scanForDevicesFragment;
-			readonly ConnectFragment _connectFragment;
+			ScanForDevicesFragment _scanForDevicesFragment;
+			ConnectFragment _connectFragment;
 			readonly Context _context;
 
 			public ConnectToDeviceFragmentPagerAdapter(global::Android.Support.V4.App.FragmentManager fm, Context context) : base(fm)
@@ -190,6 +191,16 @@ namespace MelvaNor.Android.Activities
 						return _connectFragment;
 				}
 				return null;
+			}
+
+			public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
+			{
+				var fragment = base.InstantiateItem(container, position);
+				if (position == 0)
+					_scanForDevicesFragment = (ScanForDevicesFragment)fragment;
+				else
+					_connectFragment = (ConnectFragment)fragment;
+				return fragment;
 			}
 		}
 
@@ -364,15 +375,20 @@ namespace MelvaNor.Android.Activities
 							DeviceStatusTextView = convertView.FindViewById<TextView>(Resource.Id.TextView2),
 							DeviceInfoImageView = convertView.FindViewById<ImageView>(Resource.Id.ImageView1)
 						};
+						viewHolder.DeviceInfoImageView.Click += (sender, e) =>
+						{
+							DeviceInfoClicked(_devices[viewHolder.Position]);
+						};
 						convertView.SetTag(Resource.Id.ListItem, viewHolder);
 					}
 					else
 					{
 						viewHolder = (ViewHolder)convertView.GetTag(Resource.Id.ListItem);
 					}
+					viewHolder.Position = position;
 					var device = _devices[position];
-					// Each time a row is drawn it adds another subscription to that device;
-					// Dispose removes them all.
+					// A redrawn row keeps a single subscription to its device; Dispose removes them.
+					device.PropertyChanged -= DeviceOnPropertyChanged;
 					device.PropertyChanged += DeviceOnPropertyChanged;
 					viewHolder.DeviceDisplayNameTextView.Text = device.DisplayName;
 					// The label is chosen from the status name and the colour from the enum value.
@@ -401,10 +417,6 @@ namespace MelvaNor.Android.Activities
 							viewHolder.DeviceStatusTextView.SetTextColor(Color.Black);
 							break;
 					}
-					viewHolder.DeviceInfoImageView.Click += (sender, e) =>
-					{
-						DeviceInfoClicked(_devices[position]);
-					};
 					return convertView;
 				}
 
@@ -452,6 +464,7 @@ namespace MelvaNor.Android.Activities
 				public TextView DeviceDisplayNameTextView;
 				public TextView DeviceStatusTextView;
 				public ImageView DeviceInfoImageView;
+				public int Position;
 			}
 		}
 

@@ -142,6 +142,17 @@ namespace MelvaNor.Android.Activities.Cases
 
                 return null;
             }
+
+            public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
+            {
+                // A fragment the fragment manager restored comes back here without GetItem.
+                var fragment = base.InstantiateItem(container, position);
+                if (position == 0)
+                    _stillsFragment = (CaseMediaItemsFragment)fragment;
+                if (position == 1)
+                    _videosFragment = (CaseMediaItemsFragment)fragment;
+                return fragment;
+            }
         }
     }
 }

@@ -29,6 +29,8 @@ namespace MelvaNor.Android.Activities.Cases
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             _viewModel = EngineContext.Resolve<CaseInfoViewModel>();
+            // A recreated view gets a new view model, which OnResume must initialize again.
+            _wasLoaded = false;
             _viewModel.FieldsUpdated += OnFieldsUpdated;
             _viewModel.PropertyChanged += OnViewModelPropertyChanged;
 
