@@ -114,13 +114,14 @@ namespace MelvaNor.Android.Activities
 
             if (!System.IO.File.Exists(fullFilePath))
             {
-                // OpenOrCreate with no truncation is used only when the file does not exist yet,
-                // so it starts empty.
-                var outputStream = new FileStream(fullFilePath, FileMode.OpenOrCreate);
+                // The copy goes to a part file that takes the final name only once complete, so a
+                // failed copy is made again next time.
+                var outputStream = new FileStream(fullFilePath + ".part", FileMode.Create);
                 var inputStream = Assets.Open(filename);
                 inputStream.CopyTo(outputStream);
                 outputStream.Close();
                 inputStream.Close();
+                System.IO.File.Move(fullFilePath + ".part", fullFilePath);
             }
 
             return fullFilePath;

@@ -48,7 +48,7 @@ namespace MelvaNor.Android.Activities.Cases
       {
         // The timer is stopped before each refresh and restarted only after the request finishes.
         // This way no two polls overlap, and they sit 4 seconds apart.
-        _timer.Stop();
+        ((Timer)sender).Stop();
         // Get the current case
         QuasaNor.Client.App.RunOnUIThread(Refresh);
       };

@@ -222,9 +222,7 @@ namespace MelvaNor.Android.Activities.Evo
             // torn down its views.
             base.OnDestroy();
            
-            // Enter's click handler was attached to the layout, not the text view, and does
-            // nothing.
-            _enterTextView.Click -= OnEnterButtonClicked;
+            _enterLinearLayout.Click -= OnEnterButtonClicked;
 
             _powerLinearLayout.Click -= OnPowerButtonClicked;
             _keypadLinearLayout.Click -= OnKeyboardButtonClicked;
@@ -256,6 +254,7 @@ namespace MelvaNor.Android.Activities.Evo
             _recordLinearLayout.Dispose();
             _leftLinearLayout.Dispose();
             _secondRowLinearLayout.Dispose();
+            _enterLinearLayout.Dispose();
             _enterTextView.Dispose();
             _hiddenEditText.Dispose();
             _rightLinearLayout.Dispose();
