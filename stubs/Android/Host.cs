@@ -137,13 +137,17 @@ namespace Android.Host
         }
 
         /// <summary>
-        /// Runs the main looper for a while, whatever comes.
+        /// Runs the main looper for a while, whatever comes, and then what fell due meanwhile (a
+        /// message that a slow one held back still runs before the next touch, as on a phone).
         /// </summary>
         public static void RunFor(int ms)
         {
             var end = Looper.Now + ms;
             while (Looper.Now < end)
                 Looper.MainLooper.RunOne((int)Math.Max(1, Math.Min(50, end - Looper.Now)));
+            while (Looper.MainLooper.RunOne(0))
+            {
+            }
         }
 
         /// <summary>
