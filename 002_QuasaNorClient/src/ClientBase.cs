@@ -52,9 +52,8 @@ namespace QuasaNor.Client
                     throw new Exception("You can't post to a partial path when not connected to a device.");
                 }
 
-                // First throws if the device lists no endpoint whose Name equals ServiceName
-                // exactly.
-                var endpoint = _currentDevice.ServiceInfo.Endpoints.First(x => x.Name == ServiceName);
+                // The endpoint is the one ConnectFor accepted, named ServiceName.ToLower().
+                var endpoint = _currentDevice.ServiceInfo.Endpoints.First(x => x.Name == ServiceName.ToLower());
 
                 url =
                     (endpoint.SupportsHttps ? "https://" : "http://") +
@@ -158,8 +157,8 @@ namespace QuasaNor.Client
                 }
 
                 string hostName =
-                    (_currentDevice.ServiceInfo.Endpoints.First(x => x.Name == ServiceName).SupportsHttps ? "https://" : "http://") +
-                    _currentDevice.ServiceInfo.IPAddress + ":" + _currentDevice.ServiceInfo.Endpoints.First(x => x.Name == ServiceName).Port;
+                    (_currentDevice.ServiceInfo.Endpoints.First(x => x.Name == ServiceName.ToLower()).SupportsHttps ? "https://" : "http://") +
+                    _currentDevice.ServiceInfo.IPAddress + ":" + _currentDevice.ServiceInfo.Endpoints.First(x => x.Name == ServiceName.ToLower()).Port;
 
                 return hostName;
             }

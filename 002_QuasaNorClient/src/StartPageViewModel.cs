@@ -14,11 +14,10 @@ namespace QuasaNor.Client
 
         public Task CloseCase(Action<CloseCaseResponse> success)
         {
-            // Returns null, not a Task, while a request is in flight, so repeat calls are dropped;
-            // awaiting that null throws.
+            // While a request is in flight, repeat calls are dropped with a completed task.
             if (IsLoading)
             {
-                return null;
+                return Task.CompletedTask;
             }
 
             IsLoading = true;

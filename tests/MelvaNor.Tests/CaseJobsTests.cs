@@ -9,6 +9,7 @@ using MelvaNor.Android.Activities.Cases;
 using MelvaNor.Android.Activities.Review;
 using MelvaNor.Android.Activities.Worklist;
 using QuasaNor.Api.Requests.Core.Cases;
+using QuasaNor.Client;
 using QuasaNor.Client.Services;
 using Recorder;
 using Xunit;
@@ -215,7 +216,15 @@ namespace MelvaNor.Tests
             using var app = TestApp.Start(withRecorder: true);
             var state = app.Recorder.State;
             state.UpdateAndStartCase(new UpdateAndStartCaseRequest { Values = new Dictionary<string, object> { { "PatientId", "P1" } } });
-            app.ConnectToRecorder();
+            var session = app.ConnectToRecorder();
+
+            // A second close while the first is under way is dropped; awaiting it returns at once.
+            var startPage = TestApp.Resolve<StartPageViewModel>();
+            startPage.ConnectClientTo(session);
+            var first = startPage.CloseCase(null);
+            startPage.CloseCase(null).Wait();
+            Assert.True(TestApp.WaitFor(() => first.IsCompleted));
+            state.UpdateAndStartCase(new UpdateAndStartCaseRequest { Values = new Dictionary<string, object> { { "PatientId", "P1" } } });
 
             AndroidHost.Tap("second_row_three_textview");
             AndroidHost.AnswerDialog("Cancel");

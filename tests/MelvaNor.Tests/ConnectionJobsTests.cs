@@ -135,6 +135,14 @@ namespace MelvaNor.Tests
             Refused(ip.Substring(0, ip.LastIndexOf('.')) + ".3", "admin", "secret", GetString(Resource.String.TheRequestedDeviceCouldntBeReached));
             app.Recorder.ServiceInfo.Endpoints.RemoveAll(e => e.Name == "core");
             Refused(ip, "admin", "secret", GetString(Resource.String.TheDeviceDoesntHaveTheRequiredServicesRunning));
+
+            // A web server that is no recorder answers at another address.
+            var other = ip.Substring(0, ip.LastIndexOf('.')) + ".4";
+            using var web = new System.Net.HttpListener();
+            web.Prefixes.Add("http://" + other + ":4949/");
+            web.Start();
+            web.GetContextAsync().ContinueWith(t => t.Result.Response.Close(System.Text.Encoding.ASCII.GetBytes("hello"), false));
+            Refused(other, "admin", "secret", "Unexpected character encountered while parsing value: h. Path '', line 0, position 0.");
         }
 
         [Fact]

@@ -13,6 +13,7 @@ using QuasaNor.Client;
 using QuasaNor.Client.Domain;
 using QuasaNor.Client.FileSystem;
 using QuasaNor.Client.Services;
+using QuasaNor.Client.ViewModels;
 using Recorder;
 using Xunit;
 using Uri = Android.Net.Uri;
@@ -121,6 +122,24 @@ namespace MelvaNor.Tests
             Assert.Equal(RecorderState.GetBytes(still, true, out extension), File.ReadAllBytes(stored.GetLocalThumbnailLocation()));
             Assert.Equal(storedCases.GetStoredCaseByCaseId(caseItem.Id).Id, stored.StoredCaseId);
             Assert.True(TestApp.WaitFor(() => AndroidHost.Describe().Contains("(215 bytes) | item_loading_indicator")));
+
+            // The Wi-Fi drops during a download: it waits in the queue for the network to return.
+            var downloads = TestApp.Resolve<IMediaDownloadService>();
+            var phone = Environment.GetEnvironmentVariable("PHONE_IP");
+            EventHandler drop = (sender, e) => { Environment.SetEnvironmentVariable("PHONE_IP", "0.0.0.0"); app.Recorder.Dispose(); };
+            downloads.DownloadStarting += drop;
+            app.Recorder.State.CaptureStill(0);
+            try
+            {
+                downloads.QueueDownload(caseItem, app.Recorder.State.MediaItems.Last(), MelvaNorApplication.ConnectionSession.Device, MelvaNorApplication.ConnectionSession.ServiceInfo);
+                Assert.True(TestApp.WaitFor(() => !downloads.IsRunning));
+                Assert.Equal(1, ((QueueProcessor)downloads).Queued);
+            }
+            finally
+            {
+                downloads.DownloadStarting -= drop;
+                Environment.SetEnvironmentVariable("PHONE_IP", phone);
+            }
         }
 
         [Fact]
@@ -332,6 +351,12 @@ namespace MelvaNor.Tests
                 AndroidHost.ChooseMenuItem("action_delete");
                 Assert.Empty(AndroidHost.Dialogs);
                 Assert.Null(storedCases.GetStoredMediaItemByMediaItemId(video));
+
+                // The info of a local case, awaited offline.
+                var info = TestApp.Resolve<CaseInfoViewModel>();
+                info.ForCase("usbcase");
+                info.Initialize().Wait();
+                Assert.Equal(new object[] { "Jo", "Usb" }, info.PatientFields.Select(x => x.Value));
             }
         }
 

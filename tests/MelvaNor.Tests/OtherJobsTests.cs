@@ -34,10 +34,21 @@ namespace MelvaNor.Tests
             AndroidHost.Tap("Holm, Eva");
             var grid = (GridView)AndroidHost.FindView("gridView");
             Assert.Equal(0, grid.Count);
+            var bothKinds = TestApp.Resolve<MediaItemsViewModel>();
+            bothKinds.ForCase(new CaseDTO { Id = "usb-open" });
+            bothKinds.Initialize();
+            // A description that goes away while still held open holds up no later chunk.
+            var gone = Path.Combine(TestApp.Resolve<IFileSystem>().USBCopyLocation, "gone.txt");
+            using (new FileStream(gone, FileMode.Create, FileAccess.Write, FileShare.None))
+            {
+                AndroidHost.RunFor(6000);
+                File.Delete(gone);
+            }
 
             TestApp.DropUsbChunk("open1", new CaseDTO { Id = "usb-open", LastName = "Holm", FirstName = "Eva" }, 2);
 
             Assert.True(TestApp.WaitFor(() => grid.Count == 2));
+            Assert.True(TestApp.WaitFor(() => bothKinds.MediaItems.Count == 2));
             Assert.IsType<CaseActivity>(AndroidHost.CurrentActivity);
             Assert.False(File.Exists(Path.Combine(TestApp.Resolve<IFileSystem>().USBCopyLocation, "open1.txt")));
         }
@@ -147,6 +158,9 @@ namespace MelvaNor.Tests
             Assert.True(Call<QuasaNor.Api.Requests.Core.General.GetLiveStreamingStatusResponse>((s, e) => core.GetLiveStreamingStatus(s, e)).IsEnabled);
             Assert.Equal(recorder.State.CurrentCase.Id, Call<GetAllCasesResponse>((s, e) => core.GetAllCases(s, e)).Cases.Single().Id);
             Assert.Equal(1, Call<QuasaNor.Api.Requests.Core.RecordingDevice.NumberOfChannelsResponse>((s, e) => device.GetNumberOfChannels(s, e)).NumberOfChannels);
+            var capitalized = new CapitalizedCoreClient();
+            capitalized.ConnectFor(session);
+            Assert.Equal(new[] { "C:\\", "D:\\" }, Call<List<string>>((s, e) => capitalized.GetAvailableDrives(s, e)));
 
             Call<object>((s, e) => device.StartRecording(0, r => s(r), e));
             Assert.True(Call<QuasaNor.Api.Requests.Core.RecordingDevice.GetRecordingStatusResponse>((s, e) => device.GetRecordingStatus(0, s, e)).IsRecording);
@@ -232,6 +246,7 @@ namespace MelvaNor.Tests
 
             Assert.Equal(Path.Combine(folder, stored.LocalPDFLocation), coversheet.FileLocation);
             Assert.Equal("first", File.ReadAllText(coversheet.FileLocation));
+            Assert.Equal("first preview", File.ReadAllText(coversheet.GetPreviewLocationFor(coversheet.FileLocation)));
 
             coversheet.Name = "Endoscopy 2";
             coversheet.PendingFileLocation = PendingPdf("second");
@@ -271,6 +286,16 @@ namespace MelvaNor.Tests
             File.WriteAllText(pdf, content);
             File.WriteAllText(Path.ChangeExtension(pdf, null) + "-preview.jpg", content + " preview");
             return pdf;
+        }
+
+        /// <summary>
+        /// A client whose service name has capitals; the recorder names its endpoints in lower case.
+        /// </summary>
+        private sealed class CapitalizedCoreClient : CoreClient
+        {
+            public CapitalizedCoreClient() : base(TestApp.Resolve<QuasaNor.Api.INetworkService>(), TestApp.Resolve<QuasaNor.Api.IJsonSerializer>()) { }
+
+            public override string ServiceName => "Core";
         }
 
         /// <summary>

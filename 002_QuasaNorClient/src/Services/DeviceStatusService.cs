@@ -133,9 +133,8 @@ namespace QuasaNor.Client.Services
 						} else {
 							Console.WriteLine ("Unkown exception for " + ipAddress + ".");
 
-							// Exceptions other than RequestException are rethrown rather than
-							// passed to the error callback.
-							throw connectionException;
+							if (error != null)
+								error.Invoke (connectionException);
 						}
 					}, 
 					worker_cts.Token

@@ -33,13 +33,13 @@ namespace QuasaNor.Client.Services
 						if (responseAction != null)
 							responseAction (response);
 
-						Int32 totalInt;
+						Int64 totalInt;
 
 						try {
 							// Percentages and the final completeness check both depend on the
 							// "MediaItemLength" header. A missing or non-numeric value aborts the
 							// download.
-							totalInt = Int32.Parse (response.Headers ["MediaItemLength"]);
+							totalInt = Int64.Parse (response.Headers ["MediaItemLength"]);
 						} catch (Exception) {
 							throw new NotImplementedException ("Get the total size some other way!");
 						}

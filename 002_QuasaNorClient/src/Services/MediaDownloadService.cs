@@ -167,6 +167,8 @@ namespace QuasaNor.Client.Services
                 {
                     var errorArgs = new MediaDownloadErrorEventArgs(ex, downloadTask.MediaItem, downloadTask.Case);
                     DownloadError?.Invoke(this, errorArgs);
+                    // TaskException re-queues a task that failed offline.
+                    throw;
                 }
             }
         }
@@ -270,8 +272,8 @@ namespace QuasaNor.Client.Services
         }
 
         /// <summary>
-        /// A task that fails while offline is queued again as a fresh clone, so it runs once the
-        /// connection returns; online failures are not retried.
+        /// A task that fails while offline is queued again as a fresh clone, and the queue stops
+        /// until the connection returns; online failures are not retried.
         /// </summary>
         public override void TaskException(IQueueTask task, Exception ex)
         {
@@ -280,7 +282,8 @@ namespace QuasaNor.Client.Services
             {
                 return;
             }
-            QueueTask(task.Clone());
+            // QueueTask would skip the clone as equal to the task still being processed.
+            Stop(true);
         }
 
         /// <summary>

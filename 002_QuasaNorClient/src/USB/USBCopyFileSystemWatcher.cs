@@ -51,6 +51,11 @@ namespace QuasaNor.Client.USB
             {
                 stream = file.Open(FileMode.Open, FileAccess.ReadWrite, FileShare.None);
             }
+            catch (FileNotFoundException)
+            {
+                // A file gone since the poll found it is held by nobody.
+                return false;
+            }
             catch (IOException)
             {
                 return true;

@@ -38,8 +38,7 @@ namespace QuasaNor.Client.ViewModels
 
         public Task Initialize()
         {
-            // Offline path runs synchronously, ignores IsLoading and returns null, so callers
-            // cannot await it.
+            // Offline path runs synchronously, ignores IsLoading and returns a completed task.
             if (!CoreClient.IsAvailable)
             {
                 var storedCase = _storedCasesService.GetStoredCaseByCaseId(_caseId);
@@ -70,14 +69,14 @@ namespace QuasaNor.Client.ViewModels
                 {
                     FieldsUpdated(this, EventArgs.Empty);
                 }
-                return null;
+                return Task.CompletedTask;
             }
 
             if (IsLoading)
-                return null;
+                return Task.CompletedTask;
             IsLoading = true;
-            // A null return means a load is already running; this path also needs a connected
-            // client.
+            // A call while a load is running gets a completed task; this path also needs a
+            // connected client.
             return CoreClient.GetCaseForEdit(_caseId, response =>
                 {
                     // An unsuccessful response leaves IsLoading true and the previous fields in

@@ -175,8 +175,8 @@ namespace QuasaNor.Client.ViewModels
 
             if (IsFileUpdatePending)
             {
-                // The pending preview is moved only when a file location already exists; for a new
-                // coversheet it stays beside the pending PDF.
+                // The pending preview is moved here when a file location already exists; a new
+                // coversheet's preview moves once the insert has stored its PDF.
                 var previewLocation = GetPreviewLocationFor(PendingFileLocation);
 
                 // Move the preview file to the new location and remove the old preview file.
@@ -196,7 +196,12 @@ namespace QuasaNor.Client.ViewModels
 
             if (coversheet == null)
             {
+                var pendingPreviewLocation = IsFileUpdatePending ? GetPreviewLocationFor(PendingFileLocation) : null;
                 coversheet = _storedCoversheetService.InsertStoredCoversheet(PendingFileLocation, Name);
+                if (System.IO.File.Exists(pendingPreviewLocation))
+                {
+                    System.IO.File.Move(pendingPreviewLocation, GetPreviewLocationFor(Path.Combine(_fileSystem.CoversheetFolder, coversheet.LocalPDFLocation)), true);
+                }
             }
             else
             {

@@ -66,7 +66,7 @@ namespace QuasaNor.Client.ViewModels
                 // Items pushed by a download or by the USB processor are added directly only while
                 // no device is connected. While connected, the poll in CheckForNewMediaItems picks
                 // them up instead. The Id check keeps a repeated event from adding a duplicate.
-                if (_mediaType == args.MediaItem.MediaType && args.Case.Id == _caseItem.Id && _mediaItems.All(x => x.MediaItem.Id != args.MediaItem.Id))
+                if ((_mediaType == null || _mediaType == args.MediaItem.MediaType) && args.Case.Id == _caseItem.Id && _mediaItems.All(x => x.MediaItem.Id != args.MediaItem.Id))
                 {
                     // The last argument marks the model as built from a finished download. Its
                     // exact effect depends on MediaItemModel.
