@@ -81,7 +81,7 @@ namespace QuasaNor.Client.Services
 			try {
 				// The temp-file name without its extension becomes the base name. DownloadService
 				// adds the extension from the response header.
-				localPath = DownloadFile (fileDownloadTask, System.IO.Path.Combine (_temporaryFolder, System.IO.Path.GetFileNameWithoutExtension (System.IO.Path.GetTempFileName ())));
+				localPath = DownloadFile (fileDownloadTask, System.IO.Path.Combine (_temporaryFolder, System.IO.Path.GetFileNameWithoutExtension (System.IO.Path.GetRandomFileName ())));
 
 				// The file is cached even if the task was cancelled in the meantime. However, a
 				// cancelled download's file is already deleted, so the File.Exists check skips it.

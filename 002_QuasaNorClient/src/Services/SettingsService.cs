@@ -68,9 +68,7 @@ namespace QuasaNor.Client.Services
                     setting = connection.Table<Setting>().FirstOrDefault(x => x.Key == newKey);
                 });
             if (setting == null) return defaultValue;
-            // When the stored text does not convert, the result is default(T) and not the caller's
-            // defaultValue.
-            return CommonHelper.To(setting.Value, default(T));
+            return CommonHelper.To(setting.Value, defaultValue);
         }
 
         [Table("Settings")]

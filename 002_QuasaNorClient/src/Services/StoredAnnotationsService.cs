@@ -74,9 +74,8 @@ namespace QuasaNor.Client.Services
                     // A stored row with null Text would throw here.
                     if (!storedAnnotations.Any(x => x.Text.Equals(annotation.Text, StringComparison.OrdinalIgnoreCase)))
                     {
-                        // Inserts are applied one by one and storedAnnotations is never refreshed,
-                        // so repeated texts in one incoming list are all inserted.
                         InsertOrUpdateAnnotation(new StoredAnnotation {Text = annotation.Text});
+                        storedAnnotations = GetAllAnnotations();
                     }
                 }
                 else if (!
@@ -85,6 +84,7 @@ namespace QuasaNor.Client.Services
                              x.Text.Equals(annotation.Text, StringComparison.OrdinalIgnoreCase) && string.Equals(x.Tag, annotation.Subspecialty, StringComparison.OrdinalIgnoreCase)))
                 {
                     InsertOrUpdateAnnotation(new StoredAnnotation {Text = annotation.Text, Tag = annotation.Subspecialty});
+                    storedAnnotations = GetAllAnnotations();
                 }
             }
         }

@@ -26,8 +26,8 @@ namespace QuasaNor.Client.ViewModels
 		}
 
 		/// <summary>
-		/// Starts as an empty handler so it can be raised without a null check until Dispose sets
-		/// it to null.
+		/// Starts as an empty handler; Dispose sets it to null, so a raise queued before then
+		/// checks for null.
 		/// </summary>
 		public event EventHandler DescriptionsUpdated = (e, o) => { };
 
@@ -38,7 +38,7 @@ namespace QuasaNor.Client.ViewModels
 
 			App.RunOnUIThread(() =>
 			{
-				DescriptionsUpdated(this, EventArgs.Empty);
+				DescriptionsUpdated?.Invoke(this, EventArgs.Empty);
 			});
 		}
 
@@ -53,7 +53,7 @@ namespace QuasaNor.Client.ViewModels
 				_descriptions.Remove(description);
 				App.RunOnUIThread(() =>
 				{
-					DescriptionsUpdated(this, EventArgs.Empty);
+					DescriptionsUpdated?.Invoke(this, EventArgs.Empty);
 				});
 			}
 		}
