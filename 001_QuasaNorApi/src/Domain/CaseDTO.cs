@@ -91,18 +91,18 @@ namespace QuasaNor.Api.Domain
         {
             // Each name part is cut to 50 characters before "..." is added, so a full display name
             // is at most 50 + 2 + 50 + 6 = 108 characters.
-            int lnCatId = 50;
+            int maxNameLength = 50;
 
             // Both names give "Last, First"; one name alone is shown by itself; with neither, the
             // replaceable unknown text is used.
             if (!string.IsNullOrEmpty(FirstName) && !string.IsNullOrEmpty(LastName))
-                return string.Format("{0}, {1}", Ellipses(LastName, lnCatId), Ellipses(FirstName, lnCatId));
+                return string.Format("{0}, {1}", Ellipses(LastName, maxNameLength), Ellipses(FirstName, maxNameLength));
 
             if (!string.IsNullOrEmpty(LastName))
-                return Ellipses(LastName, lnCatId);
+                return Ellipses(LastName, maxNameLength);
 
             if (!string.IsNullOrEmpty(FirstName))
-                return Ellipses(FirstName, lnCatId);
+                return Ellipses(FirstName, maxNameLength);
 
             return UnknownTextBuilder();
         }
