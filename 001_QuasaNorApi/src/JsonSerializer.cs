@@ -7,8 +7,7 @@ namespace QuasaNor.Api
     {
         public string Serialize(object value)
         {
-            var jsonObject = JsonConvert.SerializeObject(value);
-            return jsonObject;
+            return JsonConvert.SerializeObject(value);
         }
 
         public object Deserialize(string content, Type type)
