@@ -75,7 +75,7 @@ namespace QuasaNor.Api
 
         public const string DeletePhysician = "/physicians/delete";
 
-        public const string InserOrUpdatePhysician = "/physicians/upsert";
+        public const string InsertOrUpdatePhysician = "/physicians/upsert";
 
         /// <summary>
         /// URL for retrieving <see cref="GetPhysicianByIdResponse"/>.
