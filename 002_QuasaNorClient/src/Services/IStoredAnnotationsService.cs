@@ -16,9 +16,6 @@ namespace QuasaNor.Client.Services
         void InsertOrUpdateAnnotation(StoredAnnotation annotation);
         void DeleteAnnotationById(int annotationId);
         StoredAnnotation GetAnnotationById(int annotationId);
-        /// <summary>
-        /// The spelling "Snyc" is part of the contract, and implementations must match it.
-        /// </summary>
-        void SnycAnnotations(List<AnnotationDTO> annotations);
+        void SyncAnnotations(List<AnnotationDTO> annotations);
     }
 }

@@ -61,7 +61,7 @@ namespace QuasaNor.Client.Services
         /// Adds only the annotation texts not yet stored and never updates or deletes; text is
         /// compared case-insensitively.
         /// </summary>
-        public void SnycAnnotations(List<AnnotationDTO> annotations)
+        public void SyncAnnotations(List<AnnotationDTO> annotations)
         {
             var storedAnnotations = GetAllAnnotations();
 

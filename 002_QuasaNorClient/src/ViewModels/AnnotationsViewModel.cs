@@ -106,7 +106,7 @@ namespace QuasaNor.Client.ViewModels
                 // A null list skips syncing, but local data is still reloaded so the view stays
                 // current.
                 if (list != null)
-                    _storedAnnotationsService.SnycAnnotations(list);
+                    _storedAnnotationsService.SyncAnnotations(list);
 	            AllAnnotations.Clear();
 	            SortedAnnotations.Clear();
 	            AnnotationTags.Clear();
