@@ -126,16 +126,16 @@ namespace QuasaNor.Client
 
         // cases calls
 
-        public virtual Task GetAllCases(Action<GetAllCasesResponse> success, Action<Exception> error, string searchText = null, CasesSortByDTO sortBy = CasesSortByDTO.Newest, bool excludeOpen = false, bool excludeCosed = false, int pageIndex = 0, int pageSize = int.MaxValue)
+        public virtual Task GetAllCases(Action<GetAllCasesResponse> success, Action<Exception> error, string searchText = null, CasesSortByDTO sortBy = CasesSortByDTO.Newest, bool excludeOpen = false, bool excludeClosed = false, int pageIndex = 0, int pageSize = int.MaxValue)
         {
             // The default pageSize of int.MaxValue, with pageIndex 0, asks for every matching case
-            // in one page. The excludeCosed argument sets ExcludeClosed.
+            // in one page.
             return PerformAsync(
                 string.Format("/cases/all"), HttpMethod.Post, new GetAllCasesRequest {
                     SearchText = searchText,
                     PageIndex = pageIndex,
                     PageSize = pageSize,
-                    ExcludeClosed = excludeCosed,
+                    ExcludeClosed = excludeClosed,
                     ExcludeOpen = excludeOpen,
                     SortBy = sortBy
                 },

@@ -52,9 +52,9 @@ namespace QuasaNor.Client
 		/// <summary>
 		/// Only Character is set. KeyType and both press flags keep their defaults.
 		/// </summary>
-		public Task KeyPressed(string charater, Action<ValidatingResponse> success, Action<Exception> error)
+		public Task KeyPressed(string character, Action<ValidatingResponse> success, Action<Exception> error)
 		{
-			return KeyPressed(new KeyPressedRequest { Character = charater }, success, error);
+			return KeyPressed(new KeyPressedRequest { Character = character }, success, error);
 		}
 	}
 }

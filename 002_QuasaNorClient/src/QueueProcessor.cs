@@ -91,7 +91,7 @@ namespace QuasaNor.Client
 		/// Cancels the in-progress task and optionally requeues a clone, because the cancelled
 		/// original cannot be resumed.
 		/// </summary>
-		public void Stop(bool rerqeueCurrentTask = false)
+		public void Stop(bool requeueCurrentTask = false)
 		{
 			_isRunning = false;
 
@@ -103,7 +103,7 @@ namespace QuasaNor.Client
 					_currentTask.Cancel();
 	                
 					// Only re-queue the current task if we were working on it
-					if (rerqeueCurrentTask) {
+					if (requeueCurrentTask) {
 						_queue.Enqueue(_currentTask.Clone());
 					}
 

@@ -26,7 +26,7 @@ namespace QuasaNor.Client.Services
         /// <summary>
         /// By default the current task is requeued so that Start resumes it.
         /// </summary>
-        void Stop(bool rerqeueCurrentTask = true);
+        void Stop(bool requeueCurrentTask = true);
         bool IsRunning { get; }
         int Queued { get; }
         bool IsQueued(string mediaItemId);

@@ -22,13 +22,13 @@ namespace QuasaNor.Client.ViewModels
         private bool _rememberPassword;
         private int? _editingForDeviceId;
         private ServiceInfo _serviceInfo;
-        private AutoDownloadService _autoDownloadSerivce;
+        private AutoDownloadService _autoDownloadService;
         private readonly IDeviceStatusService _deviceStatusService;
 
         public ConnectToDeviceViewModel(IStoredDevicesService storedDevicesService, CoreClient coreClient,
-            AutoDownloadService autoDownloadSerivce, IDeviceStatusService deviceStatusService)
+            AutoDownloadService autoDownloadService, IDeviceStatusService deviceStatusService)
         {
-            _autoDownloadSerivce = autoDownloadSerivce;
+            _autoDownloadService = autoDownloadService;
             _storedDevicesService = storedDevicesService;
             _coreClient = coreClient;
             _deviceStatusService = deviceStatusService;
@@ -343,7 +343,7 @@ namespace QuasaNor.Client.ViewModels
                         // here.
                         _storedDevicesService.MarkDeviceAsAccessed(existingDevice.Id);
 
-                        _autoDownloadSerivce.Enabled = true;
+                        _autoDownloadService.Enabled = true;
                     }
 
                     // The handler runs for failed logins too, with a null session.

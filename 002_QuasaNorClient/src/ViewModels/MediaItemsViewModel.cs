@@ -27,7 +27,7 @@ namespace QuasaNor.Client.ViewModels
 
         private List<MediaItemModel> _mediaItems = new List<MediaItemModel>();
 
-        private System.Timers.Timer _chechForMediaItemsTimer;
+        private System.Timers.Timer _checkForMediaItemsTimer;
 
         public MediaItemsViewModel(CoreClient client, IStoredCasesService storedCasesService, IMediaDownloadService mediaDownloadService, IFileSystem fileSystem, IUSBChunkProcessor usbProcessor) : base(client)
         {
@@ -37,9 +37,9 @@ namespace QuasaNor.Client.ViewModels
 
             _storedCasesService = storedCasesService;
 
-            _chechForMediaItemsTimer = new System.Timers.Timer();
-            _chechForMediaItemsTimer.Elapsed += CheckForNewMediaItems;
-            _chechForMediaItemsTimer.Interval = 5000;
+            _checkForMediaItemsTimer = new System.Timers.Timer();
+            _checkForMediaItemsTimer.Elapsed += CheckForNewMediaItems;
+            _checkForMediaItemsTimer.Interval = 5000;
 
             _mediaDownloadService = mediaDownloadService;
             _mediaDownloadService.DownloadCompleted += MediaDownloadServiceDownloadComplete;
@@ -181,7 +181,7 @@ namespace QuasaNor.Client.ViewModels
 
                         // This is built after the additions above. New items appear in
                         // newMediaItems, so only items the device no longer reports are removed.
-                        var toBeRemovedItems = _mediaItems.Where(potentionallyOldMediaItem => newMediaItems.All(x => x.Id != potentionallyOldMediaItem.MediaItem.Id)).ToList();
+                        var toBeRemovedItems = _mediaItems.Where(potentiallyOldMediaItem => newMediaItems.All(x => x.Id != potentiallyOldMediaItem.MediaItem.Id)).ToList();
 
                         changed = changed || toBeRemovedItems.Any();
 
@@ -317,12 +317,12 @@ namespace QuasaNor.Client.ViewModels
 
             _checkForNewItems = false;
 
-            if(_chechForMediaItemsTimer != null)
+            if(_checkForMediaItemsTimer != null)
             {
-                _chechForMediaItemsTimer.Stop();
-                _chechForMediaItemsTimer.Elapsed -= CheckForNewMediaItems;
-                _chechForMediaItemsTimer.Dispose();
-                _chechForMediaItemsTimer = null;
+                _checkForMediaItemsTimer.Stop();
+                _checkForMediaItemsTimer.Elapsed -= CheckForNewMediaItems;
+                _checkForMediaItemsTimer.Dispose();
+                _checkForMediaItemsTimer = null;
             }
 
             if(_mediaItems != null)
@@ -418,10 +418,10 @@ namespace QuasaNor.Client.ViewModels
                 {
                     // Starting the timer only schedules ticks. The first check runs after one
                     // Interval, which is 5000 ms.
-                    _chechForMediaItemsTimer.Start();
+                    _checkForMediaItemsTimer.Start();
                     return;
                 }
-                _chechForMediaItemsTimer.Stop();
+                _checkForMediaItemsTimer.Stop();
             }
         }
 

@@ -65,9 +65,9 @@ namespace QuasaNor.Client.ViewModels
 			Description = null;
 		}
 
-		public void LoadFor(int surgicicalDescriptionId)
+		public void LoadFor(int surgicalDescriptionId)
 		{
-			var description = _descriptions.GetDescriptionById(surgicicalDescriptionId);
+			var description = _descriptions.GetDescriptionById(surgicalDescriptionId);
 			if (description == null)
 				throw new InvalidOperationException("The description id given was not valid.");
 
