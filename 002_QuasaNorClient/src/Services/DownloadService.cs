@@ -33,13 +33,13 @@ namespace QuasaNor.Client.Services
 						if (responseAction != null)
 							responseAction (response);
 
-						Int64 totalInt;
+						Int64 totalBytes;
 
 						try {
 							// Percentages and the final completeness check both depend on the
 							// "MediaItemLength" header. A missing or non-numeric value aborts the
 							// download.
-							totalInt = Int64.Parse (response.Headers ["MediaItemLength"]);
+							totalBytes = Int64.Parse (response.Headers ["MediaItemLength"]);
 						} catch (Exception) {
 							throw new NotImplementedException ("Get the total size some other way!");
 						}
@@ -82,12 +82,12 @@ namespace QuasaNor.Client.Services
 									// For example, 512 KiB read of 2 MiB gives 25. The double cast
 									// avoids long overflow and integer truncation before the
 									// division.
-									int percentage = (int)((double)totalBytesRead * 100 / totalInt);
+									int percentage = (int)((double)totalBytesRead * 100 / totalBytes);
 
 									fileStream.Write (buffer, 0, bytesRead);
 
 									if (progress != null)
-										progress (percentage, totalBytesRead, totalInt);
+										progress (percentage, totalBytesRead, totalBytes);
 
 									if (cancel) {
 										wasCancelled = true;
@@ -99,7 +99,7 @@ namespace QuasaNor.Client.Services
 						}
 
 						// A short read is an error unless the caller cancelled.
-						if (!cancel && totalInt != totalBytesRead)
+						if (!cancel && totalBytes != totalBytesRead)
 							throw new Exception ("The number of bytes read doesn't match the number of bytes excepted for the file");
 					}
 				} catch (Exception) {

@@ -107,20 +107,20 @@ namespace QuasaNor.Client.Services
                     Dictionary<string, Version> services;
                     // The file is saved under the same guid as the thumbnail, so both share a base
                     // name in the device folder.
-                    var newGuid = DownloadFile(downloadTask, out serviceVersion, out services, newGuidThumbnail);
+                    var fileTmpLocation = DownloadFile(downloadTask, out serviceVersion, out services, newGuidThumbnail);
                     if (downloadTask.WasCanceled)
                     {
-                        if (File.Exists(newGuid)) File.Delete(newGuid);
+                        if (File.Exists(fileTmpLocation)) File.Delete(fileTmpLocation);
                         if (File.Exists(thumbnailTmpLocation)) File.Delete(thumbnailTmpLocation);
                         return;
                     }
-                    var destFileLocation = Path.Combine(_fileSystem.FolderForDevice(downloadTask.Device.Id), Path.GetFileName(newGuid));
+                    var destFileLocation = Path.Combine(_fileSystem.FolderForDevice(downloadTask.Device.Id), Path.GetFileName(fileTmpLocation));
                     var destFileThumbnailLocation = Path.Combine(_fileSystem.FolderForDevice(downloadTask.Device.Id), Path.GetFileName(thumbnailTmpLocation));
                     if (downloadTask.MediaItem.MediaType == MediaTypeEnumDTO.Image)
                     {
                         // Images are moved without first deleting an existing target, unlike
                         // videos, so a name clash throws and ends up in DownloadError.
-                        File.Move(newGuid, destFileLocation);
+                        File.Move(fileTmpLocation, destFileLocation);
                     }
                     else
                     {
@@ -132,18 +132,18 @@ namespace QuasaNor.Client.Services
                             {
                                 destFileLocation = Path.ChangeExtension(destFileLocation, @"mp4");
                                 if (File.Exists(destFileLocation)) File.Delete(destFileLocation);
-                                File.Move(newGuid, destFileLocation);
+                                File.Move(fileTmpLocation, destFileLocation);
                             }
                             else
                             {
                                 if (File.Exists(destFileLocation)) File.Delete(destFileLocation);
-                                File.Move(newGuid, destFileLocation);
+                                File.Move(fileTmpLocation, destFileLocation);
                             }
                         }
                         else
                         {
                             if (File.Exists(destFileLocation)) File.Delete(destFileLocation);
-                            File.Move(newGuid, destFileLocation);
+                            File.Move(fileTmpLocation, destFileLocation);
                         }
                     }
                     // The thumbnail's stored path is not saved on the record; it is found by its

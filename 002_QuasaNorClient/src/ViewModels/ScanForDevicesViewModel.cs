@@ -133,11 +133,11 @@ namespace QuasaNor.Client.ViewModels
 				PingingStarted(this, EventArgs.Empty);
 			}
 
-			var pingbackTcp = new ServiceClientInfo(currentAddress.ToString(), Helpers.BroadcastUdpPort);
-			_pingBackMonitor.StartListening(pingbackTcp, 10000d);
+			var clientInfo = new ServiceClientInfo(currentAddress.ToString(), Helpers.BroadcastUdpPort);
+			_pingBackMonitor.StartListening(clientInfo, 10000d);
 
 			// If the broadcast fails, listening stops at once rather than waiting for the timeout.
-			var broadcastError = !_broadcaster.SendServerBroadcast(pingbackTcp);
+			var broadcastError = !_broadcaster.SendServerBroadcast(clientInfo);
 			if (broadcastError)
 			{
 				StopPinging();
