@@ -156,11 +156,9 @@ namespace QuasaNor.Client
                     throw new Exception("You aren't connected to a device.");
                 }
 
-                string hostName =
+                return
                     (_currentDevice.ServiceInfo.Endpoints.First(x => x.Name == ServiceName.ToLower()).SupportsHttps ? "https://" : "http://") +
                     _currentDevice.ServiceInfo.IPAddress + ":" + _currentDevice.ServiceInfo.Endpoints.First(x => x.Name == ServiceName.ToLower()).Port;
-
-                return hostName;
             }
         }
 

@@ -35,8 +35,7 @@ namespace QuasaNor.Client.Data
 
         private SQLiteConnection GetConnection ()
         {
-            var connection = new SQLiteConnection (DatabasePath, storeDateTimeAsTicks: true);
-            return connection;
+            return new SQLiteConnection (DatabasePath, storeDateTimeAsTicks: true);
         }
 
         /// <summary>

@@ -226,7 +226,7 @@ namespace QuasaNor.Client.Services
             var cancel = false;
             var previousPercentage = 0;
             newGuid = System.Guid.NewGuid().ToString();
-            var thumbnailTmpLocation = _downloadService.DownloadFile(task.ServiceInfo.GetMediaItemThumbnailUrl(task.MediaItem.Id), Path.Combine(_fileSystem.TemporaryLocation, newGuid) + "-thumbnail", null, (progress, totalBytesRead, totalBytes) =>
+            return _downloadService.DownloadFile(task.ServiceInfo.GetMediaItemThumbnailUrl(task.MediaItem.Id), Path.Combine(_fileSystem.TemporaryLocation, newGuid) + "-thumbnail", null, (progress, totalBytesRead, totalBytes) =>
             {
                 cancel = task.WasCanceled;
                 if (!cancel)
@@ -239,7 +239,6 @@ namespace QuasaNor.Client.Services
                     }
                 }
             }, ref cancel);
-            return thumbnailTmpLocation;
         }
 
         /// <summary>

@@ -59,7 +59,7 @@ namespace QuasaNor.Client.ViewModels
             }
 
 
-            DownloadCompleted(this, (MediaDownloadCompletedEventArgs)args);
+            DownloadCompleted(this, args);
             
             if (!CoreClient.IsAvailable)
             {
@@ -438,9 +438,7 @@ namespace QuasaNor.Client.ViewModels
             var withoutExtension = Path.GetFileNameWithoutExtension(currentFileName);
             var extension = Path.GetExtension(currentFileName);
 
-            var newPath = Path.Combine(directory, withoutExtension + "-" + fileName + extension);
-
-            return newPath;
+            return Path.Combine(directory, withoutExtension + "-" + fileName + extension);
         }
 
         /// <summary>
@@ -453,9 +451,7 @@ namespace QuasaNor.Client.ViewModels
             var withoutExtension = Path.GetFileNameWithoutExtension(currentPath);
             var extension = Path.GetExtension(currentPath);
 
-            var newPath = Path.Combine(directory, withoutExtension + "-" + "thumbnail" + extension);
-
-            return newPath;
+            return Path.Combine(directory, withoutExtension + "-" + "thumbnail" + extension);
         }
 
         /// <summary>
