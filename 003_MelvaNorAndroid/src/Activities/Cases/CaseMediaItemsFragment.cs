@@ -248,7 +248,7 @@ namespace MelvaNor.Android.Activities.Cases
       // Request code 0 matches EmailMediaItems and 1 matches DownloadMultipleToGallery. The action
       // mode stayed open while the permission was pending, so the checked positions are still
       // valid here.
-      case 0:
+      case Util.PERMISSIONS_REQUEST_EMAIL:
         if (grantResults.Length > 0 && (grantResults[0] == Permission.Granted)) 
         {			    
           EmailMediaItems (GridView.CheckedItemPositions);
@@ -261,7 +261,7 @@ namespace MelvaNor.Android.Activities.Cases
           }
         }
         break;		
-      case 1: 				
+      case Util.PERMISSIONS_REQUEST_GALLERY: 				
         if (grantResults.Length > 0 && (grantResults[0] == Permission.Granted)) {
           DownloadMultipleToGallery (GridView.CheckedItemPositions);
           GridView.SetItemChecked (-1, false);
@@ -281,7 +281,7 @@ namespace MelvaNor.Android.Activities.Cases
       if ((ContextCompat.CheckSelfPermission (Activity, "android.permission.READ_EXTERNAL_STORAGE") != Permission.Granted) ||
         (ContextCompat.CheckSelfPermission (Activity, "android.permission.WRITE_EXTERNAL_STORAGE") != Permission.Granted)) 
       {	      
-        RequestPermissions (Util.PermissionsExternal, 0);
+        RequestPermissions (Util.PermissionsExternal, Util.PERMISSIONS_REQUEST_EMAIL);
         return false;
       }
 
@@ -302,7 +302,7 @@ namespace MelvaNor.Android.Activities.Cases
       if ((ContextCompat.CheckSelfPermission (Activity, "android.permission.READ_EXTERNAL_STORAGE") != Permission.Granted) ||
         (ContextCompat.CheckSelfPermission (Activity, "android.permission.WRITE_EXTERNAL_STORAGE") != Permission.Granted)) 
       {	      
-        RequestPermissions (Util.PermissionsExternal, 1);
+        RequestPermissions (Util.PermissionsExternal, Util.PERMISSIONS_REQUEST_GALLERY);
         return false;
       }
 

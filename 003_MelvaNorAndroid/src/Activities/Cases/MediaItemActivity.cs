@@ -142,7 +142,7 @@ namespace MelvaNor.Android.Activities.Cases
         {
             switch (requestCode)
             {
-                case 0:  // Email
+                case Util.PERMISSIONS_REQUEST_EMAIL:  // Email
                     {
                         if (grantResults.Length > 0 && grantResults[0] == Permission.Granted)
                         {
@@ -150,7 +150,7 @@ namespace MelvaNor.Android.Activities.Cases
                         }
                         break;
                     }
-                case 1:  // Download
+                case Util.PERMISSIONS_REQUEST_GALLERY:  // Download
                     {
                         if (grantResults.Length > 0 && grantResults[0] == Permission.Granted)
                         {
@@ -173,7 +173,7 @@ namespace MelvaNor.Android.Activities.Cases
             if (ContextCompat.CheckSelfPermission(this, global::Android.Manifest.Permission.ReadExternalStorage) != Permission.Granted ||
                 ContextCompat.CheckSelfPermission(this, global::Android.Manifest.Permission.WriteExternalStorage) != Permission.Granted)
             {
-                RequestPermissions(Util.PermissionsExternal, 0);
+                RequestPermissions(Util.PermissionsExternal, Util.PERMISSIONS_REQUEST_EMAIL);
             }
             else
             {
@@ -190,7 +190,7 @@ namespace MelvaNor.Android.Activities.Cases
             if (ContextCompat.CheckSelfPermission(this, global::Android.Manifest.Permission.ReadExternalStorage) != Permission.Granted ||
                 ContextCompat.CheckSelfPermission(this, global::Android.Manifest.Permission.WriteExternalStorage) != Permission.Granted)
             {
-                RequestPermissions(Util.PermissionsExternal, 1);
+                RequestPermissions(Util.PermissionsExternal, Util.PERMISSIONS_REQUEST_GALLERY);
             }
             else
             {
