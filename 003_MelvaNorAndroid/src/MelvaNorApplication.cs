@@ -29,7 +29,7 @@ namespace MelvaNor.Android
     [Application(Label = "MelvaNor", Theme = "@style/Theme.MelvanorMaterial", Icon = "@drawable/ic_launcher", Debuggable = false)]
 	public class MelvaNorApplication : Application
 	{
-        private static Typeface _robotMediumTypeface;
+        private static Typeface _robotoMediumTypeface;
         public static ConnectionSession ConnectionSession { get; set; }
 
         private readonly byte[] _apiCertHash = { 0x7C, 0x06, 0xB0, 0xE4, 0xBC, 0x63, 0x5C, 0x41, 0x93, 0x7C, 0x17, 0xD0, 0x2D, 0x0F, 0xEA, 0x2D, 0xC1, 0xFA, 0xC6, 0xFA };
@@ -98,8 +98,8 @@ namespace MelvaNor.Android
 
         private static void LoadAssemblies()
         {
-            var start = Util.SerializeToJsonString(new CaseDTO());
-            Util.DeserializeJsonStringToObject<CaseDTO>(start);
+            var json = Util.SerializeToJsonString(new CaseDTO());
+            Util.DeserializeJsonStringToObject<CaseDTO>(json);
             // use dto so that all assemblies are referenced
         }
 
@@ -183,10 +183,10 @@ namespace MelvaNor.Android
         private void RunMigrationsBeforeDatabaseIsStarted()
         {
             var filenameForCache = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "version.txt");
-            var isNewer = File.Exists(filenameForCache);
+            var versionFileExists = File.Exists(filenameForCache);
             string oldVersionString = null;
 
-            if (isNewer)
+            if (versionFileExists)
             {
                oldVersionString = File.ReadAllText(filenameForCache);
             }
@@ -194,9 +194,9 @@ namespace MelvaNor.Android
             var versionCode = PackageManager.GetPackageInfo(PackageName, 0).VersionCode;
             var versionName = PackageManager.GetPackageInfo(PackageName, 0).VersionName;
 
-            var newVersionString = Version.Parse(versionName + "." + versionCode);
+            var newVersion = Version.Parse(versionName + "." + versionCode);
             
-	        EncryptStoredDevicesMigration(!string.IsNullOrEmpty(oldVersionString) ? Version.Parse(oldVersionString) : null, !string.IsNullOrEmpty(newVersionString.ToString()) ? Version.Parse(newVersionString.ToString()) : null);
+	        EncryptStoredDevicesMigration(!string.IsNullOrEmpty(oldVersionString) ? Version.Parse(oldVersionString) : null, !string.IsNullOrEmpty(newVersion.ToString()) ? Version.Parse(newVersion.ToString()) : null);
         }
 
 	    private void EncryptStoredDevicesMigration(Version oldVersion, Version newVersion)
@@ -255,11 +255,11 @@ namespace MelvaNor.Android
 		{
 			get
 			{
-				if (_robotMediumTypeface == null)
+				if (_robotoMediumTypeface == null)
 				{
-					_robotMediumTypeface = Typeface.CreateFromAsset(Application.Context.Assets, "Roboto-Medium.ttf");
+					_robotoMediumTypeface = Typeface.CreateFromAsset(Application.Context.Assets, "Roboto-Medium.ttf");
 				}
-				return _robotMediumTypeface;
+				return _robotoMediumTypeface;
 			}
 		}
 

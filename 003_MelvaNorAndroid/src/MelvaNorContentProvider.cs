@@ -11,7 +11,7 @@ namespace MelvaNor.Android
     [ContentProvider(new[] { "MelvaNor.Android.MelvaNorContentProvider" }, Exported = true)]
     public class MelvaNorContentProvider : ContentProvider
     {
-        public override ParcelFileDescriptor OpenFile(Uri uri, string s)
+        public override ParcelFileDescriptor OpenFile(Uri uri, string mode)
         {
             // Only files under the app's media folder (media and help guides) are served.
             var path = Path.GetFullPath(uri.Path);

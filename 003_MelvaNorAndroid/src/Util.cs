@@ -86,10 +86,10 @@ namespace MelvaNor.Android
 				var filename = mediaItem.FileUrl.Substring(mediaItem.FileUrl.LastIndexOf("/", StringComparison.Ordinal));
 				using (var outputPath = new File(finalFolder, filename))
 				{
-					var stop = outputPath.AbsolutePath;
+					var outputFilePath = outputPath.AbsolutePath;
 					// OpenOrCreate does not truncate, so copying over a longer existing file would
 					// leave its old trailing bytes.
-					using (var output = new FileStream(stop, FileMode.OpenOrCreate))
+					using (var output = new FileStream(outputFilePath, FileMode.OpenOrCreate))
 					{
 						using (var input = new FileStream(mediaItem.FileUrl, FileMode.Open))
 						{
@@ -105,7 +105,7 @@ namespace MelvaNor.Android
 					intent.SetData(Uri.FromFile(outputPath));
 					Application.Context.SendBroadcast(intent);
 
-					return stop;
+					return outputFilePath;
 				}
 			}
 		}
@@ -168,9 +168,9 @@ namespace MelvaNor.Android
 			}
 
 			// Only stored images are sent; if none qualify, no chooser is opened.
-			var ma = mediaItems.Where(mediaItem => mediaItem.MediaItem.MediaType == MediaTypeEnumDTO.Image && mediaItem.IsStored).ToList();
+			var storedImages = mediaItems.Where(mediaItem => mediaItem.MediaItem.MediaType == MediaTypeEnumDTO.Image && mediaItem.IsStored).ToList();
 
-			if (ma.Count == 0)
+			if (storedImages.Count == 0)
 				return;
 
 			var intent = new Intent(Intent.ActionSendMultiple);
@@ -179,7 +179,7 @@ namespace MelvaNor.Android
 			var uris = new List<IParcelable>();
 			// The album is named after the first item's case, so all attachments land in that
 			// case's folder under the public Pictures directory.
-			using (var dir = new File(global::Android.OS.Environment.GetExternalStoragePublicDirectory(global::Android.OS.Environment.DirectoryPictures), ma[0].Case.ToString()))
+			using (var dir = new File(global::Android.OS.Environment.GetExternalStoragePublicDirectory(global::Android.OS.Environment.DirectoryPictures), storedImages[0].Case.ToString()))
 			{
 				// A fresh album is chosen each time, so repeated sends never overwrite files
 				// copied earlier.
@@ -187,7 +187,7 @@ namespace MelvaNor.Android
 
 				var emailBodyText = "";
 
-				foreach (var mediaItem in ma)
+				foreach (var mediaItem in storedImages)
 				{
 					var filepath = DownloadToGallery(mediaItem, uniquePath, context);
 					// Items whose copy returned null are left out of both the attachments and the

@@ -195,7 +195,7 @@ namespace MelvaNor.Android.Fragments
 	                    break;
 	                case PatientFieldDateTypeEnumDTO.Option:
 	                    var valueStr = GetString(field, true);
-	                    var textView3 = new TextView(this.Activity)
+	                    var optionTextView = new TextView(this.Activity)
 	                    {
 	                        Gravity = GravityFlags.Right,
 	                        Text = valueStr,
@@ -206,7 +206,7 @@ namespace MelvaNor.Android.Fragments
 	                        }
 	                    };
 
-	                    linearLayout.AddView(textView3);
+	                    linearLayout.AddView(optionTextView);
 	                    break;
 	                default:
 	                    throw new NotSupportedException("Unsupported data type");
@@ -396,9 +396,9 @@ namespace MelvaNor.Android.Fragments
 	                    
 	                    // Turns the spinner position back into the option key by removing the
 	                    // prompt offset.
-	                    var k2 = field.Options.Keys.ToList()[args.Position - 1];
+	                    var optionKey = field.Options.Keys.ToList()[args.Position - 1];
 
-	                    field.Value = k2;
+	                    field.Value = optionKey;
 	                };
 	                // This call comes after ItemSelected is attached, so the first selection
 	                // callback also writes field.Value from the starting position.
@@ -447,18 +447,18 @@ namespace MelvaNor.Android.Fragments
             {
                 if (useDefault && model.DefaultValue != null)
                 {
-                    bool o;
-                    Boolean.TryParse(model.DefaultValue.ToString(), out o);
+                    bool defaultValue;
+                    Boolean.TryParse(model.DefaultValue.ToString(), out defaultValue);
 
-                    return o;
+                    return defaultValue;
                 }
 
                 return false;
             }
 
-            bool i;
-            Boolean.TryParse(model.Value.ToString(), out i);
-            return i;
+            bool value;
+            Boolean.TryParse(model.Value.ToString(), out value);
+            return value;
         }
 
 	    /// <summary>
@@ -476,10 +476,10 @@ namespace MelvaNor.Android.Fragments
             {
                 if (useDefault && model.DefaultValue != null)
                 {
-                    DateTime o;
-                    if (DateTime.TryParse(model.DefaultValue.ToString(), out o))
+                    DateTime defaultValue;
+                    if (DateTime.TryParse(model.DefaultValue.ToString(), out defaultValue))
                     {
-                        return o;
+                        return defaultValue;
                     }
 
                     return null;
@@ -495,10 +495,10 @@ namespace MelvaNor.Android.Fragments
                 return null;
             }
 
-            DateTime i;
-            if (DateTime.TryParse(model.Value.ToString(), out i))
+            DateTime value;
+            if (DateTime.TryParse(model.Value.ToString(), out value))
             {
-                return i;
+                return value;
             }
 
             return null;
