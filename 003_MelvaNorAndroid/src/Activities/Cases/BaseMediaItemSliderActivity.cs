@@ -211,9 +211,7 @@ namespace MelvaNor.Android.Activities.Cases
                 bundle.PutString("MediaTypeEnum", Util.SerializeToJsonString(mediaType));
                 bundle.PutString("MediaItemId", mediaItemId);
 
-                var fragment = new MediaItemFragment { Arguments = bundle };
-
-                return fragment;
+                return new MediaItemFragment { Arguments = bundle };
             }
 
             public override void OnCreate(Bundle savedInstanceState)
