@@ -37,7 +37,7 @@ namespace MelvaNor.Android.Activities
             base.OnCreate(bundle);
 
             // The view model comes from the Noodle container and is subscribed to before the
-            // checkbox exists. A change fired before line 346 would reach a null checkbox.
+            // checkbox exists. A change fired in between would reach a null checkbox.
             _viewModel = EngineContext.Resolve<SettingsViewModel>();
             _viewModel.PropertyChanged += OnPropertyChanged;
 
