@@ -223,7 +223,7 @@ namespace MelvaNor.Android.Fragments
 					}
 				}
 				// The thumbnail URL is tagged onto the image view under a fixed resource key.
-				imageView.SetTag(Resource.Id.gridViewEmpty, mediaItem.ThumbnailUrl);
+				imageView.SetTag(2131361831, mediaItem.ThumbnailUrl);
 
 				return view;
 			}
