@@ -55,14 +55,17 @@ namespace MelvaNor.Tests
                 using var tcp = await listener.AcceptTcpClientAsync();
                 using var ssl = new SslStream(tcp.GetStream());
                 await ssl.AuthenticateAsServerAsync(certificate);
-                await new StreamReader(ssl).ReadLineAsync();
+                var requestLine = await new StreamReader(ssl).ReadLineAsync();
                 await ssl.WriteAsync(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 2\r\n\r\n{}"));
+                return requestLine;
             });
 
             var service = new NetworkService(new JsonSerializer());
             var url = "https://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/version";
             await Assert.ThrowsAsync<HttpRequestException>(() => service.PostJsonAsync(url, new { }, new Dictionary<string, string>()));
-            await Assert.ThrowsAnyAsync<Exception>(() => served);
+            // Under TLS 1.3 the server's side of the handshake may end before the client refuses
+            // the certificate; either way no request reaches the server.
+            Assert.Null(await served.ContinueWith(t => t.IsFaulted ? null : t.Result));
             listener.Stop();
         }
 
